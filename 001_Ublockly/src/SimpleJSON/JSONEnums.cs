@@ -1,0 +1,22 @@
+namespace SimpleJSON
+{
+    /// <summary>
+    /// Values start at 1, so a default value of 0 matches no named type.
+    /// </summary>
+    public enum JSONNodeType
+    {
+        Array = 1,
+        Object = 2,
+        String = 3,
+        Number = 4,
+        NullValue = 5,
+        Boolean = 6,
+        None = 7,
+    }
+
+    public enum JSONTextMode
+    {
+        Compact = 0,
+        Indent = 1,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ublockly.V2
+{
+	/// <summary>
+	/// Empty data type with no members.
+	/// </summary>
+	public class OpData
+	{
+	}
+}

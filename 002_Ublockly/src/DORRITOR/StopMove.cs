@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+using Ublockly;
+using DORRITOR.Runtime;
+
+namespace DORRITOR
+{
+    [Serializable]
+    [Block(Category = "Actions", env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.OPTIONS, BackGroundColor = 15)]
+    class StopMove : Command
+    {
+
+        [NonSerialized]
+        int isPlay = 0;
+        public override bool RunInternal(GameObject go, UBlockBehaviour ubb)
+        {
+
+            LevelManager levelManager = ubb.GetStatus<LevelManager>("LevelManager");
+
+            if (!levelManager.Started)
+            {
+                isPlay = 0;
+                return false;
+            }
+            if (isPlay == 1) { return true; }
+            if (isPlay == 0)
+            {
+                go.GetComponent<ObjectMapController>().StopMove(new ObjectMapController.StopMoveOverCallBack(StopEvent));
+                isPlay = 1;
+                return true;
+            }
+            isPlay = 0;
+            return false;
+        }
+
+        public void StopEvent()
+        {
+            isPlay = 2;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using Ublockly;
+using System;
+
+namespace DORRITOR
+{
+    [Serializable]
+    [Block(PreviousConnection = null, nextStatement = null, env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.LAYOUT, BackGroundColor = 90)]
+    public class TriggerList : InputValue<string>
+    {
+        [SerializeField]
+        [BlockField("value", Control = BlockFieldAttribute.InputFieldControl.DYNAMIC_FIELD, CustomFieldOptions = "{type:'field_dropdown',name:'value',options:SceneInfo.triListThrough}")]
+        public string o;
+        public override string RunInternal(GameObject go, UBlockBehaviour ubb)
+        {
+            return (string)this.o;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace Ublockly.Block
+{
+    /// <summary>
+    /// Block that returns the world rotation of a Transform input as a quaternion.
+    /// </summary>
+    [System.Serializable]
+    [Block(BlockAttribute.CrossFrameType.CrossFrame, Category = "GameObject/3DGameObjectAttr", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.Server_Only, BlockOrder = 40,
+        ShowdowBlocksXML = "<value name=\"transform\"><shadow type = \"Ublockly.Block.SelfTransform\"></shadow></value>")]
+    public class TransformRotation : InputValue<Quaternion>
+    {
+        [SerializeField]
+        [BlockField("transform", 1)]
+        public InputValue<Transform> transform;
+
+
+        public TransformRotation() : base() { }
+
+        public override Quaternion RunInternal(GameObject o, UBlockBehaviour ubb)
+        {
+            // An empty slot and a null Transform are separate errors.
+            if (transform == null)
+            {
+                throw new UBlockExecuteErrorException(ubb, this, "三维变换未放入块");
+            }
+            Transform tf = transform.Run(ubb);
+            if (tf == null)
+            {
+                throw new UBlockExecuteErrorException(ubb, this, "找不到三维变换");
+            }
+
+            // World rotation; localRotation would ignore the parents.
+            return tf.rotation;
+        }
+
+    }
+
+}
