@@ -401,7 +401,7 @@ namespace Ublockly
                     {
                         //如果是新参数，并且类型有误（不是继续UBlockBase类）
                         //添加一个参数
-                        validArgumentValues.Add(MakeUnityValue(typeInfo.type));
+                        validArgumentValues.Add((UnityEngine.Object)MakeUnityValue(typeInfo.type));
                     }
                 }
                 // Both lists are swapped together so that reader lookups by index never see a
@@ -671,7 +671,7 @@ namespace Ublockly
                 Debug.LogError("Can't find Argument named " + argName, this);
                 throw new Exception("Can't find Argument named " + argName);
             }
-            var result = ArgumentValues[i];
+            System.Object result = ArgumentValues[i];
             if (IsLog)
             {
                 sb.AppendLine("Found Argument at index " + i);

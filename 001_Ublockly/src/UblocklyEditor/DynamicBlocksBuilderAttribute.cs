@@ -5,8 +5,8 @@ namespace UblocklyEditor
     /// <summary>
     /// 动态Block构造者
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
-    class DynamicBlocksBuilderAttribute : Attribute
+    [System.AttributeUsage(AttributeTargets.Class, Inherited = true, AllowMultiple = true)]
+    class DynamicBlocksBuilderAttribute : System.Attribute
     {
         public string prefix;
     }

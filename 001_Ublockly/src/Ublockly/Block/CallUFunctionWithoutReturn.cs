@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Ublockly.Util;
+using static Ublockly.Util;
 using System;
 
 

@@ -3,7 +3,7 @@ using System;
 
 namespace UblocklyEditor.Http
 {
-    public class ControllerAttribute : Attribute
+    public class ControllerAttribute : System.Attribute
     {
         /// <summary>
         /// 请求处理器注册url

@@ -1,0 +1,39 @@
+// The program's start (stand-in of the engine's player): builds scene 0, runs the player loop, reads typed commands.
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            SceneTable.Register();
+            Host.LoadScene(0);
+            Console.WriteLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            var commands = new Commands(Console.Out);
+            // 交互时游戏按真实时间跑; 输入被重定向时 (脚本, 测试) 只在命令里前进, 结果可重复.
+            if (Console.IsInputRedirected)
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                    if (!commands.Run(line)) break;
+                return 0;
+            }
+            var queue = new BlockingCollection<string>();
+            var reader = new Thread(() => { string l; while ((l = Console.ReadLine()) != null) queue.Add(l); queue.CompleteAdding(); }) { IsBackground = true };
+            reader.Start();
+            while (!queue.IsCompleted && !Application.quitRequested)
+            {
+                if (queue.TryTake(out var line, (int)(Time.Step * 1000)))
+                {
+                    if (!commands.Run(line)) break;
+                }
+                else Host.Step();
+            }
+            return 0;
+        }
+    }
+}

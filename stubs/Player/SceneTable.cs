@@ -1,0 +1,56 @@
+// The program's start: the host's scene table (the engine's scenes are not in the tree): each scene's root objects
+// and the project components they hold, their serialized fields wired as the code reads them.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    public static class SceneTable
+    {
+        public static void Register()
+        {
+            Host.Reset();
+            Host.SceneBuilt += FillEmptyFields;
+            // 0 Logo: 两秒后加载场景 1
+            Host.AddScene("Logo", () =>
+            {
+                new GameObject("Logo").AddComponent<Logo>();
+            });
+            // 1 登录/注册
+            Host.AddScene("Login", () =>
+            {
+                new GameObject("Canvas");
+            });
+        }
+
+        /// <summary>表里没连的引擎对象字段 (GameObject, Transform, UI ...) 用以字段命名的空白子物体补上.</summary>
+        static void FillEmptyFields(Scene scene)
+        {
+            foreach (var root in scene.GetRootGameObjects())
+                foreach (var mb in root.GetComponentsInChildren<MonoBehaviour>(true))
+                {
+                    if (mb.GetType().Namespace != null && mb.GetType().Namespace.StartsWith("UnityEngine")) continue;
+                    for (var t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                        foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        {
+                            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                            if (f.IsNotSerialized || f.GetValue(mb) as UnityEngine.Object != null) continue;
+                            var ft = f.FieldType;
+                            bool engine = ft.Assembly == typeof(GameObject).Assembly;
+                            if (!engine || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || ft.IsAbstract) continue;
+                            var child = mb.transform.Find(f.Name)?.gameObject;
+                            if (child == null)
+                            {
+                                child = new GameObject(f.Name);
+                                child.transform.SetParent(mb.transform, false);
+                            }
+                            object value = ft == typeof(GameObject) ? child : (object)(child.GetComponent(ft) ?? child.AddComponent(ft));
+                            f.SetValue(mb, value);
+                        }
+                }
+        }
+    }
+}

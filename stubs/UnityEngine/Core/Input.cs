@@ -1,0 +1,68 @@
+// Engine stand-in (UnityEngine): Input read from what the host sets (keys, mouse, axes); no device.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadEnter = 271,
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Insert = 277, Home = 278, End = 279, PageUp = 280, PageDown = 281,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        public static Vector3 mousePosition { get; set; }
+        public static bool anyKey { get { return held.Count > 0; } }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
+
+        // ---- 宿主设置输入 ----
+        /// <summary>按下或松开一个键 (鼠标键是 Mouse0..); 下一帧读得到 Down/Up.</summary>
+        public static void SetKey(KeyCode key, bool pressed)
+        {
+            if (pressed && held.Add(key)) down.Add(key);
+            if (!pressed && held.Remove(key)) up.Add(key);
+        }
+        public static void SetAxis(string name, float value) { axes[name] = value; }
+        internal static void EndFrame() { down.Clear(); up.Clear(); }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+
+        public static bool GetKey(KeyCode key) { return held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetKey(string name) { return GetKey(Parse(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(Parse(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(Parse(name)); }
+        static KeyCode Parse(string name)
+        {
+            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
+            switch (name.ToLowerInvariant())
+            {
+                case "space": return KeyCode.Space;
+                case "escape": return KeyCode.Escape;
+                case "return": case "enter": return KeyCode.Return;
+                case "up": return KeyCode.UpArrow;
+                case "down": return KeyCode.DownArrow;
+                case "left": return KeyCode.LeftArrow;
+                case "right": return KeyCode.RightArrow;
+            }
+            if (Enum.TryParse(name, true, out KeyCode k)) return k;
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
+        public static float GetAxisRaw(string axisName) { var v = GetAxis(axisName); return v > 0 ? 1 : v < 0 ? -1 : 0; }
+    }
+}
