@@ -13,8 +13,7 @@ namespace Player
     public class Commands
     {
         readonly TextWriter output;
-        string scene;
-        public Commands(TextWriter output) { this.output = output; scene = SceneManager.GetActiveScene().name; }
+        public Commands(TextWriter output) { this.output = output; }
 
         public const string Help =
             "wait <seconds>            run game time\n" +
@@ -51,16 +50,7 @@ namespace Player
             {
                 output.WriteLine("? " + ex.Message);
             }
-            ReportScene();
             return !Application.quitRequested;
-        }
-
-        void ReportScene()
-        {
-            var now = SceneManager.GetActiveScene().name;
-            if (now == scene) return;
-            scene = now;
-            output.WriteLine("== scene " + now);
         }
 
         /// <summary>按路径 (a/b/c) 或名字找激活的物体.</summary>

@@ -11,8 +11,8 @@ namespace Player
         public static int Main(string[] args)
         {
             SceneTable.Register();
+            UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("== scene " + scene.name);
             Host.LoadScene(0);
-            Console.WriteLine("== scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             var commands = new Commands(Console.Out);
             // 交互时游戏按真实时间跑; 输入被重定向时 (脚本, 测试) 只在命令里前进, 结果可重复.
             if (Console.IsInputRedirected)

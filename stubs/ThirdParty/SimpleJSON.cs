@@ -207,9 +207,17 @@ namespace SimpleJSON
             }
         }
 
+        /// <summary>Text that does not parse gives null (CustomDataType.Json relies on it).</summary>
         public static JSONNode Parse(string aJSON)
         {
-            return JSONParser.Parse(aJSON);
+            try
+            {
+                return JSONParser.Parse(aJSON);
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
         }
 
         static bool IsNullNode(JSONNode n)
@@ -1255,7 +1263,21 @@ namespace SimpleJSON
 
         Exception Error(string message)
         {
-            return new Exception("JSON parse error at position " + pos + ": " + message);
+            return new FormatException("JSON parse error at position " + pos + ": " + message);
+        }
+
+        string ReadBareKey()
+        {
+            int start = pos;
+            while (pos < text.Length && text[pos] != ':' && !char.IsWhiteSpace(text[pos]))
+            {
+                pos++;
+            }
+            if (pos == start)
+            {
+                throw Error("a key was expected");
+            }
+            return text.Substring(start, pos - start);
         }
 
         void SkipWhitespace()
@@ -1332,11 +1354,12 @@ namespace SimpleJSON
             while (true)
             {
                 SkipWhitespace();
-                if (pos >= text.Length || text[pos] != '"')
+                if (pos >= text.Length)
                 {
-                    throw Error("a string key was expected");
+                    throw Error("a key was expected");
                 }
-                string k = ReadString();
+                // 键可以不带引号 ({str:"..."}, ShowCode 就这样包一段文字)
+                string k = text[pos] == '"' ? ReadString() : ReadBareKey();
                 SkipWhitespace();
                 if (pos >= text.Length || text[pos] != ':')
                 {
