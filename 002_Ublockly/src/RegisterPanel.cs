@@ -124,6 +124,8 @@ public class RegisterPanel : MonoBehaviour {
             HttpRequset.Instance.VerifyRegiste(vcMobNum.text, vcCode.text, RegisterSucceed);
 
             GetAccountPossword(vcMobNum, vcCode);
+            //验证码不是密码，不保存
+            RegisterSystemManager.Instance.pwd = string.Empty;
         }
     }
 
@@ -186,7 +188,7 @@ public class RegisterPanel : MonoBehaviour {
     /// <param name="msg"></param>
     public void VerifyCodeResult(ResultBase msg)
     {
-        ResultMsg result = msg as ResultMsg;
+        ResultBase result = msg;
 
         if (result.status == -1)
         {

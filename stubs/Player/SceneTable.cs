@@ -20,10 +20,9 @@ namespace Player
                 new GameObject("Logo").AddComponent<Logo>();
             });
             // 1 登录/注册
-            Host.AddScene("Login", () =>
-            {
-                new GameObject("Canvas");
-            });
+            Host.AddScene("Login", LoginScene.Build);
+            // 2 Loading (之后补全)
+            Host.AddScene("Loading", () => { });
         }
 
         /// <summary>表里没连的引擎对象字段 (GameObject, Transform, UI ...) 用以字段命名的空白子物体补上.</summary>

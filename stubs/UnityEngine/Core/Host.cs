@@ -50,6 +50,7 @@ namespace UnityEngine
         {
             for (int i = 0; i < frames; i++)
             {
+                Networking.UnityWebRequest.Settle(1000);
                 PlayerLoop.Frame();
                 Input.EndFrame();
             }
