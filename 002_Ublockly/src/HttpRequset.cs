@@ -74,7 +74,7 @@ public class HttpRequset : MonoSingleton<HttpRequset>
     /// 获取验证码
     /// </summary>
     /// <param name="phone"></param>
-    /// <param name="option">操作类型。”validation“注册使用的验证码，”resetPhone”,重置密码使用的验证码 </param>
+    /// <param name="option">操作类型。”1“登陆使用的验证码，”2”重置密码使用的验证码，”3”注册使用的验证码 </param>
     /// <param name="callback"></param>
     public void GetVerifyCode(string phone, string option, Callback callback)
     {

@@ -50,9 +50,9 @@ public class PwdSettingPanel : MonoBehaviour {
 
         if (isStand &&  isPass) {
             
-            string account = PlayerPrefs.GetString("account");
+            string account = PlayerPrefs.GetString("accountPhone");
 
-            HttpRequset.Instance.Register(account, password.text, "null","male",SetPasswordSucceed);
+            HttpRequset.Instance.Register(account, password.text, "null","man",SetPasswordSucceed);
         }
     }
     
