@@ -491,6 +491,7 @@ namespace Ublockly
                 // still see the old state and the same behaviour.
                 currentState.OnExit(gameObject, this);
                 currentState = Instantiate(state);
+                currentState.name = state.name;
 
                 // Only the runtime copy is destroyed; the template returned by GetStateBySN is
                 // left untouched.

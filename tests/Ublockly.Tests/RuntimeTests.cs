@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ublockly;
+using Ublockly.Block;
+using UblocklyEditor;
+using UnityEngine;
+using Xunit;
+using static Ublockly.Tests.X;
+
+namespace Ublockly.Tests
+{
+    public class RuntimeTests
+    {
+        const string S_ = "System.String";
+
+        [Fact]
+        public void StatesAndEngineEvents()
+        {
+            Host.Reset();
+            var go = new GameObject("actor");
+            string a = Xml(On("OnEnable", B("SetVariable_enabled", V("VALUE", Str("yes")))),
+                On("StateEnter", B("SetVariable_entered", V("VALUE", Str("A")))),
+                B(typeof(OnEventPending).FullName, F("EVENT", "OnTriggerEnter"),
+                    Next(B("SetVariable_hit", V("VALUE", B(typeof(TriggerCollider).FullName))))));
+            string b = Xml(On("StateEnter", B("SetVariable_entered", V("VALUE", Str("B")))));
+            var states = new[] { ("A", a), ("B", b) };
+            var db = Logics.Run(go, "L", Logics.Vars("enabled", S_, "entered", S_, "hit", "UnityEngine.Collider"), states);
+            Assert.Equal("yes", db.GetVariableValue("enabled"));
+            Assert.Equal("A", db.GetVariableValue("entered"));
+
+            // 引擎把碰撞事件交给逻辑: 条件看到事件, 后面的积木取走它带的碰撞体
+            var other = new GameObject("wall").AddComponent<Collider>();
+            go.SendMessage("OnTriggerEnter", other);
+            Assert.Same(other, db.GetVariableValue("hit"));
+            Assert.False(db.HasEvent("OnTriggerEnter"));
+
+            db.ChangeState(db.logic.GetStateByName("B").GetSN());
+            Assert.Equal("B", db.GetVariableValue("entered"));
+            Assert.Equal("B", db.GetStateName());
+            Host.Step(2);
+            db.SetVariableValue("entered", null);
+            db.ChangeState(db.logic.GetStateByName("A").GetSN());
+            Assert.Equal("A", db.GetVariableValue("entered"));
+        }
+
+        const string M = "Ublockly.Block.";
+
+        [Fact]
+        public void MessagesBetweenBehaviours()
+        {
+            Host.Reset();
+            string receiver = Xml(
+                B(M + "StateBase",
+                    V("IF0", B(M + "IfHasThenSetCurrentMessage", V("TITLE", Str("hello")))),
+                    S("DO0", B("SetVariable_att", V("VALUE", B(M + "GetCurrentMessageAttachment")))),
+                    V("IF1", B(M + "HasMessage", V("TITLE", Str("all")))),
+                    S("DO1", B("SetVariable_all", V("VALUE", Str("yes"))))),
+                On("Read", B("SetVariable_msg", V("VALUE", B(M + "ReceivedMessage", V("Title", Str("x")))))),
+                On("ClearJunk", B(M + "ClearMessagesByTitle", V("TITLE", Str("junk")))),
+                On("ClearAll", B(M + "ClearMessages")),
+                On("Wait", B(M + "WaitAndSetCurrentMessage", V("TITLE", Str("later")),
+                    Next(B("SetVariable_cur", V("VALUE", B(M + "GetCurrentMessage")))))));
+            var rvars = Logics.Vars("att", S_, "all", S_, "msg", "Ublockly.UBMessage", "cur", "Ublockly.UBMessage");
+            var r1 = Logics.Run(new GameObject("r1"), "R", rvars, ("S", receiver));
+            var r2 = Logics.Run(new GameObject("r2"), "R", rvars, ("S", receiver));
+            string sender = Xml(On("Go",
+                B(M + "SendMessage", V("TARGET_OBJECT", B("Variable_target")), V("TITLE", Str("hello")), V("attachment", Str("att1")),
+                Next(B(M + "BroadcastSendMessage", V("TITLE", Str("all")),
+                Next(B(M + "SendMessage", V("TARGET_OBJECT", B("Variable_target")), V("TITLE", Str("x")), V("attachment", Str("xx")))))))));
+            var s = Logics.Run(new GameObject("sender"), "S", Logics.Vars("target", "UnityEngine.GameObject"), ("S", sender));
+            s.SetVariableValue("target", r1.gameObject);
+
+            s.HandleEvent("Go");
+            Assert.Equal("att1", r1.GetVariableValue("att"));
+            Assert.Null(r2.GetVariableValue("att"));
+            Assert.Equal("yes", r1.GetVariableValue("all"));
+            Assert.Equal("yes", r2.GetVariableValue("all"));
+            Assert.False(r1.HasMessage("all"));
+            r1.HandleEvent("Read");
+            var msg = (UBMessage)r1.GetVariableValue("msg");
+            Assert.Equal("xx", msg.Attachment);
+            Assert.Same(s.gameObject, msg.SenderGameObject);
+            Assert.False(r1.HasMessage("x"));
+
+            r1.SendUblocklyMessage("junk");
+            r1.SendUblocklyMessage("junk");
+            r1.SendUblocklyMessage("keep");
+            r1.HandleEvent("ClearJunk");
+            Assert.False(r1.HasMessage("junk"));
+            Assert.True(r1.HasMessage("keep"));
+            r1.HandleEvent("ClearAll");
+            Assert.False(r1.HasMessage("keep"));
+
+            // 等消息的积木跨帧: 消息来之前每帧再跑一次
+            r1.HandleEvent("Wait");
+            Host.Step(3);
+            Assert.Null(r1.GetVariableValue("cur"));
+            r1.SendUblocklyMessage("later", "L");
+            Host.Step();
+            Assert.Equal("L", ((UBMessage)r1.GetVariableValue("cur")).Attachment);
+        }
+
+        [Fact]
+        public void VariablesArgumentsAndStatus()
+        {
+            Host.Reset();
+            var other = Logics.Run(new GameObject("other"), "O", Logics.Vars("hp", "System.Single", "tag", S_, "names", "System.String[]"), ("S", Xml()));
+            other.SetVariableValue("hp", 7f);
+            Func<string, string> target = v => V("TARGET_OBJECT", B("Variable_otherGo")) + V("LOGIC_NAME", Str("O")) + V("VAR_NAME", Str(v));
+            string me = Xml(On("Go",
+                B("SetVariable_fromArg", V("VALUE", B("Argument_speed")),
+                Next(B("GetVariableOnOther_myHp", target("hp"),
+                Next(B(M + "SetVariableOnOther", target("tag"), V("VALUE", Str("set")),
+                Next(B(M + "AddElementToVariableOnOther", target("names"), V("VALUE", Str("n1")),
+                Next(B(M + "AddElementToVariableOnOther", target("names"), V("VALUE", B("Variable_myName")))))))))))));
+            var logic = Logics.Make("Me", Logics.Vars("myHp", "System.Single", "otherGo", "UnityEngine.GameObject", "fromArg", "System.Single", "myName", S_), ("S", me));
+            var speed = ScriptableObject.CreateInstance<ArgumentInfo>();
+            speed.Name = "speed";
+            speed.TypeName = "System.Single";
+            logic.AddArgument(speed);
+            Logics.Build(logic, ("S", me));
+            var db = Logics.Run(new GameObject("me"), logic);
+            db.SetArgumntValue("speed", 2.5f);
+            db.SetVariableValue("otherGo", other.gameObject);
+            db.SetVariableValue("myName", "n2");
+
+            db.HandleEvent("Go");
+            Assert.Equal(2.5f, db.GetVariableValue("fromArg"));
+            Assert.Equal(7f, db.GetVariableValue("myHp"));
+            Assert.Equal("set", other.GetVariableValue("tag"));
+            Assert.Equal(new[] { "n1", "n2" }, other.GetVariableValue("names"));
+
+            // 状态值: 按类型和名字存, 设 null 即删
+            db.SetStatus("level", other);
+            Assert.True(db.HasStatus<DynamicUBlockBehaviour>("level"));
+            Assert.Same(other, db.GetStatus<DynamicUBlockBehaviour>("level"));
+            Assert.False(db.HasStatus<UBlockBehaviour>("level"));
+            db.SetStatus<DynamicUBlockBehaviour>("level", null);
+            Assert.False(db.HasStatus<DynamicUBlockBehaviour>("level"));
+        }
+    }
+}
