@@ -139,5 +139,68 @@ namespace Ublockly.Tests
             db.SetStatus<DynamicUBlockBehaviour>("level", null);
             Assert.False(db.HasStatus<DynamicUBlockBehaviour>("level"));
         }
+
+        [Fact]
+        public void CustomData()
+        {
+            Host.Reset();
+            var lib = ScriptableObject.CreateInstance<UFunctionLibrary>();
+            var pet = new CustomDataType { Name = "Pet", JsonString = "[{\"name\":\"age\",\"type\":{\"name\":\"System.Single\"}}]" };
+            string petType = "CustomDataType:" + lib.GetSN() + "/" + pet.GetSN();
+            var person = new CustomDataType { Name = "Person", JsonString = "[{\"name\":\"name\",\"type\":{\"name\":\"System.String\"}}," +
+                "{\"name\":\"pet\",\"type\":{\"name\":\"" + petType + "\"}}," +
+                "{\"name\":\"tags\",\"type\":{\"name\":\"Ublockly.CustomDataList\",\"elementType\":\"System.String\"}}," +
+                "{\"name\":\"scores\",\"type\":{\"name\":\"Ublockly.CustomDataMap\",\"valueType\":\"System.Single\"}}]" };
+            lib.AddCustomDataType(pet);
+            lib.AddCustomDataType(person);
+            string personType = "CustomDataType:" + lib.GetSN() + "/" + person.GetSN();
+            string d = B("Variable_d"), d2 = B("Variable_d2");
+            Func<string, string> T = t => Data("{\"genericType\":\"" + t + "\"}");
+            Func<string, string, string> at = (field, key) => V("DATA", d) + F("FIELD0", field) + V("KEY", key);
+            string[] chain = {
+                B("SetVariable_d", V("VALUE", B("NewCustomDataType:" + lib.GetSN() + "/" + person.GetSN()))),
+                B(M + "SetCustomData", V("VALUE", Str("Ann")), V("DATA", d), F("FIELD0", "name")),
+                B(M + "SetCustomData", V("VALUE", Num(3)), V("DATA", d), F("FIELD0", "pet"), F("FIELD1", "age")),
+                B(M + "InsertValueDataToList`1", T(S_), V("VALUE", Str("a")), at("tags", Num(1))),
+                B(M + "InsertValueDataToList`1", T(S_), V("VALUE", Str("b")), at("tags", Num(1))),
+                B(M + "InsertValueDataToList`1", T(S_), V("VALUE", Str("c")), at("tags", Num(3))),
+                B(M + "SetValueDataToList`1", T(S_), at("tags", Num(3)), V("VALUE", Str("C"))),
+                B(M + "SetValueDataToMap`1", T("System.Single"), at("scores", Str("x")), V("VALUE", Num(5))),
+                B(M + "SetValueDataToMap`1", T("System.Single"), at("scores", Str("y")), V("VALUE", Num(6))),
+                B(M + "RemoveValueDataFromMap", at("scores", Str("y"))),
+                B("SetVariable_first", V("VALUE", B(M + "GetValueDataFromList`1", at("tags", Num(1))))),
+                B("SetVariable_x", V("VALUE", B(M + "GetValueDataFromMap`1", at("scores", Str("x"))))),
+                B("SetVariable_age", V("VALUE", B(M + "GetCustomData`1", V("DATA", d), F("FIELD0", "pet"), F("FIELD1", "age")))),
+                B("SetVariable_keys", V("VALUE", B(M + "GetCustomDataMapKeys", V("DATA", B(M + "GetCustomData`1", V("DATA", d), F("FIELD0", "scores")))))),
+                B(M + "RemoveValueDataFromList", at("tags", Num(2))),
+                B("SetVariable_len", V("VALUE", B(M + "GetLengthOfCustomDataMapOrList", V("DATA", d), F("FIELD0", "tags")))),
+                B("SetVariable_d2", V("VALUE", B("NewCustomDataType:" + lib.GetSN() + "/" + person.GetSN()))),
+                B(M + "CopyCustomDataAll", V("VALUE", d), V("DATA", d2)),
+                B(M + "CopyCustomData", V("VALUE", B(M + "GetCustomData`1", T("Ublockly.CustomData"), V("DATA", d), F("FIELD0", "pet"))), V("DATA", d2), F("FIELD0", "pet")),
+                B(M + "ResetCustomData", V("DATA", d), F("FIELD0", "name")),
+                B(M + "SetCustomData", V("VALUE", Num(4)), V("DATA", d), F("FIELD0", "pet"), F("FIELD1", "age")),
+                B(M + "CopyCustomData", V("VALUE", Str("Bo")), V("DATA", d), F("FIELD0", "name")) };
+            string xml = Xml(On("Go", chain.Reverse().Aggregate("", (next, b) => next == "" ? b : b.Insert(b.LastIndexOf("</block>"), Next(next)))));
+            var logic = Logics.Make("C", Logics.Vars("d", personType, "d2", personType, "first", S_, "x", "System.Single", "age", "System.Single",
+                "keys", "System.Collections.Generic.List`1[System.String]", "len", "System.Single"), ("S", xml));
+            logic.FuncitonLibs.Add(lib);
+            Logics.Build(logic, ("S", xml));
+            var db = Logics.Run(new GameObject("c"), logic);
+
+            db.HandleEvent("Go");
+            Assert.Equal("b", db.GetVariableValue("first"));
+            Assert.Equal(5f, db.GetVariableValue("x"));
+            Assert.Equal(3f, db.GetVariableValue("age"));
+            Assert.Equal(new List<string> { "x" }, db.GetVariableValue("keys"));
+            Assert.Equal(2f, db.GetVariableValue("len"));
+            var v = ((CustomData)db.GetVariableValue("d")).value;
+            Assert.Equal("Bo", v["name"].Value);
+            Assert.Equal("[\"b\",\"C\"]", v["tags"].ToString());
+            Assert.Equal(4f, v["pet"]["age"].AsFloat);
+            var v2 = ((CustomData)db.GetVariableValue("d2")).value;
+            Assert.Equal("Ann", v2["name"].Value);
+            Assert.Equal(3f, v2["pet"]["age"].AsFloat);
+            Assert.Equal(5f, v2["scores"]["x"].AsFloat);
+        }
     }
 }
