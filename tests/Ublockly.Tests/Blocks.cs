@@ -100,4 +100,12 @@ namespace Ublockly.Tests
     {
         public override Collider RunInternal(GameObject go, UBlockBehaviour ubb) { return (Collider)ubb.DequeueEvent("OnTriggerEnter"); }
     }
+
+    /// <summary>应用放在状态值里的一个异步任务 (这部分里没有积木产生任务).</summary>
+    [Block(BlockAttribute.CrossFrameType.No, Category = "System")]
+    [Serializable]
+    public class StatusTask : InputValue<Task<string>>
+    {
+        public override Task<string> RunInternal(GameObject go, UBlockBehaviour ubb) { return ubb.GetStatus<Task<string>>("task"); }
+    }
 }

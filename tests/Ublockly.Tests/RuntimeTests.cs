@@ -202,5 +202,125 @@ namespace Ublockly.Tests
             Assert.Equal(3f, v2["pet"]["age"].AsFloat);
             Assert.Equal(5f, v2["scores"]["x"].AsFloat);
         }
+
+        /// <summary>一串命令: 后一个接在前一个的 next 里.</summary>
+        static string Chain(params string[] blocks)
+        {
+            return blocks.Reverse().Aggregate("", (next, b) => next == "" ? b : b.Insert(b.LastIndexOf("</block>"), Next(next)));
+        }
+
+        static UFunction Function(string name, string returnType, params string[] args)
+        {
+            var f = ScriptableObject.CreateInstance<UFunction>();
+            f.Name = name;
+            f.ReturnTypeFullName = returnType;
+            for (int i = 0; i < args.Length; i += 2) f.AddArgument(args[i], args[i + 1]);
+            return f;
+        }
+
+        [Fact]
+        public void UserFunctions()
+        {
+            Host.Reset();
+            var lib = ScriptableObject.CreateInstance<UFunctionLibrary>();
+            var echo = Function("echo", "System.Single", "a", "System.Single");
+            echo.BindLibrary = lib;
+            lib.AddFunction(echo);
+            var logic = Logics.Make("F", Logics.Vars("sum", "System.Single", "step", S_));
+            logic.FuncitonLibs.Add(lib);
+            var tick = Function("tick", "", "b", S_);
+            tick.BindLogic = logic;
+            logic.AddFunction(tick);
+            // 有返回值: 参数放进局部变量, 再返回它 (一帧内)
+            echo.Body = BlockLogicBuilder.BuildCommands(Xml(Chain(
+                B("variables_set", F("VAR", "t"), V("VALUE", B("UFuncArgument_a"))),
+                B(M + "UFuncReturn`1", Data("{\"genericType\":\"System.Single\"}"), V("RETURN_VALUE", B("variables_get", F("VAR", "t")))))), null, lib, echo);
+            // 无返回值: 跨帧, 等到消息再做完
+            tick.Body = BlockLogicBuilder.BuildCommands(Xml(Chain(
+                B("SetVariable_step", V("VALUE", B("UFuncArgument_b"))),
+                B(M + "WaitAndSetCurrentMessage", V("TITLE", Str("next"))),
+                B("SetVariable_step", V("VALUE", Str("done"))))), logic, null, tick);
+            string xml = Xml(On("Go", Chain(
+                B("SetVariable_sum", V("VALUE", B("Function_" + echo.GetSN(), V("a", Num(2))))),
+                B("Function_" + tick.GetSN(), V("b", Str("hi"))))));
+            var state = ScriptableObject.CreateInstance<State>();
+            logic.AddState(state);
+            state.stateBase = BlockLogicBuilder.BuildStateBase(xml, logic);
+            var db = Logics.Run(new GameObject("f"), logic);
+
+            db.HandleEvent("Go");
+            Assert.Equal(2f, db.GetVariableValue("sum"));
+            Assert.Equal("hi", db.GetVariableValue("step"));
+            Host.Step(3);
+            Assert.Equal("hi", db.GetVariableValue("step"));
+            Assert.Single(db.functionStack);
+            db.SendUblocklyMessage("next");
+            Host.Step();
+            Assert.Equal("done", db.GetVariableValue("step"));
+            Assert.Empty(db.functionStack);
+            // 库函数 (没有逻辑) 构建出错: 报出是哪块
+            var ex = Assert.Throws<BlockBuildException>(() => BlockLogicBuilder.BuildCommands(Xml(B("Nope")), null, lib, echo));
+            Assert.Contains("Nope", ex.Message);
+        }
+
+        [Fact]
+        public void ReflectionCallChain()
+        {
+            Host.Reset();
+            var go = new GameObject("g");
+            go.transform.position = new Vector3(4, 5, 6);
+            new GameObject("c1").transform.SetParent(go.transform);
+            new GameObject("c2").transform.SetParent(go.transform);
+            Func<string, string, string> call = (m, inner) => B(M + "CallChainBlock", F("METHOD_FULLNAME", m), inner == null ? "" : V("CALL_CHAIN", inner));
+            string xml = Xml(On("Go", Chain(
+                B("SetVariable_n", V("VALUE", B(M + "CallMethodWithReturn", V("TARGET_OBJECT", B("Variable_go")),
+                    V("CALL_CHAIN", call("UnityEngine.GameObject.get_transform()", call("UnityEngine.Transform.get_childCount()", null)))))),
+                B("SetVariable_x", V("VALUE", B(M + "CallMethodWithReturn", V("TARGET_OBJECT", B("Variable_go")),
+                    V("CALL_CHAIN", call("UnityEngine.GameObject.get_transform()", call("UnityEngine.Transform.get_position()", call("UnityEngine.Vector3.x", null))))))),
+                B(M + "CallMethodWithoutReturn", V("TARGET_OBJECT", B("Variable_go")),
+                    V("CALL_CHAIN", call("UnityEngine.GameObject.get_transform()", call("UnityEngine.Transform.DetachChildren()", null)))))));
+            var db = Logics.Run(new GameObject("caller"), "R", Logics.Vars("go", "UnityEngine.GameObject", "n", "System.Object", "x", "System.Object"), ("S", xml));
+            db.SetVariableValue("go", go);
+
+            db.HandleEvent("Go");
+            Assert.Equal(2f, db.GetVariableValue("n"));
+            Assert.Equal(4f, db.GetVariableValue("x"));
+            Assert.Equal(0, go.transform.childCount);
+        }
+
+        [Fact]
+        public void AsyncTasks()
+        {
+            Host.Reset();
+            string str = Data("{\"genericType\":\"System.String\"}");
+            string xml = Xml(
+                B(M + "StateBase", V("IF0", B(M + "HasMessage", V("TITLE", Str("done1")))), S("DO0", B("SetVariable_got", V("VALUE", Str("yes"))))),
+                On("Go1", B(M + "TaskSetVarAndSendMessage`1", str, V("taskInput", B(typeof(StatusTask).FullName)), F("VarName", "r1"), V("msgTitle", Str("done1")))),
+                On("Go2", Chain(B(M + "WaitTaskAndSetVar`1", str, V("taskInput", B(typeof(StatusTask).FullName)), F("VarName", "r2")),
+                    B("SetVariable_after", V("VALUE", Str("after"))))));
+            var db = Logics.Run(new GameObject("t"), "T", Logics.Vars("r1", S_, "r2", S_, "got", S_, "after", S_), ("S", xml));
+
+            // 回调式: 任务完成时设变量并发消息
+            var list = new Task<List<string>>();
+            db.SetStatus("task", TaskUtil.Single(list));
+            db.HandleEvent("Go1");
+            Host.Step(2);
+            Assert.Null(db.GetVariableValue("r1"));
+            list.SetResult(new List<string> { "a", "b" });
+            Assert.Equal("a", db.GetVariableValue("r1"));
+            Host.Step();
+            Assert.Equal("yes", db.GetVariableValue("got"));
+
+            // 等待式: 每帧看一次任务, 完成后设变量再往下走
+            var task = new Task<string>();
+            db.SetStatus("task", task);
+            db.HandleEvent("Go2");
+            Host.Step(3);
+            Assert.Null(db.GetVariableValue("after"));
+            task.SetResult("z");
+            Host.Step();
+            Assert.Equal("z", db.GetVariableValue("r2"));
+            Assert.Equal("after", db.GetVariableValue("after"));
+        }
     }
 }

@@ -564,7 +564,7 @@ namespace UblocklyEditor
 				// Wraps the failure with the logic, block type and id, plus the library and
 				// function when set, so that the innermost block that failed is the one reported.
 				string text = "构建块异常\n"
-					+ "LogicName: " + logic.name + "\n"
+					+ "LogicName: " + (logic == null ? "" : logic.name) + "\n"
 					+ "块信息:" + blockType + " [ " + id + " ]";
 
 				if( library != null )
