@@ -322,5 +322,90 @@ namespace Ublockly.Tests
             Assert.Equal("z", db.GetVariableValue("r2"));
             Assert.Equal("after", db.GetVariableValue("after"));
         }
+
+        [Fact]
+        public void ScrollListsFromPool()
+        {
+            Host.Reset();
+            var prefab = new GameObject("item", typeof(RectTransform));
+            var parent = new GameObject("pool", typeof(RectTransform)).GetComponent<RectTransform>();
+            var list = new GameObject("list", typeof(RectTransform));
+            list.AddComponent<UnityEngine.UI.ScrollRect>();
+            var other = new GameObject("other", typeof(RectTransform));
+            other.AddComponent<UnityEngine.UI.ScrollRect>();
+            var logic = Logics.Make("P", Logics.Vars("prefab", "UnityEngine.GameObject", "parent", "UnityEngine.RectTransform", "other", "UnityEngine.GameObject",
+                "pool", "Ublockly.SystemBlocks.ItemPool.GameObjectPool"));
+            // 每个条目调一次函数: 从缓冲池取一个物体
+            var make = Function("makeItem", "UnityEngine.GameObject", "Index", "System.Single");
+            make.BindLogic = logic;
+            logic.AddFunction(make);
+            make.Body = BlockLogicBuilder.BuildCommands(Xml(B(M + "UFuncReturn`1", Data("{\"genericType\":\"System.Object\"}"),
+                V("RETURN_VALUE", B(M + "CallMethodWithReturn", V("TARGET_OBJECT", B("Variable_pool")),
+                    V("CALL_CHAIN", B(M + "CallChainBlock", F("METHOD_FULLNAME", "Ublockly.SystemBlocks.ItemPool.GameObjectPool.GetItem()"))))))), logic, null, make);
+            string xml = Xml(
+                On("Go", Chain(
+                    B("SetVariable_pool", V("VALUE", B("Ublockly.SystemBlocks.ItemPool.CreateGoPool",
+                        V("prefab", B("Variable_prefab")), V("createCount", Num(2)), V("parent", B("Variable_parent"))))),
+                    B(M + "ScrollView.AddLoopListView", F("buildCallback", make.GetSN()), V("MaxCount", Num(3))),
+                    B(M + "ScrollView.AddLoopListViewToOther", F("buildCallback", make.GetSN()), V("MaxCount", Num(2)), V("ScrollView", B("Variable_other"))))),
+                On("Remove", Chain(B(M + "ScrollView.RemoveLoopListView"), B(M + "ScrollView.RemoveLoopListViewOnOther", V("Target", B("Variable_other"))))));
+            var state = ScriptableObject.CreateInstance<State>();
+            logic.AddState(state);
+            state.stateBase = BlockLogicBuilder.BuildStateBase(xml, logic);
+            var db = Logics.Run(list, logic);
+            db.SetVariableValue("prefab", prefab);
+            db.SetVariableValue("parent", parent);
+            db.SetVariableValue("other", other);
+
+            db.HandleEvent("Go");
+            Assert.Equal(3, list.transform.childCount);
+            var view = list.GetComponent<SuperScrollView.LoopListView2>();
+            Assert.Equal(3, view.ShownItemCount);
+            Assert.Equal(2, other.GetComponent<SuperScrollView.LoopListView2>().ShownItemCount);
+            Assert.True(view.GetShownItemByItemIndex(2).gameObject.activeSelf);
+            Assert.Equal("item(Clone)", view.GetShownItemByItemIndex(0).name);
+            Assert.Empty(db.functionStack);
+
+            db.HandleEvent("Remove");
+            Host.Step();
+            Assert.Null(list.GetComponent<SuperScrollView.LoopListView2>());
+            Assert.Null(other.GetComponent<SuperScrollView.LoopListView2>());
+        }
+
+        [Fact]
+        public void DebugWindow()
+        {
+            Host.Reset();
+            var root = new GameObject("UblocklyDebug");
+            var window = new GameObject("window");
+            window.transform.SetParent(root.transform);
+            window.SetActive(false);
+            var log = root.AddComponent<Ublockly.Tool.DebugWindow.UblocklyDebugLog>();
+            log.window = window;
+            log.text = window.AddComponent<UnityEngine.UI.Text>();
+            var hide = root.AddComponent<Ublockly.Tool.DebugWindow.HideTarget>();
+            hide.target = window;
+            root.AddComponent(typeof(UBlockBehaviour).Assembly.GetType("Ublockly.Tool.DebugWindow.LogToFile"));
+            Host.Step();
+            Assert.Same(log, Ublockly.Tool.DebugWindow.UblocklyDebugLog.instance);
+            Assert.StartsWith("Log:Log file:", log.text.text);
+            log.Clear();
+            log.Hide();
+
+            Debug.LogWarning("block failed");
+            Assert.True(window.activeSelf);
+            Assert.Equal("Warning:block failed\n", log.text.text);
+            hide.Hide();
+            Assert.False(window.activeSelf);
+            hide.Show();
+
+            UnityEngine.Object.Destroy(root);
+            Host.Step();
+            Debug.Log("after");
+            Assert.Null(Ublockly.Tool.DebugWindow.UblocklyDebugLog.instance);
+            string file = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "log.txt"));
+            Assert.Contains("Warning\nblock failed\n", file);
+            Assert.DoesNotContain("after", file);
+        }
     }
 }
