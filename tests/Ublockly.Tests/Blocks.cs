@@ -108,4 +108,12 @@ namespace Ublockly.Tests
     {
         public override Task<string> RunInternal(GameObject go, UBlockBehaviour ubb) { return ubb.GetStatus<Task<string>>("task"); }
     }
+
+    /// <summary>一块很慢的积木 (真实时间).</summary>
+    [Block(BlockAttribute.CrossFrameType.No, Category = "System")]
+    [Serializable]
+    public class Slow : Command
+    {
+        public override bool RunInternal(GameObject go, UBlockBehaviour ubb) { System.Threading.Thread.Sleep(300); return false; }
+    }
 }

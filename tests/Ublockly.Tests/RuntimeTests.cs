@@ -407,5 +407,55 @@ namespace Ublockly.Tests
             Assert.Contains("Warning\nblock failed\n", file);
             Assert.DoesNotContain("after", file);
         }
+
+        /// <summary>像在编辑器里 (或回到播放器) 那样重新初始化 UBlocklyManager 和它读配置的扩展.</summary>
+        static void EditorMode(bool on)
+        {
+            Host.Editor = on;
+            if (BlockLogger.LogStream != null) BlockLogger.LogStream.Close();
+            // 静态构造只跑一次 (TypeInitializer.Invoke 不再跑): 直接再调一次
+            foreach (var t in new[] { typeof(UBlocklyManager), typeof(BlockLogger), typeof(Ublockly.UBlockBehaverDelegates.BlockRunTimeCost) })
+            {
+                var dm = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+                var il = dm.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                dm.Invoke(null, null);
+            }
+        }
+
+        [Fact]
+        public void BlockLoggerAndExtensionsFromConfig()
+        {
+            Host.Reset();
+            string logFile = System.IO.Path.Combine(Application.persistentDataPath, "blocks.log");
+            PlayerPrefs.SetInt("GlobalFrameTimeout", 200);
+            PlayerPrefs.SetString("UBlocklyLog_Enabled", "[\"BlockEnter\",\"BlockExit\",\"AddMessage\"]");
+            PlayerPrefs.SetString("UBlocklyLogOutputFilePath", logFile);
+            try
+            {
+                EditorMode(true);
+                Assert.Equal(200, UBlocklyManager.GetConfigManager().GetInt("GlobalFrameTimeout"));
+                string xml = Xml(On("Go", Chain(B("SetVariable_x", V("VALUE", Str("v"))), B(typeof(Slow).FullName), B("SetVariable_y", V("VALUE", Str("w"))))));
+                var db = Logics.Run(new GameObject("logged"), "Log", Logics.Vars("x", S_, "y", S_), ("S", xml));
+
+                db.HandleEvent("Go");
+                db.SendUblocklyMessage("m", "a");
+                Assert.Equal("v", db.GetVariableValue("x"));
+                // 一帧超过 GlobalFrameTimeout 毫秒: 下一块不再执行
+                Assert.Null(db.GetVariableValue("y"));
+                BlockLogger.LogStream.Close();
+                string log = System.IO.File.ReadAllText(logFile);
+                Assert.Contains("Exit Block\nGameObject:logged", log);
+                Assert.Contains("Block Type:Ublockly.Tests.Slow", log);
+                Assert.Contains("Return:v", log);
+                Assert.Contains("logged / Log Received UBMessage{  Title:m", log);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteAll();
+                EditorMode(false);
+            }
+        }
     }
 }

@@ -18,6 +18,9 @@ namespace UnityEngine
         /// <summary>场景建好之后, Awake 之前 (宿主用来补空字段).</summary>
         public static event Action<Scene> SceneBuilt;
 
+        /// <summary>像在编辑器里那样跑 (Application.isEditor); 默认像播放器.</summary>
+        public static bool Editor { get; set; }
+
         public static void AddScene(string name, Action build) { Scenes.Add(new SceneEntry { Name = name, Build = build }); }
 
         internal static void Build(int index, int handle)
