@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Reflection;
 using UblocklyEditor.Http;
 using UnityEngine;
@@ -29,7 +30,7 @@ namespace UblocklyEditor.Interactive{
                     var types = assembly.GetTypes();
                     foreach (Type subClassType in types)
                     {
-                        if (!typeof(JSONController).IsAssignableFrom(subClassType)) continue;
+                        if (!typeof(HttpController).IsAssignableFrom(subClassType)) continue;
                         object[] attri = subClassType.GetCustomAttributes(typeof(ControllerAttribute), false);
                         if(attri.Length==0)continue;
                         ControllerAttribute controllerAttribute=(ControllerAttribute)attri[0];
@@ -43,15 +44,16 @@ namespace UblocklyEditor.Interactive{
             ControllerTypes=mTypes;
         }
 
-        public bool Handle(string requestBaseUrl,SimpleJSON.JSONNode data){
+        public bool Handle(string requestBaseUrl,HttpListenerContext context){
             Type type = null;
             if(ControllerTypes.TryGetValue(requestBaseUrl,out type)){
                 System.Reflection.ConstructorInfo consturctor = type.GetConstructor(new Type[]{});
-                JSONController controller=(JSONController)consturctor.Invoke(new object[0]);
+                HttpController controller=(HttpController)consturctor.Invoke(new object[0]);
                 try{
-                    controller.DoRequest(data,requestBaseUrl);
+                    controller.DoRequest(context,requestBaseUrl);
                 }catch(System.Exception e){
                     UnityEngine.Debug.LogError(e);
+                    context.Response.StatusCode=500;
                 }
                 return true;
             }else {
