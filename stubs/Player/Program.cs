@@ -11,6 +11,14 @@ namespace Player
         public static int Main(string[] args)
         {
             SceneTable.Register();
+            // --editor: 像在编辑器里那样跑; --editor-api [端口]: 网页积木编辑器的 HTTP 接口
+            Host.Editor = Array.IndexOf(args, "--editor") >= 0;
+            int api = Array.IndexOf(args, "--editor-api");
+            if (api >= 0)
+            {
+                int port = api + 1 < args.Length && int.TryParse(args[api + 1], out var p) ? p : 0;
+                Console.WriteLine("== editor API http://127.0.0.1:" + UblocklyEditor.Http.HttpServer.Start(port).Port + "/app/");
+            }
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("== scene " + scene.name);
             Host.LoadScene(0);
             var commands = new Commands(Console.Out);

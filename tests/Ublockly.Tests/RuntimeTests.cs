@@ -42,6 +42,15 @@ namespace Ublockly.Tests
             db.SetVariableValue("entered", null);
             db.ChangeState(db.logic.GetStateByName("A").GetSN());
             Assert.Equal("A", db.GetVariableValue("entered"));
+
+            // 场景里的 UBlockBehaviour: 逻辑是序列化字段, 物体激活时 OnEnable 进入起始状态
+            var placed = new GameObject("placed");
+            placed.SetActive(false);
+            var ubb = placed.AddComponent<UBlockBehaviour>();
+            ubb.logic = db.logic;
+            placed.SetActive(true);
+            Assert.Equal("yes", ubb.GetVariableValue("enabled"));
+            Assert.Equal("A", ubb.GetStateName());
         }
 
         const string M = "Ublockly.Block.";
