@@ -102,8 +102,14 @@ namespace UblocklyEditor
 							var commands = new List<Command>();
 							bool disabled = reader["disabled"] == "true";
 							// 禁用的一串只读它自己, 不要接着读进下一串
-							if (disabled) MakeBlock(reader, commands, typeof(bool));
-							else HandleCommandListNode(reader, commands);
+							if (disabled)
+							{
+								MakeBlock(reader, commands, typeof(bool));
+							}
+							else
+							{
+								HandleCommandListNode(reader, commands);
+							}
 							// An entry chain becomes an IfThen only if it is enabled and has at
 							// least one command after its head. A lone entry block with nothing
 							// attached is dropped.
