@@ -114,6 +114,6 @@ namespace Ublockly.Tests
     [Serializable]
     public class Slow : Command
     {
-        public override bool RunInternal(GameObject go, UBlockBehaviour ubb) { System.Threading.Thread.Sleep(300); return false; }
+        public override bool RunInternal(GameObject go, UBlockBehaviour ubb) { System.Threading.Thread.Sleep(700); return false; }
     }
 }

@@ -438,13 +438,13 @@ namespace Ublockly.Tests
         {
             Host.Reset();
             string logFile = System.IO.Path.Combine(Application.persistentDataPath, "blocks.log");
-            PlayerPrefs.SetInt("GlobalFrameTimeout", 200);
+            PlayerPrefs.SetInt("GlobalFrameTimeout", 500);
             PlayerPrefs.SetString("UBlocklyLog_Enabled", "[\"BlockEnter\",\"BlockExit\",\"AddMessage\"]");
             PlayerPrefs.SetString("UBlocklyLogOutputFilePath", logFile);
             try
             {
                 EditorMode(true);
-                Assert.Equal(200, UBlocklyManager.GetConfigManager().GetInt("GlobalFrameTimeout"));
+                Assert.Equal(500, UBlocklyManager.GetConfigManager().GetInt("GlobalFrameTimeout"));
                 string xml = Xml(On("Go", Chain(B("SetVariable_x", V("VALUE", Str("v"))), B(typeof(Slow).FullName), B("SetVariable_y", V("VALUE", Str("w"))))));
                 var db = Logics.Run(new GameObject("logged"), "Log", Logics.Vars("x", S_, "y", S_), ("S", xml));
 
