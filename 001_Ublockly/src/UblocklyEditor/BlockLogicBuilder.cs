@@ -101,7 +101,15 @@ namespace UblocklyEditor
 							var blockType = reader["type"];
 							var commands = new List<Command>();
 							bool disabled = reader["disabled"] == "true";
-							HandleCommandListNode(reader, commands);
+							// 禁用的一串只读它自己, 不要接着读进下一串
+							if (disabled)
+							{
+								MakeBlock(reader, commands, typeof(bool));
+							}
+							else
+							{
+								HandleCommandListNode(reader, commands);
+							}
 							// An entry chain becomes an IfThen only if it is enabled and has at
 							// least one command after its head. A lone entry block with nothing
 							// attached is dropped.
@@ -564,7 +572,7 @@ namespace UblocklyEditor
 				// Wraps the failure with the logic, block type and id, plus the library and
 				// function when set, so that the innermost block that failed is the one reported.
 				string text = "构建块异常\n"
-					+ "LogicName: " + logic.name + "\n"
+					+ "LogicName: " + (logic == null ? "" : logic.name) + "\n"
 					+ "块信息:" + blockType + " [ " + id + " ]";
 
 				if( library != null )
