@@ -58,7 +58,7 @@ public class AnswerHomeworkPanel : MonoBehaviour {
     {
         CourseID = couserId;
         // Loading is async; nothing is shown until GetQuestionsCallBack runs.
-        MonoSingleton<HttpRequset>.Instance.GetQuestions(couserId, callBack: GetQuestionsCallBack);
+        MonoSingleton<HttpRequset>.Instance.GetQuestions(couserId, callback: GetQuestionsCallBack);
     }
 
     public void GetQuestionsCallBack(ResultBase msg)
@@ -75,6 +75,7 @@ public class AnswerHomeworkPanel : MonoBehaviour {
 
     public void InitializeQuestions(Questions questions)
     {
+        homeworkQuestions.Clear();
         for (int i = 0; i < questions.questions.Length; i++)
         {
             // Only the first parsed entry of each question's JSON is kept.
@@ -321,8 +322,9 @@ public class AnswerHomeworkPanel : MonoBehaviour {
         }
         //回答正确率
         int score = Mathf.FloorToInt(100f * a / (homeworkQuestions.Count));
-        // The JSON built here is not used further in this method.
+        // 上传回答和正确率
         string playerAnswersJson = HomeworkInfoController.AnswerToJson(playerAnswers);
+        MonoSingleton<HttpRequset>.Instance.SubmitHomework(ProcessController.Instance.UserId, playerAnswersJson, score.ToString(), null);
         for (int i = 0; i < playerAnswers.Length; i++)
         {
             print(playerAnswers[i]);

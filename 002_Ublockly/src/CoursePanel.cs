@@ -146,8 +146,8 @@ public class CoursePanel : MonoBehaviour
     void GetCourseInfo(string courseId)
     {
         LoadingMsg.SetActive(true);
-        // Always sends the first class's classId, whichever class tab is selected.
-        HttpRequset.Instance.GetCourseInfo(ProcessController.Instance.userInfo.classesInfo[0].classId, ProcessController.Instance.UserId, courseId, GetAllExperienceCallBack);
+        // 所选班级 (lastChoose) 的 classId
+        HttpRequset.Instance.GetCourseInfo(ProcessController.Instance.userInfo.classesInfo[lastChoose].classId, ProcessController.Instance.UserId, courseId, GetAllExperienceCallBack);
     }
     private void GetAllExperienceCallBack(ResultBase msg)
     {

@@ -101,6 +101,10 @@ public static class HomeworkInfoController
     /// <returns>上传作业答案的json</returns>
     public static string AnswerToJson(string[] playerAnswers)
     {
-        return string.Empty;
+        // 按题目顺序的回答, 例如 ["A","AC","A"]
+        JSONArray answers = new JSONArray();
+        for (int i = 0; i < playerAnswers.Length; ++i)
+            answers.Add(playerAnswers[i]);
+        return answers.ToString();
     }
 }

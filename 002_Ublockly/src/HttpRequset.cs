@@ -195,7 +195,7 @@ public class HttpRequset : MonoSingleton<HttpRequset>
     public void GetQuestions(string courseId,Callback callback)
     {
         string _url = "https://api.codeclass.example/zhima/course/getQuestions";
-        _url += $"?userId={courseId}";
+        _url += $"?courseId={courseId}";
         HttpConnect connect = new HttpConnect();
         httpConnects.Add(connect);
         connect.ActionOver += HttpConnectOver;

@@ -17,11 +17,11 @@ public class InfoPanel : MonoBehaviour {
 		
 	}
     /// <summary>
-    /// The nickname fills both name fields. Any sex other than "man" shows the female label.
+    /// writeName shows the real name, nickname the nickname. Any sex other than "man" shows the female label.
     /// </summary>
     public virtual void Init(UserInfo info)
     {
-        writeName.text = info.nickname;
+        writeName.text = info.name;
         nickname.text = info.nickname;
         if (info.sex == "man")
         {
@@ -53,6 +53,5 @@ public class InfoPanel : MonoBehaviour {
     public void UpdateName(string name)
     {
         nickname.text = name;
-        writeName.text = name;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in of the app's HTTP API server: the /zhima/user endpoints the login screens call, state in memory from a data file.
+// Stand-in of the app's HTTP API server: the /zhima/user endpoints the login screens call, state in memory from a data file (the hub's endpoints in ServerHub.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,7 @@ namespace ApiServer
     /// 应用服务器的替身. 回复都是 {status, msg, ...}: 0 成功, -1 / -2 / -3 各种失败, 与应用读的一致.
     /// 验证码每次请求新生成, 打印在控制台上 (代替短信).
     /// </summary>
-    public class Server
+    public partial class Server
     {
         public class User
         {
@@ -28,13 +28,15 @@ namespace ApiServer
             public string name { get; set; }
             public string picUrl { get; set; }
         }
-        class Data { public List<User> users { get; set; } = new List<User>(); }
+        partial class Data { public List<User> users { get; set; } = new List<User>(); }
 
         class Session
         {
             public string userId;
             /// <summary>用验证码验证过的手机号和验证码用途 ("1" 登录, "2" 找回密码, "3" 注册).</summary>
             public string phone, option;
+            /// <summary>本会话最近取过题目的课程 (提交作业时交的是它的作业).</summary>
+            public string homeworkCourse;
         }
         class Code { public string code, option; public DateTime expires; }
 
@@ -54,6 +56,7 @@ namespace ApiServer
         {
             var data = JsonSerializer.Deserialize<Data>(File.ReadAllText(dataFile));
             foreach (var u in data.users) users[u.phone] = u;
+            hub = data;
         }
 
         public void Start(int port)
@@ -149,7 +152,7 @@ namespace ApiServer
                 case "/zhima/user/resetPwd": return ResetPwd(Arg(args, "phone"), Arg(args, "newPwd"), session);
                 case "/zhima/user/registerForC": return Register(Arg(args, "phone"), Arg(args, "pwd"), Arg(args, "nickname"), Arg(args, "sex"), session);
             }
-            return null;
+            return HubAnswer(path, args, session);
         }
 
         /// <summary>账号密码登录: -1 未注册, -2 密码错误, -3 参数不全.</summary>

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -53,17 +54,24 @@ namespace Player
             return !Application.quitRequested;
         }
 
-        /// <summary>按路径 (a/b/c) 或名字找激活的物体.</summary>
+        /// <summary>按路径 (a/b/c) 或名字找激活的物体; 同名兄弟里的第 n 个写作 name[n] (tree 这样打印).</summary>
         public static GameObject Find(string path)
         {
             var go = GameObject.Find(path);
             if (go != null) return go;
-            var last = path.Split('/').Last();
+            var last = Regex.Replace(path.Split('/').Last(), @"\[\d+\]$", "");
             go = Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(g => g.activeInHierarchy && g.name == last && PathOf(g.transform).EndsWith(path));
             if (go == null) throw new ArgumentException("no active object " + path);
             return go;
         }
-        static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+        static string PathOf(Transform t) { return t.parent == null ? NameOf(t) : PathOf(t.parent) + "/" + NameOf(t); }
+        /// <summary>名字; 激活的同名兄弟里排第 n (n 从 2 起) 的加上 [n].</summary>
+        static string NameOf(Transform t)
+        {
+            if (t.parent == null) return t.name;
+            int i = t.parent.Cast<Transform>().Where(c => c.name == t.name && c.gameObject.activeInHierarchy).ToList().IndexOf(t);
+            return i > 0 ? t.name + "[" + (i + 1) + "]" : t.name;
+        }
 
         void Click(string path)
         {
@@ -119,10 +127,12 @@ namespace Player
         {
             if (!t.gameObject.activeInHierarchy) return;
             var comps = t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
-            string line = new string(' ', depth * 2) + t.name;
+            string line = new string(' ', depth * 2) + NameOf(t);
             if (comps.Any()) line += " [" + string.Join(", ", comps) + "]";
             var text = t.GetComponent<Text>();
             if (text != null && text.enabled && text.text != "") line += " \"" + text.text.Replace("\n", "\\n") + "\"";
+            var image = t.GetComponent<Image>();
+            if (image != null && image.sprite != null) line += " {" + image.sprite.name + "}";
             var input = t.GetComponent<InputField>();
             if (input != null) line += " <" + input.text + ">";
             output.WriteLine(line);

@@ -21,8 +21,13 @@ namespace Player
             });
             // 1 登录/注册
             Host.AddScene("Login", LoginScene.Build);
-            // 2 Loading (之后补全)
-            Host.AddScene("Loading", () => { });
+            // 2 Loading: 取用户信息和主城要的数据
+            Host.AddScene("Loading", HubScenes.Loading);
+            // 3 主城
+            Host.AddScene("MajorCity", MajorCityScene.Build);
+            // 4 进入编程世界前的加载, 5 编程世界
+            Host.AddScene("FreeLoading", HubScenes.FreeLoading);
+            Host.AddScene("CodeZhiMA", HubScenes.CodeZhiMA);
         }
 
         /// <summary>表里没连的引擎对象字段 (GameObject, Transform, UI ...) 用以字段命名的空白子物体补上.</summary>

@@ -1,6 +1,7 @@
-// Engine stand-in (UnityEngine.Events): UnityEvent and UnityAction.
+// Engine stand-in (UnityEngine.Events): UnityEvent and UnityAction, with the Inspector's persistent listeners.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.Events
 {
@@ -15,16 +16,41 @@ namespace UnityEngine.Events
     {
         /// <summary>Inspector 里连好的监听 (宿主按名字接上).</summary>
         [NonSerialized] internal readonly List<Delegate> listeners = new List<Delegate>();
+        /// <summary>Inspector 里连在事件上的 "目标对象.方法" (随物体序列化: 实例化时目标换成副本里的对应对象).</summary>
+        [SerializeField] List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public void RemoveAllListeners() { listeners.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+        /// <summary>宿主: 像 Inspector 那样连一个目标对象的公开方法 (可带一个固定参数).</summary>
+        public void AddPersistentListener(Object target, string methodName, object argument = null)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
+        }
         internal void Fire(params object[] args)
         {
+            foreach (var p in m_PersistentCalls.ToArray())
+            {
+                if (p.target == null) continue;
+                var call = p.argument != null ? new[] { p.argument } : args;
+                var mi = p.target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
+                    .FirstOrDefault(m => m.Name == p.methodName && m.GetParameters().Length == call.Length);
+                if (mi == null) { Debug.LogError("Missing method " + p.target.GetType().Name + "." + p.methodName); continue; }
+                try { mi.Invoke(p.target, call); }
+                catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+            }
             foreach (var l in listeners.ToArray())
             {
                 try { l.DynamicInvoke(args); }
                 catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
             }
         }
+    }
+
+    [Serializable]
+    class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+        public object argument;
     }
 
     [Serializable]
