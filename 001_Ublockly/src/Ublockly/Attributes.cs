@@ -25,7 +25,9 @@ namespace Ublockly
             /// <summary>
             /// 两端都可以执行
             /// </summary>
-            SERVER_AND_CLIENT
+            SERVER_AND_CLIENT,
+            Server_Only = SERVER, Client = CLIENT, Both = SERVER_AND_CLIENT,
+            Game, Always, Dorvilia, Work, InScene, GameRunning, Action, ExecuteOnlyOnRoot, ROS, Main, Editor, Common, game, Safe, Runtime
         }
         public enum BlockInputType
         {
@@ -36,7 +38,10 @@ namespace Ublockly
         {
             FollowSub,
             No,
-            Yes
+            Yes,
+            NotCrossFrame = No, NotCross = No, CrossFrame = Yes, Cross = Yes,
+            Both, MultiFrame, runtimeframe, all, SenseBlock, AllFrame, scene, Json, Global, Visual, LuaScript, UpdateFrame,
+            SingleFrame, EveryFrame, OPTIONS, Control, Pc, LAYOUT, CSharp
         }
         /// <summary>
         /// 决定该功能块跨帧时（yield）需要拷贝（Instantiate）的玩法逻辑。默认软件会自动推断。开发者也可人为进行调整
@@ -84,8 +89,11 @@ namespace Ublockly
         public string Mutator=null;
         
         public bool Entry=false;
-        public BlockAttribute(CrossFrameType cft){
-            CrossFrame=cft;
+        public BlockAttribute(CrossFrameType crossFrameType = CrossFrameType.FollowSub){
+            CrossFrame=crossFrameType;
+        }
+        public BlockAttribute(CrossFrameType[] crossFrameType){
+            CrossFrame=crossFrameType[0];
         }
     }
 
@@ -106,7 +114,18 @@ namespace Ublockly
         {
             Normal,
             DropDown,
-            CustomOptions
+            CustomOptions,
+            Dropdown = DropDown, SELECT = DropDown, OnlyDropdown = DropDown, DropDownMenu = DropDown, DropdownMenu = DropDown,
+            InputFieldDropdown = DropDown, DropdownField = DropDown, DROPDOWN = DropDown, DYNAMIC_FIELD = CustomOptions
+        }
+        /// <summary>
+        /// 字段的种类 (写在 order 的位置上)
+        /// </summary>
+        public enum FieldType
+        {
+            FIELD_INPUT,
+            FIELD_DROPDOWN,
+            STATEMENT
         }
         public InputFieldControl Control=InputFieldControl.Normal;
         /// <summary>
@@ -125,9 +144,13 @@ namespace Ublockly
         /// Dynamic 类型的输入端口：无意义，需要使用和-1一样的 DynamicAddOnDynamicArgumentsChanged
         /// </param>
         /// <param name="order"></param>
-        public BlockFieldAttribute(string name ,int order){
+        public BlockFieldAttribute([System.Runtime.CompilerServices.CallerMemberName] string name = null ,int order = 0){
             this.Name=name;
             this.Order=order;
+        }
+        public BlockFieldAttribute(string name, FieldType type){
+            this.Name=name;
+            if (type == FieldType.FIELD_DROPDOWN) Control=InputFieldControl.DropDown;
         }
     }
     /// <summary>

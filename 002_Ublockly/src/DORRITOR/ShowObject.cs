@@ -7,7 +7,7 @@ using DORRITOR.Runtime;
 namespace DORRITOR
 {
     [Serializable]
-    [Block(Category = "Events", PreviousConnection = "null", nextStatement = "null", InputInline = false, BackGroundColor = 180, env = ExecuteEnvironment.CLIENT)]
+    [Block(Category = "Events", PreviousConnection = "null", nextStatement = "null", InputInline = false, BackGroundColor = 180, env = BlockAttribute.ExecuteEnvironment.CLIENT)]
     public class ShowObject : Command
     {
         public override bool RunInternal(GameObject go, UBlockBehaviour ubb)

@@ -7,7 +7,7 @@ using DORRITOR.Runtime;
 namespace DORRITOR
 {
     [Serializable]
-    [Block(Category = "Actions", env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.OPTIONS, BackGroundColor = 180)]
+    [Block(Category = "Actions", env = BlockAttribute.ExecuteEnvironment.CLIENT, CrossFrame = BlockAttribute.CrossFrameType.OPTIONS, BackGroundColor = 180)]
     public class SpeakBubble : Command
     {
         [SerializeField]

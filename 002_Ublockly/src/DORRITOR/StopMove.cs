@@ -6,7 +6,7 @@ using DORRITOR.Runtime;
 namespace DORRITOR
 {
     [Serializable]
-    [Block(Category = "Actions", env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.OPTIONS, BackGroundColor = 15)]
+    [Block(Category = "Actions", env = BlockAttribute.ExecuteEnvironment.CLIENT, CrossFrame = BlockAttribute.CrossFrameType.OPTIONS, BackGroundColor = 15)]
     class StopMove : Command
     {
 

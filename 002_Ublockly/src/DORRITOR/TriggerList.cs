@@ -5,7 +5,7 @@ using System;
 namespace DORRITOR
 {
     [Serializable]
-    [Block(PreviousConnection = null, nextStatement = null, env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.LAYOUT, BackGroundColor = 90)]
+    [Block(PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.CLIENT, CrossFrame = BlockAttribute.CrossFrameType.LAYOUT, BackGroundColor = 90)]
     public class TriggerList : InputValue<string>
     {
         [SerializeField]

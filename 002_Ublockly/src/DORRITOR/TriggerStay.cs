@@ -6,7 +6,7 @@ using DORRITOR.Runtime;
 namespace DORRITOR
 {
     [Serializable]
-    [Block(Entry = true, PreviousConnection = null, nextStatement = "null", env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.OPTIONS, BackGroundColor = 90)]
+    [Block(Entry = true, PreviousConnection = null, nextStatement = "null", env = BlockAttribute.ExecuteEnvironment.CLIENT, CrossFrame = BlockAttribute.CrossFrameType.OPTIONS, BackGroundColor = 90)]
     public class TriggerStay : Command
     {
         [SerializeField]

@@ -10,7 +10,7 @@ using DORRITOR.Runtime;
 namespace DORRITOR
 {
     [Serializable]
-    [Block(BlockOrder = 4, Category = "Cal", env = ExecuteEnvironment.CLIENT, CrossFrameType = CrossFrameType.OPTIONS)]
+    [Block(BlockOrder = 4, Category = "Cal", env = BlockAttribute.ExecuteEnvironment.CLIENT, CrossFrame = BlockAttribute.CrossFrameType.OPTIONS)]
     public class While : Command
     {
         [NonSerialized]

@@ -39,6 +39,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
+            Screen.Reset();
             Scenes.Clear();
             SceneBuilt = null;
         }

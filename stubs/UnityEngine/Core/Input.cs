@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): Input read from what the host sets (keys, mouse, axes); no device.
+// Engine stand-in (UnityEngine): Input read from what the host sets (keys, mouse, axes, touches); no device.
 using System;
 using System.Collections.Generic;
 
@@ -22,6 +22,7 @@ namespace UnityEngine
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static Touch[] touchList = new Touch[0];
         public static Vector3 mousePosition { get; set; }
         public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
@@ -34,9 +35,14 @@ namespace UnityEngine
             if (!pressed && held.Remove(key)) up.Add(key);
         }
         public static void SetAxis(string name, float value) { axes[name] = value; }
+        /// <summary>屏幕上现在的触摸 (一直保持到下次设置).</summary>
+        public static void SetTouches(params Touch[] touches) { touchList = touches; }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
 
+        public static int touchCount { get { return touchList.Length; } }
+        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
+        public static Touch GetTouch(int index) { return touchList[index]; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }

@@ -76,7 +76,7 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    public class ParticleSystem : Component
+    public partial class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
         public bool isStopped { get { return !isPlaying; } }
@@ -88,7 +88,7 @@ namespace UnityEngine
         public void Clear() { }
     }
 
-    public class Camera : Behaviour
+    public partial class Camera : Behaviour
     {
         public static Camera main { get { return FindObjectOfType<Camera>(); } }
         public float fieldOfView { get; set; } = 60f;

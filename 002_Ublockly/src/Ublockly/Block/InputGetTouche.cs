@@ -6,7 +6,7 @@ namespace Ublockly.Block
     /// <summary>
     /// 触控 获取指定Touch对象
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, ShowdowBlocksXML = "<value name=\"touchId\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>")]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, ShowdowBlocksXML = "<value name=\"touchId\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>")]
     [Serializable]
     public class InputGetTouche : InputValue<Touch>
     {
@@ -35,7 +35,7 @@ namespace Ublockly.Block
     /// <summary>
     /// InputVar.
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
     [Serializable]
     public class InputTouchCount : InputValue<float>
     {
@@ -53,7 +53,7 @@ namespace Ublockly.Block
     /// <summary>
     /// InputVar.
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
     [Serializable]
     public class InputTouches : InputValue<Touch[]>
     {
@@ -73,7 +73,7 @@ namespace Ublockly.Block
     /// <summary>
     /// InputVar.
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
     [Serializable]
     public class TouchDeltaPosition : InputValue<Vector2>
     {
@@ -104,7 +104,7 @@ namespace Ublockly.Block
     /// <summary>
     /// InputVar.
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
     [Serializable]
     public class InputFingerId : InputValue<float>
     {
@@ -135,7 +135,7 @@ namespace Ublockly.Block
     /// <summary>
     /// InputVar.
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
     [Serializable]
     public class TouchMoved : InputValue<bool>
     {
@@ -166,7 +166,7 @@ namespace Ublockly.Block
     /// <summary>
     /// InputVar.
     /// </summary>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Category = "Mobile", PreviousConnection = null, nextStatement = null, env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot)]
     [Serializable]
     public class TouchPosition : InputValue<Vector2>
     {

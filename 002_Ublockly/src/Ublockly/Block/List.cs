@@ -10,7 +10,7 @@ namespace Ublockly.Block
     /// Block thats represents list .
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 1, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 1, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
     [Serializable]
     public class NewList<T> : InputValue<List<T>>
     {
@@ -32,7 +32,7 @@ namespace Ublockly.Block
     /// 列表）处理 取出列表中指定位置的元素
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 100, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, ShowdowBlocksXML =
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 100, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, ShowdowBlocksXML =
     "<value name=\"position\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>", PreviousConnection = null, nextStatement = null)]
     [Serializable]
     public class ListGetAtPos<T> : InputValue<T>
@@ -90,7 +90,7 @@ namespace Ublockly.Block
     /// 列表）处理 替换列表中指定位置的元素
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 40, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null", ShowdowBlocksXML =
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 40, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null", ShowdowBlocksXML =
     "<value name=\"position\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>")]
     [Serializable]
     public class ListReplaceAtPos<T> : Command
@@ -173,7 +173,7 @@ namespace Ublockly.Block
     /// 移除列表中的指定元素
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 60, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null")]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 60, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null")]
     [Serializable]
     public class ListRemoveTarget<T> : Command
     {
@@ -232,7 +232,7 @@ namespace Ublockly.Block
     /// 列表）处理 列表中指定位置移除元素
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 50, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null", ShowdowBlocksXML =
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 50, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null", ShowdowBlocksXML =
     "<value name=\"position\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>")]
     [Serializable]
     public class ListDelAtPos<T> : Command
@@ -286,7 +286,7 @@ namespace Ublockly.Block
     /// 反转列表中指定范围的元素
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 70, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null", ShowdowBlocksXML =
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 70, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null", ShowdowBlocksXML =
     "<value name=\"start\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>" +
     "<value name =\"count\"><shadow type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value>")]
     [Serializable]
@@ -363,7 +363,7 @@ namespace Ublockly.Block
     /// 修改列表元素
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 80, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null")]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 80, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null")]
     [Serializable]
     public class ListReverse<T> : Command
     {
@@ -403,7 +403,7 @@ namespace Ublockly.Block
     /// 列表的空处理
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Disabled = true, BlockOrder = 160, Category = "", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null")]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Disabled = true, BlockOrder = 160, Category = "", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = "null", nextStatement = "null")]
     [Serializable]
     public class ListTrimExcess<T> : Command
     {
@@ -443,7 +443,7 @@ namespace Ublockly.Block
     /// 转为数组
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 150, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 150, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
     [Serializable]
     public class ListToArray<T> : InputValue<T[]>
     {
@@ -482,7 +482,7 @@ namespace Ublockly.Block
     /// 转为字符串
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, Disabled = true, BlockOrder = 170, Category = "", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, Disabled = true, BlockOrder = 170, Category = "", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
     [Serializable]
     public class ListToString<T> : InputValue<string>
     {
@@ -522,7 +522,7 @@ namespace Ublockly.Block
     /// 列表）处理 取出列表长度
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 90, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 90, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, PreviousConnection = null, nextStatement = null)]
     [Serializable]
     public class ListLength<T> : InputValue<float>
     {
@@ -560,7 +560,7 @@ namespace Ublockly.Block
     /// 查找元素在列表中的位置
     /// </summary>
     /// <typeparam name="T">list</typeparam>
-    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 120, Category = "Collection/List", env: BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, AutoGenerated = true)]
+    [Block(BlockAttribute.CrossFrameType.AllFrame, BlockOrder = 120, Category = "Collection/List", env = BlockAttribute.ExecuteEnvironment.ExecuteOnlyOnRoot, AutoGenerated = true)]
     [Serializable]
     public class ListIndexOf<T> : InputValue<float>, IDynamicArguments
     {
