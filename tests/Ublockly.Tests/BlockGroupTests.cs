@@ -1,0 +1,153 @@
+using System.Collections.Generic;
+using Ublockly;
+using UnityEngine;
+using Xunit;
+using static Ublockly.Tests.X;
+
+namespace Ublockly.Tests
+{
+    /// <summary>002 的积木, 每组一段程序: Blockly XML 经 BlockLogicBuilder 构建, 在播放循环里跑, 检查算出的值.</summary>
+    public class BlockGroupTests
+    {
+        static void Near(Vector3 expected, object actual) { Assert.True(Vector3.Distance(expected, (Vector3)actual) < 1e-3f, expected + " != " + actual); }
+        static string Op(string type, string a, string o, string b) { return B(type, V("A", a), F("O", o), V("B", b)); }
+
+        [Fact]
+        public void LiteralsAndMath()
+        {
+            Host.Reset();
+            var db = Run(new GameObject("a"), OnStart(
+                Set("pow", Op("BinaryMathematical", Num(3), "^", Num(2))),
+                Set("root", B("UnaryMathematical", F("O", "Sqrt"), V("A", Num(16)))),
+                Set("clamp", B("NumberClamp", V("value", Num(15)), V("min", Num(0)), V("max", Num(10)))),
+                Set("rand", B("RandomInt", V("a", Num(4)), V("b", Num(5)))),
+                Set("randIn", B("RandomIntInclude", V("a", Num(7)), V("b", Num(7)))),
+                Set("pi", B("MathematicalConstant", F("O", "PI"))),
+                Set("judge", B("LogicMathematical", V("A", Op("JudgeMathematical", Num(2), ">", Num(1))), F("O", "&&"),
+                    V("B", B("InputNot", V("value", B("InputIsNull", V("value", Str("x"))))))))), 2,
+                ("pow", Flt), ("root", Flt), ("clamp", Flt), ("rand", Flt), ("randIn", Flt), ("pi", Flt), ("judge", Bln));
+            Assert.Equal(9f, db.GetVariableValue("pow"));
+            Assert.Equal(4f, db.GetVariableValue("root"));
+            Assert.Equal(10f, db.GetVariableValue("clamp"));
+            Assert.Equal(4f, db.GetVariableValue("rand"));
+            Assert.Equal(7f, db.GetVariableValue("randIn"));
+            Assert.Equal(Mathf.PI, db.GetVariableValue("pi"));
+            Assert.Equal(true, db.GetVariableValue("judge"));
+        }
+    
+        [Fact]
+        public void VectorsAndQuaternions()
+        {
+            Host.Reset();
+            var go = new GameObject("a");
+            go.transform.position = new Vector3(5, 0, 0);
+            go.transform.rotation = Quaternion.Euler(0, 90, 0);
+            string turn = B("EulerToQuaternion", V("euler", Vec3(0, 90, 0)));
+            var db = Run(go, OnStart(
+                Set("rot", B("RotateVector3", V("a", Vec3(1, 0, 0)), V("b", B("AddTwoQuaternion", V("a", turn), V("b", B("QuaternionIdentity")))))),
+                Set("center", B("Vector3CenterPoint", V("a", Vec3(0, 0, 0)), V("b", Vec3(2, 4, 6)))),
+                Set("dist", B("Vector3Distance", V("a", Vec3(0, 0, 0)), V("b", Vec3(3, 4, 0)))),
+                Set("y", B("Vector3GetValue", V("a", B("AddTwoVector3", V("a", Vec3(1, 2, 3)), V("b", Vec3(1, 1, 1)))), F("O", "y"))),
+                Set("world", B("AxisTransform", F("O", "L->W_PRS"), V("POINT", Vec3(1, 0, 0)))),
+                Set("look", B("GetRotationEuler", V("rotation", B("GetLookAtEuler", V("targetPos", Vec3(5, 0, 7)))))),
+                Set("v2", B("Vector2Distance", V("a", B("MultipliesVector2andFloat", V("a", Vec2(1, 1)), V("b", Num(3)))), V("b", Vec2(0, -1))))), 2,
+                ("rot", V3), ("center", V3), ("dist", Flt), ("y", Flt), ("world", V3), ("look", V3), ("v2", Flt));
+            Near(new Vector3(0, 0, -1), db.GetVariableValue("rot"));
+            Near(new Vector3(1, 2, 3), db.GetVariableValue("center"));
+            Assert.Equal(5f, (float)db.GetVariableValue("dist"), 4);
+            Assert.Equal(3f, db.GetVariableValue("y"));
+            Near(new Vector3(5, 0, -1), db.GetVariableValue("world"));
+            Near(new Vector3(0, 0, 0), db.GetVariableValue("look"));
+            Assert.Equal(5f, (float)db.GetVariableValue("v2"), 4);
+        }
+    
+        [Fact]
+        public void Lists()
+        {
+            Host.Reset();
+            const string f = "System.Single";
+            string l = Var("l");
+            var db = Run(new GameObject("a"), OnStart(
+                Set("l", B("NewList`1")),
+                B("ListAdd`1", G(f), V("TList", l), V("A", Num(3))),
+                B("ListAdd`1", G(f), V("TList", l), V("A", Num(1))),
+                B("ListAddAtPos`1", G(f), V("TList", l), V("position", Num(1)), V("value", Num(5))),
+                B("ListAddRange`1", G(f), V("TList", l), V("TList2", B("ListCopy`1", G(f), V("TList", l)))),
+                B("ListReplaceAtPos`1", G(f), V("TList", l), V("position", Num(3)), V("value", Num(2))),
+                B("ListReverse`1", G(f), V("TList", l)),
+                Set("idx", B("ListIndexOf`1", G(f), V("TList", l), V("A", Num(3)), F("timesFlag", "lastTime"))),
+                Set("cnt", B("ListCount`1", G(f), V("A", Num(5)), V("TList", l))),
+                B("ListDelAtPos`1", G(f), V("TList", l), V("position", Num(1))),
+                B("ListRemoveTarget`1", G(f), V("TList", l), V("target", Num(5))),
+                Set("first", B("ListGetAtPos`1", V("TList", l), V("position", Num(1)))),
+                Set("has", B("ListContains`1", G(f), V("TList", l), V("A", Num(3)))),
+                Set("len", B("ListLength`1", G(f), V("TList", l)))), 2,
+                ("l", "System.Collections.Generic.List`1[System.Single]"), ("idx", Flt), ("cnt", Flt), ("first", Flt), ("has", Bln), ("len", Flt));
+            // [5,3,1] 加上自己的副本, 第 3 个换成 2, 反过来: [1,3,5,2,3,5]; 去掉第 1 个和第一个 5
+            Assert.Equal(5f, db.GetVariableValue("idx"));
+            Assert.Equal(2f, db.GetVariableValue("cnt"));
+            Assert.Equal(new List<float> { 3, 2, 3, 5 }, db.GetVariableValue("l"));
+            Assert.Equal(3f, db.GetVariableValue("first"));
+            Assert.Equal(true, db.GetVariableValue("has"));
+            Assert.Equal(4f, db.GetVariableValue("len"));
+        }
+    
+        [Fact]
+        public void Arrays()
+        {
+            Host.Reset();
+            const string f = "System.Single";
+            string a = Var("a");
+            var db = Run(new GameObject("a"), OnStart(
+                Set("a", B("NewArray`1", V("COUNT", Num(3)))),
+                B("SetArrayAt`1", G(f), V("T", a), V("position", Num(1)), V("Value", Num(7))),
+                B("SetArrayAt`1", G(f), V("T", a), V("position", Num(5)), V("Value", Num(9))),
+                Set("copy", B("ArrayCopy`1", V("array", a))),
+                Set("list", B("ArrayToList`1", V("TArray", a))),
+                B("CleanArray`1", G(f), V("array", a)),
+                Set("at", B("ArrayAt`1", V("ARRAY", Var("copy")), V("position", Num(3)))),
+                Set("len", B("ArrayLength`1", G(f), V("ARRAY", a)))), 2,
+                ("a", "System.Single[]"), ("copy", "System.Single[]"), ("list", "System.Collections.Generic.List`1[System.Single]"), ("at", Flt), ("len", Flt));
+            Assert.Equal(new float[3], db.GetVariableValue("a"));
+            Assert.Equal(new List<float> { 7, 0, 9 }, db.GetVariableValue("list"));
+            Assert.Equal(9f, db.GetVariableValue("at"));
+            Assert.Equal(3f, db.GetVariableValue("len"));
+        }
+    
+        [Fact]
+        public void StringsAndOutput()
+        {
+            Host.Reset();
+            var go = new GameObject("a");
+            var text = go.AddComponent<UnityEngine.UI.Text>();
+            text.text = "two\nlines";
+            var logs = new List<string>();
+            Application.LogCallback onLog = (c, st, t) => logs.Add(c);
+            Application.logMessageReceived += onLog;
+            var db = Run(go, OnStart(
+                Set("s", B("StringContact", V("A", Str("ab")), V("B", B("NumberToString", V("a", Num(3)))))),
+                Set("sub", B("StringUpper", V("A", B("StringSub", V("A", Str("hello world")), V("start", Num(7)), V("end", Num(5)))))),
+                Set("rep", B("StringReplaceByPos", V("A", B("StringRemove", V("A", Str("cabcd")), V("start", Num(3)), V("end", Num(2)))), V("start", Num(1)), V("B", Str("b")))),
+                Set("parts", B("StringSplit", V("A", Str("x,y")), V("B", Str(",")))),
+                Set("n", B("StringToNumber", V("a", B("ToString", V("VALUE", Num(2.5f)))))),
+                Set("starts", B("StringStartsWith", V("STRING", Var("s")), V("STARTS", Str("ab")))),
+                B("DebugLog", V("value", Var("s"))),
+                B("SetGameObjectTextFont", V("gameobject", Self()), V("font", Var("font"))),
+                Set("h", B("GetGameObjectTextHeightWidth", V("gameobject", Self()), F("O", "height")))), 0,
+                ("s", Txt), ("sub", Txt), ("rep", Txt), ("parts", "System.String[]"), ("n", Flt), ("starts", Bln), ("font", "UnityEngine.Font"), ("h", Flt));
+            var font = new Font();
+            db.SetVariableValue("font", font);
+            Host.Step(2);
+            Application.logMessageReceived -= onLog;
+            Assert.Equal("ab3", db.GetVariableValue("s"));
+            Assert.Equal("WORLD", db.GetVariableValue("sub"));
+            Assert.Equal("bad", db.GetVariableValue("rep"));
+            Assert.Equal(new[] { "x", "y" }, db.GetVariableValue("parts"));
+            Assert.Equal(2.5f, db.GetVariableValue("n"));
+            Assert.Equal(true, db.GetVariableValue("starts"));
+            Assert.Contains(logs, m => m.StartsWith("ab3\n"));
+            Assert.Same(font, text.font);
+            Assert.Equal(text.preferredHeight, db.GetVariableValue("h"));
+        }
+    }
+}
