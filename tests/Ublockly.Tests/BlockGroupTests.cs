@@ -149,5 +149,109 @@ namespace Ublockly.Tests
             Assert.Same(font, text.font);
             Assert.Equal(text.preferredHeight, db.GetVariableValue("h"));
         }
+    
+        static string Date(int y, int mo, int d, int h, int mi, int sec)
+        {
+            return B("DateInput", V("Year", Num(y)), V("Month", Num(mo)), V("Day", Num(d)), V("Hour", Num(h)), V("Minute", Num(mi)), V("Second", Num(sec)));
+        }
+
+        [Fact]
+        public void DateAndTime()
+        {
+            Host.Reset();
+            Host.Step(3);
+            string d1 = Date(2024, 3, 1, 13, 5, 0), d2 = Date(2024, 2, 28, 13, 5, 0);
+            var db = Run(new GameObject("a"), OnStart(
+                Set("days", B("DateArithmetic", V("A", d1), F("B", "day"), V("C", d2))),
+                Set("later", B("DateCompare", V("A", d1), F("B", ">"), V("C", d2))),
+                Set("text", B("DateFormat", V("A", d1), F("B", "24"))),
+                Set("month", B("GetDateByField", V("A", d1), F("B", "Month"))),
+                Set("drift", B("DateArithmetic", V("A", B("DateTimeNow")), F("B", "second"), V("C", B("MilsecToDateime", V("A", B("CurrentMilsec")))))),
+                B("SetTimeScale", V("value", Num(0.5f))),
+                Set("dt", B("DeltaTime")),
+                Set("frame", B("TimeFrameCount"))), 2,
+                ("days", Flt), ("later", Bln), ("text", Txt), ("month", Flt), ("drift", Flt), ("dt", Flt), ("frame", Flt));
+            Assert.Equal(2f, db.GetVariableValue("days"));
+            Assert.Equal(true, db.GetVariableValue("later"));
+            Assert.Equal("2024-03-01 13:05:00", db.GetVariableValue("text"));
+            Assert.Equal(3f, db.GetVariableValue("month"));
+            Assert.InRange((float)db.GetVariableValue("drift"), -1f, 1f);
+            Assert.Equal(Time.Step * 0.5f, db.GetVariableValue("dt"));
+            Assert.Equal(3f, db.GetVariableValue("frame"));
+        }
+    
+        /// <summary>root 在 (1,2,3), 转 90 度, 放大 2 倍; 子物体 kid (标签 Player) 和 kid2.</summary>
+        static GameObject Root()
+        {
+            var root = new GameObject("root");
+            root.transform.position = new Vector3(1, 2, 3);
+            root.transform.rotation = Quaternion.Euler(0, 90, 0);
+            root.transform.localScale = new Vector3(2, 2, 2);
+            var kid = new GameObject("kid") { tag = "Player" };
+            kid.transform.SetParent(root.transform, false);
+            kid.transform.localPosition = new Vector3(0, 0, 1);
+            new GameObject("kid2").transform.SetParent(root.transform, false);
+            return root;
+        }
+        static string Name(string go) { return B("GetGameObjectName", V("gameobject", go)); }
+
+        [Fact]
+        public void ReadingGameObjects()
+        {
+            Host.Reset();
+            var db = Run(Root(), OnStart(
+                Set("child", Name(B("FindGameObjectByParent", V("gameobject", Self()), V("name", Str("kid"))))),
+                Set("tagged", Name(B("FindGameObjectWithTag", V("tag", Str("Player"))))),
+                Set("byId", B("InputIs", V("valuea", B("FindGameObjectWithID", V("id", B("GetGameObjectID", V("gameobject", Find("kid")))))), V("valueb", Find("kid")))),
+                Set("index", B("GetGameObjectIndex", V("gameobject", Find("kid2")))),
+                Set("active", B("GetGameObjectActive", V("gameobject", Self()))),
+                Set("y", B("Get3DPositionXYZ", V("gameobject", Self()), F("O", "y"))),
+                Set("ey", B("Get3DEulerXYZ", V("gameobject", Self()), F("O", "y"))),
+                Set("sz", B("GetGameObjectScale", V("gameobject", Self()), F("O", "z"))),
+                Set("fwd", B("TransformForward", V("transform", B("SelfTransform")))),
+                Set("right", B("GetGameObjectAxis", V("gameobject", Self()), F("O", "red"))),
+                Set("kidPos", B("TransformPosition", V("transform", B("GetTransform", V("gameobject", Find("kid")))))),
+                Set("owner", Name(B("GetOwnerGameObject", V("OBJECT", B("SelfTransform")))))), 2,
+                ("child", Txt), ("tagged", Txt), ("byId", Bln), ("index", Flt), ("active", Bln), ("y", Flt), ("ey", Flt), ("sz", Flt),
+                ("fwd", V3), ("right", V3), ("kidPos", V3), ("owner", Txt));
+            Assert.Equal("kid", db.GetVariableValue("child"));
+            Assert.Equal("kid", db.GetVariableValue("tagged"));
+            Assert.Equal(true, db.GetVariableValue("byId"));
+            Assert.Equal(2f, db.GetVariableValue("index"));
+            Assert.Equal(true, db.GetVariableValue("active"));
+            Assert.Equal(2f, db.GetVariableValue("y"));
+            Assert.Equal(90f, (float)db.GetVariableValue("ey"), 3);
+            Assert.Equal(2f, db.GetVariableValue("sz"));
+            Near(new Vector3(1, 0, 0), db.GetVariableValue("fwd"));
+            Near(new Vector3(0, 0, -1), db.GetVariableValue("right"));
+            Near(new Vector3(3, 2, 3), db.GetVariableValue("kidPos"));
+            Assert.Equal("root", db.GetVariableValue("owner"));
+        }
+    
+        static string Coord(string c) { return B("InputCoordinateSystem", F("coordinate", c)); }
+
+        [Fact]
+        public void MoveRotateAndScale3D()
+        {
+            Host.Reset();
+            var other = new GameObject("other");
+            var go = new GameObject("m");
+            Run(go, OnStart(
+                B("SetGameObjectPos", V("gameobject", Self()), V("pos", Vec3(1, 0, 0))),
+                B("Locate", V("LOCAL", Coord("world")), V("LOCATION", Vec3(0, 2, 0))),
+                B("SetTransformPosXYZ", V("gameObject", Self()), V("value", Num(5)), F("O", "z")),
+                B("SetRotate", V("LOCAL", Coord("self")), V("EULER", Vec3(0, 90, 0))),
+                B("Rotate", V("LOCAL", Coord("world")), V("EULER", Vec3(0, 90, 0))),
+                B("MoveTowardsByRotation", V("gameobject", Self()), V("quaternion", B("QuaternionIdentity")), V("speed", Num(100))),
+                B("SetGameObjectScaleXYZ", V("gameobject", Self()), V("value", Num(3)), F("O", "y")),
+                B("SetGameObjectScale", V("gameobject", Find("other")), V("vector3", Vec3(4, 4, 4))),
+                B("GameObjectLookAt", V("gameobject", Find("other")), V("position", Vec3(10, 0, 0)))), 2);
+            // 转到 180 度后沿自己的前方 (世界 -z) 走 100 * 0.02
+            Near(new Vector3(1, 2, 3), go.transform.position);
+            Assert.Equal(180f, go.transform.eulerAngles.y, 3);
+            Near(new Vector3(1, 3, 1), go.transform.localScale);
+            Near(new Vector3(4, 4, 4), other.transform.localScale);
+            Near(new Vector3(0, 90, 0), other.transform.eulerAngles);
+        }
     }
 }
