@@ -253,5 +253,64 @@ namespace Ublockly.Tests
             Near(new Vector3(4, 4, 4), other.transform.localScale);
             Near(new Vector3(0, 90, 0), other.transform.eulerAngles);
         }
+    
+        [Fact]
+        public void ChangingGameObjects()
+        {
+            Host.Reset();
+            var go = new GameObject("m");
+            var a = new GameObject("a");
+            var b = new GameObject("b");
+            new GameObject("c").transform.SetParent(a.transform);
+            // 另一段逻辑: 加到物体上后把它移到 (7,7,7)
+            var moving = ScriptableObject.CreateInstance<Logic>();
+            var st = ScriptableObject.CreateInstance<State>();
+            moving.AddState(st);
+            st.stateBase = UblocklyEditor.BlockLogicBuilder.BuildStateBase(OnStart(B("SetGameObjectPos", V("gameobject", Self()), V("pos", Vec3(7, 7, 7)))), moving);
+            var db = BlockRuntimeTests.Load(go, OnStart(
+                B("AddComponent", V("gameobj", Find("a")), V("TypeFullName", Str("UnityEngine.AudioSource"))),
+                B("AddUBlocklyLogicToGameObject", V("gameobj", Find("b")), V("logicFileName", Str("Logics/Enemy"))),
+                B("AddUBlocklyBehaver", V("Logic", Var("lg"))),
+                B("SetGameObjectParentTo", V("gameobj", Find("b")), V("gameobj2", Find("a"))),
+                B("SetGameObjectIndex", V("gameobject", Find("b")), V("number", Num(1))),
+                B("SetGameObjectTag", V("gameobj", Find("b")), V("tag", Str("Player"))),
+                B("SetGameObjectLayer", V("gameobject", Find("b")), V("name", Str("Water"))),
+                B("SetGameObjectActive", V("gameobject", Find("a")), V("b", Bool(false)))), ("lg", "Ublockly.Logic"));
+            db.SetVariableValue("lg", moving);
+            Host.Step(3);
+            Assert.NotNull(a.GetComponent<AudioSource>());
+            Assert.Same(Resources.Load<Logic>("Logics/Enemy"), b.GetComponent<DynamicUBlockBehaviour>().logic);
+            Near(new Vector3(7, 7, 7), go.transform.position);
+            Assert.Same(b.transform, a.transform.GetChild(0));
+            Assert.Equal("Player", b.tag);
+            Assert.Equal(4, b.layer);
+            Assert.False(a.activeSelf);
+        }
+    
+        [Fact]
+        public void Transform2D()
+        {
+            Host.Reset();
+            var go = new GameObject("p");
+            var db = Run(go, OnStart(
+                B("SetGameObjectV2Pos", V("gameobject", Self()), V("pos", Vec2(2, 0))),
+                B("TurnToEluer2D", V("value", Num(90))),
+                B("MoveGameObject2DForward", V("speed", Num(50)), F("O", "forward")),
+                B("RotateLeft2D", V("value", Num(120))),
+                B("RotateRight2D", V("value", Num(30))),
+                B("MoveGameObject2D", V("gameobject", Self()), V("speed", Num(100)), F("O", "up")),
+                B("Vector2MoveTowards", V("position", Vec2(2, 10)), V("speed", Num(50))),
+                B("TurnToPositionV2", V("gameobject", Self()), V("position", Vec2(3, 1))),
+                B("SetGameObjectScale2D", V("gameobject", Self()), V("vector2", Vec2(2, 3))),
+                Set("pos", B("GetTransformPosV2", V("gameobject", Self()))),
+                Set("x", B("Get2DPositionXY", V("gameobject", Self()), F("O", "x"))),
+                Set("z", B("Get2DEulerZ", V("gameobject", Self())))), 2,
+                ("pos", "UnityEngine.Vector2"), ("x", Flt), ("z", Flt));
+            // 朝上走 1 到 (2,1); 转到 180 度后 "上" 是 -y, 走 2 到 (2,-1); 再朝 (2,10) 走 1 到 (2,0)
+            Assert.True(Vector2.Distance(new Vector2(2, 0), (Vector2)db.GetVariableValue("pos")) < 1e-3f);
+            Assert.Equal(2f, (float)db.GetVariableValue("x"), 3);
+            Assert.Equal(45f, (float)db.GetVariableValue("z"), 3);
+            Near(new Vector3(2, 3, 0), go.transform.localScale);
+        }
     }
 }
