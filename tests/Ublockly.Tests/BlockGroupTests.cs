@@ -312,5 +312,153 @@ namespace Ublockly.Tests
             Assert.Equal(45f, (float)db.GetVariableValue("z"), 3);
             Near(new Vector3(2, 3, 0), go.transform.localScale);
         }
+    
+        [Fact]
+        public void AnimationBlocks()
+        {
+            Host.Reset();
+            var go = new GameObject("hero");
+            var anim = go.AddComponent<Animation>();
+            var animator = go.AddComponent<Animator>();
+            animator.Play("Idle");
+            var db = Run(go, OnStart(
+                B("PlayAnimation1", V("gameobject", Self()), V("name", Str("walk"))),
+                B("SetAnimationSpeed", V("gameobject", Self()), V("speed", Num(2))),
+                B("SetAnimationTime", V("gameobject", Self()), V("name", Str("walk")), V("time", Num(0.5f))),
+                B("AnimatorSetBool", V("gameobject", Self()), V("name", Str("run")), V("value", Bool(true))),
+                B("AnimatorSetFloat", V("gameobject", Self()), V("name", Str("speed")), V("value", Num(1.5f))),
+                B("AnimatorSetTrigger", V("gameobject", Self()), V("name", Str("jump"))),
+                B("AnimatorSetSpeed", V("gameobject", Self()), V("value", Num(0.5f))),
+                Set("idle", B("GetAnimatorIsPlay", V("animator", B("GetAnimator", V("gameobject", Self()))), V("layer", Num(1)), V("layer_name", Str("Base Layer")), V("name", Str("Idle"))))), 2,
+                ("idle", Bln));
+            Assert.True(anim.IsPlaying("walk"));
+            Assert.Equal(2f, anim["walk"].speed);
+            Assert.Equal(0.5f, anim["walk"].time);
+            Assert.True(animator.GetBool("run"));
+            Assert.Equal(1.5f, animator.GetFloat("speed"));
+            Assert.True(animator.GetTrigger("jump"));
+            Assert.Equal(true, db.GetVariableValue("idle"));
+            // 速度 0.5: 一秒长的状态两秒播完
+            Run(go, When(B("IsAnimatorFinish", V("gameobject", Self())), B("AnimationStop", V("gameobject", Self()))), 0);
+            Host.Run(1.5f);
+            Assert.True(anim.isPlaying);
+            Host.Run(0.6f);
+            Assert.False(anim.isPlaying);
+        }
+    
+        [Fact]
+        public void AudioBlocks()
+        {
+            Host.Reset();
+            var go = new GameObject("speaker");
+            var source = go.AddComponent<AudioSource>();
+            source.clip = AudioClip.Create("beep", 88200, 1, 44100, false);
+            var db = Run(go, OnStart(
+                B("AudioSetLoop", V("gameobject", Self()), V("loop", Bool(false))),
+                B("AudioPlay", V("gameobject", Self())),
+                Set("len", B("GetAudioLength", V("gameobject", Self()))),
+                B("AudioPlayAtPoint", V("position", Vec3(1, 2, 3)), V("path", Str("Sounds/boom"))),
+                Set("shot", B("GetGameObjectPosition", V("gameobj", Find("One shot audio"))))), 1,
+                ("len", Flt), ("shot", V3));
+            Assert.Equal(2f, db.GetVariableValue("len"));
+            Near(new Vector3(1, 2, 3), db.GetVariableValue("shot"));
+            Host.Run(1f);
+            Assert.True(source.isPlaying);
+            Assert.InRange(source.time, 0.9f, 1.1f);
+            Host.Run(1.1f);
+            Assert.False(source.isPlaying);
+            // 换成资源里的片段, 循环播放, 再停下
+            Run(go, OnStart(
+                B("AudioSetPath", V("gameobject", Self()), V("path", Str("Sounds/boom"))),
+                B("AudioSetLoop", V("gameobject", Self()), V("loop", Bool(true))),
+                B("AudioPlay", V("gameobject", Self()))), 2);
+            Assert.Same(Resources.Load<AudioClip>("Sounds/boom"), source.clip);
+            Assert.True(source.loop);
+            Assert.True(source.isPlaying);
+            Run(go, OnStart(B("AudioStop", V("gameobject", Self()))), 2);
+            Assert.False(source.isPlaying);
+        }
+    
+        static string Touch(int id) { return B("InputGetTouche", V("touchId", Num(id))); }
+
+        [Fact]
+        public void InputBlocks()
+        {
+            Host.Reset();
+            var canvas = new GameObject("canvas", typeof(RectTransform), typeof(Canvas));
+            canvas.transform.position = new Vector3(100, 50, 0);
+            var db = Run(new GameObject("player"), When(Bool(true),
+                Set("held", B("KeyBoardInput", F("KEY", "Space"), F("STATE", "Held"))),
+                Set("up", B("KeyBoardInput", F("KEY", "Space"), F("STATE", "Up"))),
+                Set("mouse", B("InputMousePosition")),
+                Set("ui", B("MousePositionInUIOverlay", V("canvas", Find("canvas")))),
+                Set("axis", B("GetAxis", V("A", Str("Horizontal")))),
+                Set("fire", B("GetButton", V("A", Str("Fire1")))),
+                Set("count", B("InputTouchCount")),
+                Set("finger", B("InputFingerId", V("touch", Touch(2)))),
+                Set("moved", B("TouchMoved", V("touch", Touch(2)))),
+                Set("at", B("TouchPosition", V("touch", Touch(1)))),
+                Set("delta", B("TouchDeltaPosition", V("touch", Touch(2))))), 0,
+                ("held", Bln), ("up", Bln), ("mouse", V3), ("ui", "UnityEngine.Vector2"), ("axis", Flt), ("fire", Bln),
+                ("count", Flt), ("finger", Flt), ("moved", Bln), ("at", "UnityEngine.Vector2"), ("delta", "UnityEngine.Vector2"));
+            Input.SetKey(KeyCode.Space, true);
+            Input.SetKey(KeyCode.Mouse0, true);
+            Input.mousePosition = new Vector3(110, 60, 0);
+            Input.SetAxis("Horizontal", 0.5f);
+            Input.SetTouches(new Touch { fingerId = 4, position = new Vector2(5, 6) },
+                new Touch { fingerId = 7, phase = TouchPhase.Moved, deltaPosition = new Vector2(1, -1) });
+            Host.Step(2);
+            Assert.Equal(true, db.GetVariableValue("held"));
+            Assert.Equal(false, db.GetVariableValue("up"));
+            Near(new Vector3(110, 60, 0), db.GetVariableValue("mouse"));
+            Assert.Equal(new Vector2(10, 10), db.GetVariableValue("ui"));
+            Assert.Equal(0.5f, db.GetVariableValue("axis"));
+            Assert.Equal(true, db.GetVariableValue("fire"));
+            Assert.Equal(2f, db.GetVariableValue("count"));
+            Assert.Equal(7f, db.GetVariableValue("finger"));
+            Assert.Equal(true, db.GetVariableValue("moved"));
+            Assert.Equal(new Vector2(5, 6), db.GetVariableValue("at"));
+            Assert.Equal(new Vector2(1, -1), db.GetVariableValue("delta"));
+            Input.SetKey(KeyCode.Space, false);
+            Input.SetKey(KeyCode.Mouse0, false);
+            Host.Step(1);
+            Assert.Equal(false, db.GetVariableValue("held"));
+            Assert.Equal(true, db.GetVariableValue("up"));
+            Assert.Equal(false, db.GetVariableValue("fire"));
+        }
+    
+        [Fact]
+        public void CameraScreenAndSystem()
+        {
+            Host.Reset();
+            var cam = new GameObject("cam", typeof(Camera));
+            cam.transform.position = new Vector3(0, 0, -10);
+            string main = B("InputMainCamera");
+            var db = Run(new GameObject("a"), OnStart(
+                B("ScreenSetResolution", V("width", Num(800)), V("height", Num(600))),
+                Set("w", B("GetScreenWidth")),
+                Set("h", B("GetScreenHeight")),
+                Set("center", B("WorldToScreenPoint", V("worldPosition", Vec3(0, 0, 0)))),
+                Set("right", B("WorldToScreenPoint", V("worldPosition", Vec3(1, 0, 0)))),
+                Set("back", B("UIScreenToWorldPoint", V("screenPosition", Vec3(400, 600, 10)))),
+                B("SetOrthographicSize", V("CAMERA", main), V("SIZE", Num(3))),
+                Set("size", B("GetOrthographicSize", V("CAMERA", main))),
+                B("SetScreenOrientation", F("O", "left")),
+                B("SetScreenAutorotate", F("O", "top"), V("bool", Bool(false))),
+                Set("windows", B("GetRuntimePlatform", F("O", "WindowsPlayer"))),
+                Set("mobile", B("IsMobile"))), 2,
+                ("w", Flt), ("h", Flt), ("center", "UnityEngine.Vector2"), ("right", "UnityEngine.Vector2"), ("back", V3), ("size", Flt), ("windows", Bln), ("mobile", Bln));
+            Assert.Equal(800f, db.GetVariableValue("w"));
+            Assert.Equal(600f, db.GetVariableValue("h"));
+            Assert.Equal(new Vector2(400, 300), db.GetVariableValue("center"));
+            // 60 度视野, 10 远处半屏高 10*tan30; 宽高比 4:3
+            Assert.Equal(400f + 400f / (10f * Mathf.Tan(30f * Mathf.Deg2Rad) * 4f / 3f), ((Vector2)db.GetVariableValue("right")).x, 2);
+            Near(new Vector3(0, 10 * Mathf.Tan(30f * Mathf.Deg2Rad), 0), db.GetVariableValue("back"));
+            Assert.Equal(3f, db.GetVariableValue("size"));
+            Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
+            Assert.False(Screen.autorotateToPortrait);
+            Assert.Equal(false, db.GetVariableValue("windows"));
+            Assert.Equal(false, db.GetVariableValue("mobile"));
+        }
     }
 }
