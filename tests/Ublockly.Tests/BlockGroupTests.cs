@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ublockly;
 using UnityEngine;
 using Xunit;
@@ -459,6 +460,103 @@ namespace Ublockly.Tests
             Assert.False(Screen.autorotateToPortrait);
             Assert.Equal(false, db.GetVariableValue("windows"));
             Assert.Equal(false, db.GetVariableValue("mobile"));
+        }
+    
+        [Fact]
+        public void RectTransformsAndScrollbars()
+        {
+            Host.Reset();
+            new GameObject("cam", typeof(Camera)).transform.position = new Vector3(0, 0, -10);
+            var canvas = new GameObject("canvas", typeof(RectTransform), typeof(Canvas));
+            canvas.transform.position = new Vector3(100, 50, 0);
+            var panel = new GameObject("panel", typeof(RectTransform));
+            panel.transform.SetParent(canvas.transform, false);
+            var bar = new GameObject("bar", typeof(RectTransform), typeof(UnityEngine.UI.Scrollbar)).GetComponent<UnityEngine.UI.Scrollbar>();
+            bar.value = 0.25f;
+            bar.size = 0.5f;
+            const string v2 = "UnityEngine.Vector2";
+            var db = Run(panel, OnStart(
+                B("SetRectTransformPos", V("rectTransform", B("SelfRectTransform")), V("vector2", Vec2(30, 40))),
+                B("SetGameObject2DSizeXY", V("gameObject", Self()), V("value", Num(200)), F("O", "x")),
+                Set("pos", B("GetRectTransformPos", V("gameobject", Self()))),
+                Set("y", B("GetRectTransformPosXY", V("gameobject", Self()), F("O", "y"))),
+                Set("w", B("GetRectTransformSizeXY", V("gameobject", Self()), F("O", "x"))),
+                Set("min", B("Get2DOffsetMin", V("gameobject", Self()))),
+                Set("same", B("InputIs", V("valuea", B("GetRectTransform", V("gameobject", Self()))), V("valueb", B("SelfRectTransform")))),
+                Set("screen", B("V3PosInCanvas", V("canvas", Find("canvas")), V("worldPosition", Vec3(150, 80, 0)))),
+                Set("world", B("WorldToCanvasPointOverlay", V("worldPosition", Vec3(0, 0, 0)), V("canvas", Find("canvas")))),
+                Set("barValue", B("GetScrollbarValue", V("gameobject", Find("bar")))),
+                Set("barSize", B("GetScrollbarSize", V("gameobject", Find("bar"))))), 2,
+                ("pos", v2), ("y", Flt), ("w", Flt), ("min", v2), ("same", Bln), ("screen", v2), ("world", v2), ("barValue", Flt), ("barSize", Flt));
+            Assert.Equal(new Vector2(30, 40), db.GetVariableValue("pos"));
+            Assert.Equal(40f, db.GetVariableValue("y"));
+            Assert.Equal(200f, db.GetVariableValue("w"));
+            Assert.Equal(new Vector2(-70, -10), db.GetVariableValue("min"));
+            Assert.Equal(true, db.GetVariableValue("same"));
+            Assert.Equal(new Vector2(50, 30), db.GetVariableValue("screen"));
+            // 原点在 1920x1080 屏幕的中心
+            Assert.Equal(new Vector2(860, 490), db.GetVariableValue("world"));
+            Assert.Equal(0.25f, db.GetVariableValue("barValue"));
+            Assert.Equal(0.5f, db.GetVariableValue("barSize"));
+        }
+    
+        [Fact]
+        public void Sprites()
+        {
+            Host.Reset();
+            var go = new GameObject("s", typeof(SpriteRenderer));
+            var sr = go.GetComponent<SpriteRenderer>();
+            var db = BlockRuntimeTests.Load(go, OnStart(
+                B("SetSpriteImageByRes", V("gameObject", Self()), V("resPath", Str("Sprites/cat"))),
+                B("SetSpriteMaterialColor", V("gameObject", Self()), V("r", Num(255)), V("g", Num(0)), V("b", Num(51)), V("opacity", Num(255))),
+                B("SetSpriteOrder", V("gameObject", Self()), V("value", Num(3))),
+                B("SetSpriteSlipX", V("gameObject", Self()), V("bool", Bool(true))),
+                Set("flip", B("GetSpriteSlipX", V("gameObject", Self())))), ("flip", Bln));
+            Host.Step(2);
+            Assert.Same(Resources.Load<Sprite>("Sprites/cat"), sr.sprite);
+            Assert.Equal(new Color(1, 0, 0.2f, 1), sr.material.color);
+            Assert.Equal(3, sr.sortingOrder);
+            Assert.Equal(true, db.GetVariableValue("flip"));
+            var dog = new Sprite();
+            Run(go, OnStart(B("SetSpriteSourceImage", V("gameObject", Self()), V("sprite", Var("sp")))), 0, ("sp", "UnityEngine.Sprite")).SetVariableValue("sp", dog);
+            Host.Step(2);
+            Assert.Same(dog, sr.sprite);
+        }
+    
+        [Fact]
+        public void PrefabCreateAndDestroy()
+        {
+            Host.Reset();
+            var gun = new GameObject("gun");
+            new GameObject("bullet").transform.position = new Vector3(9, 9, 9);
+            var holder = new GameObject("holder");
+            var full = new GameObject("full");
+            new GameObject("c1").transform.SetParent(full.transform);
+            new GameObject("c2").transform.SetParent(full.transform);
+            var junk = new GameObject("junk");
+            string id = B("QuaternionIdentity");
+            var db = Run(gun, OnStart(
+                B("CreatePrefab", V("prefab", Find("bullet")), V("position", Vec3(1, 0, 0)), V("rotation", id)),
+                B("CreatePrefab2", V("prefab", Find("bullet")), V("gameobject", Find("holder"))),
+                Set("enemy", B("CreateAndGetPrefabFromResAndSet`1", V("path", Str("Prefabs/Enemy")), V("position", Vec3(0, 0, 5)), V("rotation", id), V("gameobject", Find("holder")))),
+                Set("copy", B("GetGameObjectPosition", V("gameobj", B("CreateAndGetPrefab`1", V("prefab", Find("bullet")), V("position", Vec3(2, 0, 0)), V("rotation", id))))),
+                B("DestroyChild", V("gameobject", Find("full"))),
+                B("DestroyGameObject", V("gameobject", Find("junk"))),
+                B("DestroyThisByTime", V("TIME", Num(1)))), 2,
+                ("enemy", "UnityEngine.GameObject"), ("copy", V3));
+            var clones = GameObject.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("bullet(Clone)")).ToList();
+            Assert.Equal(3, clones.Count);
+            Assert.Contains(clones, t => t.position == new Vector3(1, 0, 0));
+            Assert.Contains(clones, t => t.parent == holder.transform);
+            Near(new Vector3(2, 0, 0), db.GetVariableValue("copy"));
+            var enemy = (GameObject)db.GetVariableValue("enemy");
+            Assert.Same(holder.transform, enemy.transform.parent);
+            Near(new Vector3(0, 0, 5), enemy.transform.localPosition);
+            Assert.Equal(0, full.transform.childCount);
+            Assert.True(junk == null);
+            Assert.True(gun != null);
+            Host.Run(1f);
+            Assert.True(gun == null);
         }
     }
 }
