@@ -7,23 +7,16 @@ using UnityEngine;
 
 namespace Ublockly.Tests
 {
-    /// <summary>积木 XML 的小写法 (Blockly 存下来的样子).</summary>
-    static class X
+    /// <summary>积木 XML 的小写法 (Blockly 存下来的样子), 接着 BlockXml.cs.</summary>
+    static partial class X
     {
         public static string Xml(params string[] blocks) { return "<xml>" + string.Concat(blocks) + "</xml>"; }
-        public static string B(string type, params string[] inner) { return "<block type=\"" + type + "\" id=\"" + type + "-" + (++n) + "\">" + string.Concat(inner) + "</block>"; }
-        public static string V(string name, string block) { return "<value name=\"" + name + "\">" + block + "</value>"; }
-        public static string S(string name, string block) { return "<statement name=\"" + name + "\">" + block + "</statement>"; }
-        public static string F(string name, string text) { return "<field name=\"" + name + "\">" + text + "</field>"; }
         public static string Next(string block) { return "<next>" + block + "</next>"; }
         public static string Data(string json) { return "<data>" + json + "</data>"; }
         /// <summary>常量: GeneratedValueBlock, 泛型参数由 data 给出.</summary>
         public static string Const(string type, string text) { return B("Ublockly.Block.GeneratedValueBlock`1", Data("{\"genericType\":\"" + type + "\"}"), F("VALUE", text)); }
-        public static string Str(string text) { return Const("System.String", text); }
-        public static string Num(float f) { return Const("System.Single", f.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         /// <summary>入口积木 (事件) 带着后面一串命令.</summary>
         public static string On(string evt, string chain) { return B(typeof(OnEvent).FullName, F("EVENT", evt), Next(chain)); }
-        static int n;
     }
 
     /// <summary>一个物体上的一段逻辑: 几个状态, 每个状态一段 XML, 像 ShowCode 那样装上.</summary>

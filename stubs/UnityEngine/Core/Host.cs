@@ -42,6 +42,7 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
+            Screen.Reset();
             Scenes.Clear();
             SceneBuilt = null;
         }
