@@ -1,65 +1,8 @@
-// Engine stand-in (UnityEngine): plain physics, camera and device types (their rules come with the physics stand-in).
+// Engine stand-in (UnityEngine): plain camera and device types (the physics types are in Physics/).
 using System;
 
 namespace UnityEngine
 {
-    public class Collider : Component
-    {
-        public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Bounds bounds { get; set; }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-    }
-    public class Collider2D : Behaviour
-    {
-        public bool isTrigger { get; set; }
-        public Bounds bounds { get; set; }
-    }
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity { get; set; }
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; } = true;
-        public float mass { get; set; } = 1f;
-    }
-    public class Joint2D : Behaviour { }
-    public class ContactPoint
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-    }
-    public class Collision
-    {
-        public Collider collider { get; set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Vector3 relativeVelocity { get; set; }
-        public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-    }
-    public class Collision2D
-    {
-        public Collider2D collider { get; set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector2 relativeVelocity { get; set; }
-    }
-    public class ControllerColliderHit
-    {
-        public Collider collider { get; set; }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-    }
-    public struct RaycastHit
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-    }
     public class RenderTexture : Texture
     {
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
