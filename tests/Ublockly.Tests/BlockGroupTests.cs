@@ -558,5 +558,107 @@ namespace Ublockly.Tests
             Host.Run(1f);
             Assert.True(gun == null);
         }
+    
+        [Fact]
+        public void LoadSceneAndChangeState()
+        {
+            Host.Reset();
+            Host.AddScene("Menu", () => new GameObject("runner"));
+            Host.AddScene("Level2", () => new GameObject("boss"));
+            Host.LoadScene(0);
+            var runner = GameObject.Find("runner");
+            // 第二个状态: 进入时换场景
+            var second = ScriptableObject.CreateInstance<State>();
+            var db = BlockRuntimeTests.Load(runner, OnStart(B("ChangeState", F("STATE", second.GetSN()))));
+            db.logic.AddState(second);
+            second.stateBase = UblocklyEditor.BlockLogicBuilder.BuildStateBase(When(B("StateEnter"), B("LoadScene", V("sceneName", Str("Level2")))), db.logic);
+            Host.Step(3);
+            Assert.Equal("Level2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.NotNull(GameObject.Find("boss"));
+            Assert.True(runner == null);
+        }
+    
+        static string Add(string v, float d) { return Set(v, Op("BinaryMathematical", Var(v), "+", Num(d))); }
+
+        [Fact]
+        public void FlowControl()
+        {
+            Host.Reset();
+            var db = Run(new GameObject("a"), OnStart(
+                Set("n", Num(0)),
+                Set("x", Num(0)),
+                B("ForLoop", V("FROM", Num(1)), V("TO", Num(10)), V("STEP", Num(3)), S("STATEMENT", Add("n", 1))),
+                B("While", V("CONDITION", Op("JudgeMathematical", Var("x"), "<", Num(3))), S("STATEMENT_TRUE", Add("x", 1))),
+                B("If", V("CONDITION", Op("JudgeMathematical", Var("n"), "=", Num(4))), S("STATEMENT_TRUE", Set("branch", Str("yes"))), S("STATEMENT_FALSE", Set("branch", Str("no")))),
+                B("WaitForSecondsControl", V("TIME", Num(1))),
+                B("Nothing"),
+                Set("done", Bool(true))), 2,
+                ("n", Flt), ("x", Flt), ("branch", Txt), ("done", Bln));
+            // 1, 4, 7, 10 四遍; While 每遍让出一帧
+            Assert.Equal(4f, db.GetVariableValue("n"));
+            Host.Step(3);
+            Assert.Equal(3f, db.GetVariableValue("x"));
+            Assert.Equal("yes", db.GetVariableValue("branch"));
+            Host.Run(0.5f);
+            Assert.Null(db.GetVariableValue("done"));
+            Host.Run(0.6f);
+            Assert.Equal(true, db.GetVariableValue("done"));
+
+            // Break / Continue / Return 标记当前函数最里层的循环
+            var loop = new LoopStack();
+            var frame = new UFunctionStack();
+            frame.LoopStack.AddLast(loop);
+            var db2 = BlockRuntimeTests.Load(new GameObject("b"), OnStart(B("Return"), B("Continue"), B("Break")));
+            db2.functionStack.AddLast(frame);
+            Host.Step(2);
+            Assert.Equal("Break", loop.InterruptCondition);
+        }
+    
+        [Fact]
+        public void LineRendererBlocks()
+        {
+            Host.Reset();
+            var line = new GameObject("line", typeof(LineRenderer)).GetComponent<LineRenderer>();
+            string self = B("SelfLineRenderer");
+            Run(line.gameObject, OnStart(
+                B("LineRendererPositionCount", V("line", self), V("count", Num(3))),
+                B("LineRendererSetPosition", V("line", self), V("index", Num(2)), V("position", Vec3(1, 2, 3))),
+                B("LineRendererSharedMaterialMainTextureOffset", V("line", self), V("offset", Vec2(0.5f, 0))),
+                B("LineRendererMaterialMainTextureScale", V("line", self), V("scale", Vec2(2, 1))),
+                B("LineRendererSharedMaterialMainTextureScale", V("line", self), V("scale", Vec2(3, 3)))), 2);
+            Assert.Equal(3, line.positionCount);
+            Assert.Equal(new Vector3(1, 2, 3), line.GetPosition(2));
+            Assert.Equal(new Vector2(0.5f, 0), line.material.mainTextureOffset);
+            Assert.Equal(new Vector2(3, 3), line.material.mainTextureScale);
+        }
+
+        [Fact]
+        public void Effects()
+        {
+            Host.Reset();
+            var go = new GameObject("fx", typeof(ParticleSystem));
+            var smoke = new GameObject("smoke", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            var main = smoke.main;
+            main.duration = 2f;
+            var db = BlockRuntimeTests.Load(go, OnStart(
+                B("GoParticlesSystemPlay", V("gameobject", Self())),
+                Set("stopped", B("GetParticlesIsStoped", V("gameobject", Self()))),
+                B("GoParticlesSystemStop", V("gameobject", Self())),
+                Set("stoppedAfter", B("GetParticlesIsStoped", V("gameobject", Self()))),
+                B("ParticlesSystemPlay", V("Particle", Var("ps"))),
+                B("PlayParticlesSystemPrefabDestroy", V("Pt", Var("ps")))), ("ps", "UnityEngine.ParticleSystem"), ("stopped", Bln), ("stoppedAfter", Bln));
+            db.SetVariableValue("ps", smoke);
+            go.transform.position = new Vector3(4, 0, 0);
+            Host.Step(2);
+            Assert.Equal(false, db.GetVariableValue("stopped"));
+            Assert.Equal(true, db.GetVariableValue("stoppedAfter"));
+            Assert.True(smoke.isPlaying);
+            // 复制品在运行者的位置播放, 播完 (2 秒) 被销毁
+            var copy = GameObject.Find("smoke(Clone)");
+            Assert.True(copy.GetComponent<ParticleSystem>().isPlaying);
+            Assert.Equal(new Vector3(4, 0, 0), copy.transform.position);
+            Host.Run(2.1f);
+            Assert.True(copy == null);
+        }
     }
 }

@@ -17,11 +17,11 @@ namespace UnityEngine
     {
         bool playing;
         float startedAt;
-        public AudioClip clip { get; set; }
-        public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
+        [field: SerializeField] public AudioClip clip { get; set; }
+        [field: SerializeField] public bool loop { get; set; }
+        [field: SerializeField] public float volume { get; set; } = 1f;
+        [field: SerializeField] public bool mute { get; set; }
+        [field: SerializeField] public bool playOnAwake { get; set; } = true;
         float Elapsed { get { return Time.time - startedAt; } }
 
         /// <summary>没有片段时不播放; 不循环的片段播完就停.</summary>

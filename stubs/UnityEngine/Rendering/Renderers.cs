@@ -6,9 +6,10 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        Material materialField, sharedMaterialField;
+        [SerializeField] Material sharedMaterialField;
+        Material materialField;
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
+        [field: SerializeField] public int sortingOrder { get; set; }
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         /// <summary>共享材质; 读 material 时第一次复制出这个渲染器自己的一份.</summary>
         public Material sharedMaterial
@@ -25,7 +26,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = { Vector3.zero, new Vector3(0, 0, 1) };
+        [SerializeField] Vector3[] positions = { Vector3.zero, new Vector3(0, 0, 1) };
         public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
@@ -45,10 +46,10 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
+        [field: SerializeField] public Sprite sprite { get; set; }
+        [field: SerializeField] public Color color { get; set; } = Color.white;
+        [field: SerializeField] public bool flipX { get; set; }
+        [field: SerializeField] public bool flipY { get; set; }
     }
 
     public partial class ParticleSystem
@@ -59,8 +60,8 @@ namespace UnityEngine
             public float duration { get { return system.durationField; } set { system.durationField = value; } }
             public bool loop { get { return system.loopField; } set { system.loopField = value; } }
         }
-        float durationField = 5f;
-        bool loopField = true;
+        [SerializeField] float durationField = 5f;
+        [SerializeField] bool loopField = true;
         public MainModule main { get { return new MainModule { system = this }; } }
     }
 }

@@ -5,8 +5,8 @@ namespace UnityEngine
 
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
+        [field: SerializeField] public RenderMode renderMode { get; set; }
+        [field: SerializeField] public Camera worldCamera { get; set; }
         public float scaleFactor { get; set; } = 1f;
         public int sortingOrder { get; set; }
     }
@@ -36,7 +36,7 @@ namespace UnityEngine.UI
 {
     public class Scrollbar : Selectable
     {
-        float valueField, sizeField = 0.2f;
+        [SerializeField] float valueField, sizeField = 0.2f;
         public float value { get { return valueField; } set { valueField = Mathf.Clamp01(value); } }
         public float size { get { return sizeField; } set { sizeField = Mathf.Clamp01(value); } }
     }
