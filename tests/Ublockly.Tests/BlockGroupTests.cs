@@ -132,10 +132,12 @@ namespace Ublockly.Tests
                 Set("parts", B("StringSplit", V("A", Str("x,y")), V("B", Str(",")))),
                 Set("n", B("StringToNumber", V("a", B("ToString", V("VALUE", Num(2.5f)))))),
                 Set("starts", B("StringStartsWith", V("STRING", Var("s")), V("STARTS", Str("ab")))),
-                B("DebugLog", V("value", Var("s"))),
+                B("SetStringPlayerPrefs", V("A", Str("k")), V("B", Var("s"))),
+                Set("pref", B("GetStringPlayerPrefs", V("A", Str("k")))),
+                B("DebugLog", V("value", Var("pref"))),
                 B("SetGameObjectTextFont", V("gameobject", Self()), V("font", Var("font"))),
                 Set("h", B("GetGameObjectTextHeightWidth", V("gameobject", Self()), F("O", "height")))), 0,
-                ("s", Txt), ("sub", Txt), ("rep", Txt), ("parts", "System.String[]"), ("n", Flt), ("starts", Bln), ("font", "UnityEngine.Font"), ("h", Flt));
+                ("s", Txt), ("sub", Txt), ("rep", Txt), ("parts", "System.String[]"), ("n", Flt), ("starts", Bln), ("pref", Txt), ("font", "UnityEngine.Font"), ("h", Flt));
             var font = new Font();
             db.SetVariableValue("font", font);
             Host.Step(2);
@@ -146,6 +148,7 @@ namespace Ublockly.Tests
             Assert.Equal(new[] { "x", "y" }, db.GetVariableValue("parts"));
             Assert.Equal(2.5f, db.GetVariableValue("n"));
             Assert.Equal(true, db.GetVariableValue("starts"));
+            Assert.Equal("ab3", PlayerPrefs.GetString("k"));
             Assert.Contains(logs, m => m.StartsWith("ab3\n"));
             Assert.Same(font, text.font);
             Assert.Equal(text.preferredHeight, db.GetVariableValue("h"));
@@ -659,6 +662,77 @@ namespace Ublockly.Tests
             Assert.Equal(new Vector3(4, 0, 0), copy.transform.position);
             Host.Run(2.1f);
             Assert.True(copy == null);
+        }
+    
+        [Fact]
+        public void Physics3DAndQueries()
+        {
+            Host.Reset();
+            new GameObject("cam", typeof(Camera)).transform.position = new Vector3(0, 0, -10);
+            var ball = new GameObject("ball", typeof(SphereCollider), typeof(Rigidbody));
+            ball.GetComponent<Rigidbody>().useGravity = false;
+            var floor = new GameObject("floor", typeof(BoxCollider)) { layer = 4 };
+            floor.transform.position = new Vector3(0, -2, 0);
+            var crate = new GameObject("crate", typeof(Rigidbody));
+            crate.transform.position = new Vector3(50, 0, 0);
+            crate.GetComponent<Rigidbody>().useGravity = false;
+            Input.mousePosition = new Vector3(960, 540, 0);
+            var db = Run(ball, OnStart(
+                B("SphereColliderRadius", V("radius", Num(0.75f))),
+                Set("r", B("GetSphereColliderRadius", V("gameObject", Self()))),
+                B("RigidSetDrag", V("RB", B("SelfRigidbody")), V("number", Num(0.5f))),
+                B("RigidVelocity", V("RB", B("GameObjectRigidbody", V("gameobject", Find("crate")))), V("POSITION", Vec3(0, 1, 0))),
+                Set("near", B("OverlapSphereOutGameObject", V("Radius", Num(3)), V("Mask", Str("Water")))),
+                Set("ground", B("IsRayCastLayer", V("Mask", Str("Water")), V("dis", Num(5)))),
+                Set("hit", B("PhysicsRaycast", V("ray", B("CameraScreenPointToRay", V("cam", B("InputMainCamera")), V("pos", Vec3(960, 540, 0)))), V("dis", Num(100)))),
+                Set("clicked", Name(B("GetGameObjectByMousePosition"))),
+                B("RigidSetVelocity", V("SPEED", Vec3(0, 0, 5)))), 1,
+                ("r", Flt), ("near", "UnityEngine.GameObject[]"), ("ground", Bln), ("hit", V3), ("clicked", Txt));
+            Assert.Equal(0.75f, db.GetVariableValue("r"));
+            Assert.Equal(0.5f, ball.GetComponent<Rigidbody>().drag);
+            Assert.Equal(new[] { floor }, db.GetVariableValue("near"));
+            Assert.Equal(true, db.GetVariableValue("ground"));
+            Near(new Vector3(0, 0, -0.75f), db.GetVariableValue("hit"));
+            Assert.Equal("ball", db.GetVariableValue("clicked"));
+            // 刚体逻辑每个物理帧按设的速度移动
+            Host.Run(1f);
+            Assert.InRange(ball.transform.position.z, 4.8f, 5.2f);
+            Assert.InRange(crate.transform.position.y, 0.8f, 1.2f);
+        }
+    
+        [Fact]
+        public void Physics2DBlocks()
+        {
+            Host.Reset();
+            var cam = new GameObject("cam", typeof(Camera)).GetComponent<Camera>();
+            cam.orthographic = true;
+            cam.transform.position = new Vector3(0, 0, -10);
+            var hero = new GameObject("hero", typeof(BoxCollider2D), typeof(Rigidbody2D));
+            new GameObject("ground", typeof(BoxCollider2D)) { layer = 4 }.transform.position = new Vector3(0, -1, 0);
+            new GameObject("coin", typeof(BoxCollider2D)).transform.position = new Vector3(3, 0, 0);
+            var box = new GameObject("box", typeof(Rigidbody2D));
+            box.transform.position = new Vector3(10, 0, 0);
+            // 正交相机半高 5, 16:9: 世界 (3,0) 在屏幕 x = 960 + 3/(5*16/9)*960
+            Input.mousePosition = new Vector3(960 + 3f / (5f * 16f / 9f) * 960f, 540, 0);
+            const string gos = "UnityEngine.GameObject[]";
+            var db = Run(hero, OnStart(
+                B("SetBoxCollider2DSize", V("gameobject", Self()), V("size", Vec2(2, 1))),
+                Set("width", B("GetGameObject2DColliderSize", V("gameobject", Self()), F("O", "width"))),
+                Set("grounded", B("IsGround2D", V("Mask", Str("Water")), V("dis", Num(0.1f)))),
+                Set("circle", B("OverlapCircleAllByPos", V("position", Vec2(3, 0)), V("Radius", Num(0.5f)), V("Mask", Str("Default")))),
+                Set("boxed", B("OverlapBoxAllByPos", V("position", Vec2(0, -1)), V("size", Vec2(1, 1)), V("angle", Num(0)), V("Mask", Str("Water")))),
+                Set("clicked", Name(B("GetGameObjectByMousePosition2D", V("layerName", Str("Default"))))),
+                B("SetRigid2DVelocity", V("gameobject", Self()), V("velocity", Vec2(2, 0))),
+                Set("vx", B("GetRigid2DVelocity", V("gameobject", Self()), F("O", "x"))),
+                B("Rigid2DMovePosition", V("gameObject", Find("box")), V("POSITION", Vec2(50, 0)))), 2,
+                ("width", Flt), ("grounded", Bln), ("circle", gos), ("boxed", gos), ("clicked", Txt), ("vx", Flt));
+            Assert.Equal(2f, (float)db.GetVariableValue("width"), 4);
+            Assert.Equal(true, db.GetVariableValue("grounded"));
+            Assert.Equal("coin", Assert.Single((GameObject[])db.GetVariableValue("circle")).name);
+            Assert.Equal("ground", Assert.Single((GameObject[])db.GetVariableValue("boxed")).name);
+            Assert.Equal("coin", db.GetVariableValue("clicked"));
+            Assert.Equal(2f, db.GetVariableValue("vx"));
+            Assert.Equal(11f, box.transform.position.x, 3);
         }
     }
 }
