@@ -734,5 +734,62 @@ namespace Ublockly.Tests
             Assert.Equal(2f, db.GetVariableValue("vx"));
             Assert.Equal(11f, box.transform.position.x, 3);
         }
+    
+        static GameObject Body(string name, Vector3 at, params System.Type[] parts)
+        {
+            var go = new GameObject(name, parts);
+            go.transform.position = at;
+            return go;
+        }
+
+        [Fact]
+        public void Events()
+        {
+            Host.Reset();
+            var player = Body("player", Vector3.zero, typeof(BoxCollider), typeof(Rigidbody));
+            player.GetComponent<Rigidbody>().useGravity = false;
+            player.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 5);
+            Body("zone", new Vector3(0, 0, 2), typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
+            GameObject.Find("zone").tag = "Zone";
+            Body("wall", new Vector3(0, 0, 5), typeof(BoxCollider));
+            // 2D 刚体受重力下落, 所以触发区和墙放得近
+            var p2 = Body("p2", new Vector3(0, 10, 0), typeof(BoxCollider2D), typeof(Rigidbody2D));
+            p2.GetComponent<Rigidbody2D>().velocity = new Vector2(5, 0);
+            Body("zone2", new Vector3(1.5f, 10, 0), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+            GameObject.Find("zone2").tag = "Zone";
+            Body("wall2", new Vector3(3, 10, 0), typeof(BoxCollider2D));
+            var kid = new GameObject("kid");
+            kid.transform.SetParent(player.transform);
+            var heard = BlockRuntimeTests.Load(kid, When(B("IfHasThenSetCurrentMessage", V("TITLE", Str("go"))),
+                Set("from", Name(B("GetMessageSendGameObject", V("message", B("GetCurrentMessage"))))),
+                Set("att", B("GetCurrentMessageAttachment"))), ("from", Txt), ("att", Txt));
+            var db = BlockRuntimeTests.Load(player, Cases(
+                B("OnEnable"), Set("enabled", Bool(true)),
+                B("StateEnter"), Set("entered", Bool(true)),
+                B("Start"), B("SendMessageToChildren", V("TARGET_OBJECT", Self()), V("TITLE", Str("go")), V("attachment", Str("hi")), F("IncloudSelf", "FALSE")),
+                B("OnTriggerEnter"), Set("zone", B("ColliderTag", V("collider", B("OnTriggerEnterDequeueValue")))),
+                B("OnCollisionEnter"), Set("hit", Name(B("CollisionGameobject", V("collision", B("OnCollisionEnterDequeueValue"))))),
+                B("OnDestroy"), B("SetStringPlayerPrefs", V("A", Str("bye")), V("B", Str("yes")))),
+                ("enabled", Bln), ("entered", Bln), ("zone", Txt), ("hit", Txt));
+            var db2 = BlockRuntimeTests.Load(p2, Cases(
+                B("OnTrigger2DEnter"), Set("zone", B("Collider2DTag", V("collider", B("OnTrigger2DEnterDequeueValue")))),
+                B("OnCollisionEnter2D"), Set("hit", Name(B("Collision2DGameobject", V("collision", B("OnCollisionEnter2DDequeueValue")))))),
+                ("zone", Txt), ("hit", Txt));
+            db.Enable();
+            Assert.Equal(true, db.GetVariableValue("enabled"));
+            Assert.Equal(true, db.GetVariableValue("entered"));
+            Host.Step(2);
+            Assert.Equal("player", heard.GetVariableValue("from"));
+            Assert.Equal("hi", heard.GetVariableValue("att"));
+            Host.Run(1.5f);
+            Assert.Equal("Zone", db.GetVariableValue("zone"));
+            Assert.Equal("wall", db.GetVariableValue("hit"));
+            Assert.Equal("Zone", db2.GetVariableValue("zone"));
+            Assert.Equal("wall2", db2.GetVariableValue("hit"));
+            PlayerPrefs.DeleteKey("bye");
+            Object.Destroy(player);
+            Host.Step(1);
+            Assert.Equal("yes", PlayerPrefs.GetString("bye"));
+        }
     }
 }

@@ -38,9 +38,17 @@ namespace Ublockly.Tests
         public static string Var(string name) { return B("Variable_" + name); }
         public static string Set(string name, string block) { return B("SetVariable_" + name, V("VALUE", block)); }
         /// <summary>条件成立时跑一串命令.</summary>
-        public static string When(string condition, params string[] blocks)
+        public static string When(string condition, params string[] blocks) { return Cases(condition, Chain(blocks)); }
+        /// <summary>状态里的几个分支: 条件, 命令串, 条件, 命令串...</summary>
+        public static string Cases(params string[] conditionThen)
         {
-            return "<xml>" + B("StateBase", V("IF0", condition), S("DO0", blocks)) + "</xml>";
+            var parts = new string[conditionThen.Length];
+            for (int i = 0; i < parts.Length; i += 2)
+            {
+                parts[i] = V("IF" + i / 2, conditionThen[i]);
+                parts[i + 1] = S("DO" + i / 2, conditionThen[i + 1]);
+            }
+            return "<xml>" + B("StateBase", parts) + "</xml>";
         }
         public static string OnStart(params string[] blocks) { return When(B("Start"), blocks); }
 
