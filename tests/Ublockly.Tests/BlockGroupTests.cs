@@ -398,12 +398,14 @@ namespace Ublockly.Tests
                 Set("ui", B("MousePositionInUIOverlay", V("canvas", Find("canvas")))),
                 Set("axis", B("GetAxis", V("A", Str("Horizontal")))),
                 Set("fire", B("GetButton", V("A", Str("Fire1")))),
+                Set("jumpDown", B("GetButtonDown", V("A", Str("Jump")))),
+                Set("jumpUp", B("GetButtonUp", V("A", Str("Jump")))),
                 Set("count", B("InputTouchCount")),
                 Set("finger", B("InputFingerId", V("touch", Touch(2)))),
                 Set("moved", B("TouchMoved", V("touch", Touch(2)))),
                 Set("at", B("TouchPosition", V("touch", Touch(1)))),
                 Set("delta", B("TouchDeltaPosition", V("touch", Touch(2))))), 0,
-                ("held", Bln), ("up", Bln), ("mouse", V3), ("ui", "UnityEngine.Vector2"), ("axis", Flt), ("fire", Bln),
+                ("held", Bln), ("up", Bln), ("mouse", V3), ("ui", "UnityEngine.Vector2"), ("axis", Flt), ("fire", Bln), ("jumpDown", Bln), ("jumpUp", Bln),
                 ("count", Flt), ("finger", Flt), ("moved", Bln), ("at", "UnityEngine.Vector2"), ("delta", "UnityEngine.Vector2"));
             Input.SetKey(KeyCode.Space, true);
             Input.SetKey(KeyCode.Mouse0, true);
@@ -411,7 +413,10 @@ namespace Ublockly.Tests
             Input.SetAxis("Horizontal", 0.5f);
             Input.SetTouches(new Touch { fingerId = 4, position = new Vector2(5, 6) },
                 new Touch { fingerId = 7, phase = TouchPhase.Moved, deltaPosition = new Vector2(1, -1) });
-            Host.Step(2);
+            Host.Step(1);
+            Assert.Equal(true, db.GetVariableValue("jumpDown"));
+            Host.Step(1);
+            Assert.Equal(false, db.GetVariableValue("jumpDown"));
             Assert.Equal(true, db.GetVariableValue("held"));
             Assert.Equal(false, db.GetVariableValue("up"));
             Near(new Vector3(110, 60, 0), db.GetVariableValue("mouse"));
@@ -429,6 +434,7 @@ namespace Ublockly.Tests
             Assert.Equal(false, db.GetVariableValue("held"));
             Assert.Equal(true, db.GetVariableValue("up"));
             Assert.Equal(false, db.GetVariableValue("fire"));
+            Assert.Equal(true, db.GetVariableValue("jumpUp"));
         }
     
         [Fact]

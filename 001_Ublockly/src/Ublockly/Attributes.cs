@@ -144,7 +144,7 @@ namespace Ublockly
         /// Dynamic 类型的输入端口：无意义，需要使用和-1一样的 DynamicAddOnDynamicArgumentsChanged
         /// </param>
         /// <param name="order"></param>
-        public BlockFieldAttribute(string name = null ,int order = 0){
+        public BlockFieldAttribute(string name ,int order = 0){
             this.Name=name;
             this.Order=order;
         }

@@ -7,7 +7,7 @@ namespace Ublockly.Block
     [Serializable, Block(crossFrameType: BlockAttribute.CrossFrameType.MultiFrame, Category = "VirtualInput", env = BlockAttribute.ExecuteEnvironment.Action , PreviousConnection = null, nextStatement = null)]
     public class GetButtonDown: InputValue<bool>
     {
-        [SerializeField, BlockField(order: 1)]
+        [SerializeField, BlockField("A", order: 1)]
         public InputValue<string> A;
         
         public override bool RunInternal(GameObject go, UBlockBehaviour ubb)
