@@ -25,8 +25,11 @@ namespace Ublockly.Tests
                 Set("randIn", B("RandomIntInclude", V("a", Num(7)), V("b", Num(7)))),
                 Set("pi", B("MathematicalConstant", F("O", "PI"))),
                 Set("judge", B("LogicMathematical", V("A", Op("JudgeMathematical", Num(2), ">", Num(1))), F("O", "&&"),
-                    V("B", B("InputNot", V("value", B("InputIsNull", V("value", Str("x"))))))))), 2,
-                ("pow", Flt), ("root", Flt), ("clamp", Flt), ("rand", Flt), ("randIn", Flt), ("pi", Flt), ("judge", Bln));
+                    V("B", B("InputNot", V("value", B("InputIsNull", V("value", Str("x")))))))),
+                Set("curve", B("EvaluateAnimationCurve", V("AnimationCurve", Var("c")), V("Time", Num(0.5f))))), 0,
+                ("pow", Flt), ("root", Flt), ("clamp", Flt), ("rand", Flt), ("randIn", Flt), ("pi", Flt), ("judge", Bln), ("c", "UnityEngine.AnimationCurve"), ("curve", Flt));
+            db.SetVariableValue("c", AnimationCurve.Linear(0, 0, 1, 10));
+            Host.Step(2);
             Assert.Equal(9f, db.GetVariableValue("pow"));
             Assert.Equal(4f, db.GetVariableValue("root"));
             Assert.Equal(10f, db.GetVariableValue("clamp"));
@@ -34,6 +37,7 @@ namespace Ublockly.Tests
             Assert.Equal(7f, db.GetVariableValue("randIn"));
             Assert.Equal(Mathf.PI, db.GetVariableValue("pi"));
             Assert.Equal(true, db.GetVariableValue("judge"));
+            Assert.Equal(5f, (float)db.GetVariableValue("curve"), 3);
         }
     
         [Fact]
