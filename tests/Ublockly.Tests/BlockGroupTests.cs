@@ -25,8 +25,11 @@ namespace Ublockly.Tests
                 Set("randIn", B("RandomIntInclude", V("a", Num(7)), V("b", Num(7)))),
                 Set("pi", B("MathematicalConstant", F("O", "PI"))),
                 Set("judge", B("LogicMathematical", V("A", Op("JudgeMathematical", Num(2), ">", Num(1))), F("O", "&&"),
-                    V("B", B("InputNot", V("value", B("InputIsNull", V("value", Str("x"))))))))), 2,
-                ("pow", Flt), ("root", Flt), ("clamp", Flt), ("rand", Flt), ("randIn", Flt), ("pi", Flt), ("judge", Bln));
+                    V("B", B("InputNot", V("value", B("InputIsNull", V("value", Str("x")))))))),
+                Set("curve", B("EvaluateAnimationCurve", V("AnimationCurve", Var("c")), V("Time", Num(0.5f))))), 0,
+                ("pow", Flt), ("root", Flt), ("clamp", Flt), ("rand", Flt), ("randIn", Flt), ("pi", Flt), ("judge", Bln), ("c", "UnityEngine.AnimationCurve"), ("curve", Flt));
+            db.SetVariableValue("c", AnimationCurve.Linear(0, 0, 1, 10));
+            Host.Step(2);
             Assert.Equal(9f, db.GetVariableValue("pow"));
             Assert.Equal(4f, db.GetVariableValue("root"));
             Assert.Equal(10f, db.GetVariableValue("clamp"));
@@ -34,6 +37,7 @@ namespace Ublockly.Tests
             Assert.Equal(7f, db.GetVariableValue("randIn"));
             Assert.Equal(Mathf.PI, db.GetVariableValue("pi"));
             Assert.Equal(true, db.GetVariableValue("judge"));
+            Assert.Equal(5f, (float)db.GetVariableValue("curve"), 3);
         }
     
         [Fact]
@@ -132,10 +136,12 @@ namespace Ublockly.Tests
                 Set("parts", B("StringSplit", V("A", Str("x,y")), V("B", Str(",")))),
                 Set("n", B("StringToNumber", V("a", B("ToString", V("VALUE", Num(2.5f)))))),
                 Set("starts", B("StringStartsWith", V("STRING", Var("s")), V("STARTS", Str("ab")))),
-                B("DebugLog", V("value", Var("s"))),
+                B("SetStringPlayerPrefs", V("A", Str("k")), V("B", Var("s"))),
+                Set("pref", B("GetStringPlayerPrefs", V("A", Str("k")))),
+                B("DebugLog", V("value", Var("pref"))),
                 B("SetGameObjectTextFont", V("gameobject", Self()), V("font", Var("font"))),
                 Set("h", B("GetGameObjectTextHeightWidth", V("gameobject", Self()), F("O", "height")))), 0,
-                ("s", Txt), ("sub", Txt), ("rep", Txt), ("parts", "System.String[]"), ("n", Flt), ("starts", Bln), ("font", "UnityEngine.Font"), ("h", Flt));
+                ("s", Txt), ("sub", Txt), ("rep", Txt), ("parts", "System.String[]"), ("n", Flt), ("starts", Bln), ("pref", Txt), ("font", "UnityEngine.Font"), ("h", Flt));
             var font = new Font();
             db.SetVariableValue("font", font);
             Host.Step(2);
@@ -146,6 +152,7 @@ namespace Ublockly.Tests
             Assert.Equal(new[] { "x", "y" }, db.GetVariableValue("parts"));
             Assert.Equal(2.5f, db.GetVariableValue("n"));
             Assert.Equal(true, db.GetVariableValue("starts"));
+            Assert.Equal("ab3", PlayerPrefs.GetString("k"));
             Assert.Contains(logs, m => m.StartsWith("ab3\n"));
             Assert.Same(font, text.font);
             Assert.Equal(text.preferredHeight, db.GetVariableValue("h"));
@@ -395,12 +402,14 @@ namespace Ublockly.Tests
                 Set("ui", B("MousePositionInUIOverlay", V("canvas", Find("canvas")))),
                 Set("axis", B("GetAxis", V("A", Str("Horizontal")))),
                 Set("fire", B("GetButton", V("A", Str("Fire1")))),
+                Set("jumpDown", B("GetButtonDown", V("A", Str("Jump")))),
+                Set("jumpUp", B("GetButtonUp", V("A", Str("Jump")))),
                 Set("count", B("InputTouchCount")),
                 Set("finger", B("InputFingerId", V("touch", Touch(2)))),
                 Set("moved", B("TouchMoved", V("touch", Touch(2)))),
                 Set("at", B("TouchPosition", V("touch", Touch(1)))),
                 Set("delta", B("TouchDeltaPosition", V("touch", Touch(2))))), 0,
-                ("held", Bln), ("up", Bln), ("mouse", V3), ("ui", "UnityEngine.Vector2"), ("axis", Flt), ("fire", Bln),
+                ("held", Bln), ("up", Bln), ("mouse", V3), ("ui", "UnityEngine.Vector2"), ("axis", Flt), ("fire", Bln), ("jumpDown", Bln), ("jumpUp", Bln),
                 ("count", Flt), ("finger", Flt), ("moved", Bln), ("at", "UnityEngine.Vector2"), ("delta", "UnityEngine.Vector2"));
             Input.SetKey(KeyCode.Space, true);
             Input.SetKey(KeyCode.Mouse0, true);
@@ -408,7 +417,10 @@ namespace Ublockly.Tests
             Input.SetAxis("Horizontal", 0.5f);
             Input.SetTouches(new Touch { fingerId = 4, position = new Vector2(5, 6) },
                 new Touch { fingerId = 7, phase = TouchPhase.Moved, deltaPosition = new Vector2(1, -1) });
-            Host.Step(2);
+            Host.Step(1);
+            Assert.Equal(true, db.GetVariableValue("jumpDown"));
+            Host.Step(1);
+            Assert.Equal(false, db.GetVariableValue("jumpDown"));
             Assert.Equal(true, db.GetVariableValue("held"));
             Assert.Equal(false, db.GetVariableValue("up"));
             Near(new Vector3(110, 60, 0), db.GetVariableValue("mouse"));
@@ -426,6 +438,7 @@ namespace Ublockly.Tests
             Assert.Equal(false, db.GetVariableValue("held"));
             Assert.Equal(true, db.GetVariableValue("up"));
             Assert.Equal(false, db.GetVariableValue("fire"));
+            Assert.Equal(true, db.GetVariableValue("jumpUp"));
         }
     
         [Fact]
@@ -557,6 +570,236 @@ namespace Ublockly.Tests
             Assert.True(gun != null);
             Host.Run(1f);
             Assert.True(gun == null);
+        }
+    
+        [Fact]
+        public void LoadSceneAndChangeState()
+        {
+            Host.Reset();
+            Host.AddScene("Menu", () => new GameObject("runner"));
+            Host.AddScene("Level2", () => new GameObject("boss"));
+            Host.LoadScene(0);
+            var runner = GameObject.Find("runner");
+            // 第二个状态: 进入时换场景
+            var second = ScriptableObject.CreateInstance<State>();
+            var db = BlockRuntimeTests.Load(runner, OnStart(B("ChangeState", F("STATE", second.GetSN()))));
+            db.logic.AddState(second);
+            second.stateBase = UblocklyEditor.BlockLogicBuilder.BuildStateBase(When(B("StateEnter"), B("LoadScene", V("sceneName", Str("Level2")))), db.logic);
+            Host.Step(3);
+            Assert.Equal("Level2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            Assert.NotNull(GameObject.Find("boss"));
+            Assert.True(runner == null);
+        }
+    
+        static string Add(string v, float d) { return Set(v, Op("BinaryMathematical", Var(v), "+", Num(d))); }
+
+        [Fact]
+        public void FlowControl()
+        {
+            Host.Reset();
+            var db = Run(new GameObject("a"), OnStart(
+                Set("n", Num(0)),
+                Set("x", Num(0)),
+                B("ForLoop", V("FROM", Num(1)), V("TO", Num(10)), V("STEP", Num(3)), S("STATEMENT", Add("n", 1))),
+                B("While", V("CONDITION", Op("JudgeMathematical", Var("x"), "<", Num(3))), S("STATEMENT_TRUE", Add("x", 1))),
+                B("If", V("CONDITION", Op("JudgeMathematical", Var("n"), "=", Num(4))), S("STATEMENT_TRUE", Set("branch", Str("yes"))), S("STATEMENT_FALSE", Set("branch", Str("no")))),
+                B("WaitForSecondsControl", V("TIME", Num(1))),
+                B("Nothing"),
+                Set("done", Bool(true))), 2,
+                ("n", Flt), ("x", Flt), ("branch", Txt), ("done", Bln));
+            // 1, 4, 7, 10 四遍; While 每遍让出一帧
+            Assert.Equal(4f, db.GetVariableValue("n"));
+            Host.Step(3);
+            Assert.Equal(3f, db.GetVariableValue("x"));
+            Assert.Equal("yes", db.GetVariableValue("branch"));
+            Host.Run(0.5f);
+            Assert.Null(db.GetVariableValue("done"));
+            Host.Run(0.6f);
+            Assert.Equal(true, db.GetVariableValue("done"));
+
+            // Break / Continue / Return 标记当前函数最里层的循环
+            var loop = new LoopStack();
+            var frame = new UFunctionStack();
+            frame.LoopStack.AddLast(loop);
+            var db2 = BlockRuntimeTests.Load(new GameObject("b"), OnStart(B("Return"), B("Continue"), B("Break")));
+            db2.functionStack.AddLast(frame);
+            Host.Step(2);
+            Assert.Equal("Break", loop.InterruptCondition);
+        }
+    
+        [Fact]
+        public void LineRendererBlocks()
+        {
+            Host.Reset();
+            var line = new GameObject("line", typeof(LineRenderer)).GetComponent<LineRenderer>();
+            string self = B("SelfLineRenderer");
+            Run(line.gameObject, OnStart(
+                B("LineRendererPositionCount", V("line", self), V("count", Num(3))),
+                B("LineRendererSetPosition", V("line", self), V("index", Num(2)), V("position", Vec3(1, 2, 3))),
+                B("LineRendererSharedMaterialMainTextureOffset", V("line", self), V("offset", Vec2(0.5f, 0))),
+                B("LineRendererMaterialMainTextureScale", V("line", self), V("scale", Vec2(2, 1))),
+                B("LineRendererSharedMaterialMainTextureScale", V("line", self), V("scale", Vec2(3, 3)))), 2);
+            Assert.Equal(3, line.positionCount);
+            Assert.Equal(new Vector3(1, 2, 3), line.GetPosition(2));
+            Assert.Equal(new Vector2(0.5f, 0), line.material.mainTextureOffset);
+            Assert.Equal(new Vector2(3, 3), line.material.mainTextureScale);
+        }
+
+        [Fact]
+        public void Effects()
+        {
+            Host.Reset();
+            var go = new GameObject("fx", typeof(ParticleSystem));
+            var smoke = new GameObject("smoke", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            var main = smoke.main;
+            main.duration = 2f;
+            var db = BlockRuntimeTests.Load(go, OnStart(
+                B("GoParticlesSystemPlay", V("gameobject", Self())),
+                Set("stopped", B("GetParticlesIsStoped", V("gameobject", Self()))),
+                B("GoParticlesSystemStop", V("gameobject", Self())),
+                Set("stoppedAfter", B("GetParticlesIsStoped", V("gameobject", Self()))),
+                B("ParticlesSystemPlay", V("Particle", Var("ps"))),
+                B("PlayParticlesSystemPrefabDestroy", V("Pt", Var("ps")))), ("ps", "UnityEngine.ParticleSystem"), ("stopped", Bln), ("stoppedAfter", Bln));
+            db.SetVariableValue("ps", smoke);
+            go.transform.position = new Vector3(4, 0, 0);
+            Host.Step(2);
+            Assert.Equal(false, db.GetVariableValue("stopped"));
+            Assert.Equal(true, db.GetVariableValue("stoppedAfter"));
+            Assert.True(smoke.isPlaying);
+            // 复制品在运行者的位置播放, 播完 (2 秒) 被销毁
+            var copy = GameObject.Find("smoke(Clone)");
+            Assert.True(copy.GetComponent<ParticleSystem>().isPlaying);
+            Assert.Equal(new Vector3(4, 0, 0), copy.transform.position);
+            Host.Run(2.1f);
+            Assert.True(copy == null);
+        }
+    
+        [Fact]
+        public void Physics3DAndQueries()
+        {
+            Host.Reset();
+            new GameObject("cam", typeof(Camera)).transform.position = new Vector3(0, 0, -10);
+            var ball = new GameObject("ball", typeof(SphereCollider), typeof(Rigidbody));
+            ball.GetComponent<Rigidbody>().useGravity = false;
+            var floor = new GameObject("floor", typeof(BoxCollider)) { layer = 4 };
+            floor.transform.position = new Vector3(0, -2, 0);
+            var crate = new GameObject("crate", typeof(Rigidbody));
+            crate.transform.position = new Vector3(50, 0, 0);
+            crate.GetComponent<Rigidbody>().useGravity = false;
+            Input.mousePosition = new Vector3(960, 540, 0);
+            var db = Run(ball, OnStart(
+                B("SphereColliderRadius", V("radius", Num(0.75f))),
+                Set("r", B("GetSphereColliderRadius", V("gameObject", Self()))),
+                B("RigidSetDrag", V("RB", B("SelfRigidbody")), V("number", Num(0.5f))),
+                B("RigidVelocity", V("RB", B("GameObjectRigidbody", V("gameobject", Find("crate")))), V("POSITION", Vec3(0, 1, 0))),
+                Set("near", B("OverlapSphereOutGameObject", V("Radius", Num(3)), V("Mask", Str("Water")))),
+                Set("ground", B("IsRayCastLayer", V("Mask", Str("Water")), V("dis", Num(5)))),
+                Set("hit", B("PhysicsRaycast", V("ray", B("CameraScreenPointToRay", V("cam", B("InputMainCamera")), V("pos", Vec3(960, 540, 0)))), V("dis", Num(100)))),
+                Set("clicked", Name(B("GetGameObjectByMousePosition"))),
+                B("RigidSetVelocity", V("SPEED", Vec3(0, 0, 5)))), 1,
+                ("r", Flt), ("near", "UnityEngine.GameObject[]"), ("ground", Bln), ("hit", V3), ("clicked", Txt));
+            Assert.Equal(0.75f, db.GetVariableValue("r"));
+            Assert.Equal(0.5f, ball.GetComponent<Rigidbody>().drag);
+            Assert.Equal(new[] { floor }, db.GetVariableValue("near"));
+            Assert.Equal(true, db.GetVariableValue("ground"));
+            Near(new Vector3(0, 0, -0.75f), db.GetVariableValue("hit"));
+            Assert.Equal("ball", db.GetVariableValue("clicked"));
+            // 刚体逻辑每个物理帧按设的速度移动
+            Host.Run(1f);
+            Assert.InRange(ball.transform.position.z, 4.8f, 5.2f);
+            Assert.InRange(crate.transform.position.y, 0.8f, 1.2f);
+        }
+    
+        [Fact]
+        public void Physics2DBlocks()
+        {
+            Host.Reset();
+            var cam = new GameObject("cam", typeof(Camera)).GetComponent<Camera>();
+            cam.orthographic = true;
+            cam.transform.position = new Vector3(0, 0, -10);
+            var hero = new GameObject("hero", typeof(BoxCollider2D), typeof(Rigidbody2D));
+            new GameObject("ground", typeof(BoxCollider2D)) { layer = 4 }.transform.position = new Vector3(0, -1, 0);
+            new GameObject("coin", typeof(BoxCollider2D)).transform.position = new Vector3(3, 0, 0);
+            var box = new GameObject("box", typeof(Rigidbody2D));
+            box.transform.position = new Vector3(10, 0, 0);
+            // 正交相机半高 5, 16:9: 世界 (3,0) 在屏幕 x = 960 + 3/(5*16/9)*960
+            Input.mousePosition = new Vector3(960 + 3f / (5f * 16f / 9f) * 960f, 540, 0);
+            const string gos = "UnityEngine.GameObject[]";
+            var db = Run(hero, OnStart(
+                B("SetBoxCollider2DSize", V("gameobject", Self()), V("size", Vec2(2, 1))),
+                Set("width", B("GetGameObject2DColliderSize", V("gameobject", Self()), F("O", "width"))),
+                Set("grounded", B("IsGround2D", V("Mask", Str("Water")), V("dis", Num(0.1f)))),
+                Set("circle", B("OverlapCircleAllByPos", V("position", Vec2(3, 0)), V("Radius", Num(0.5f)), V("Mask", Str("Default")))),
+                Set("boxed", B("OverlapBoxAllByPos", V("position", Vec2(0, -1)), V("size", Vec2(1, 1)), V("angle", Num(0)), V("Mask", Str("Water")))),
+                Set("clicked", Name(B("GetGameObjectByMousePosition2D", V("layerName", Str("Default"))))),
+                B("SetRigid2DVelocity", V("gameobject", Self()), V("velocity", Vec2(2, 0))),
+                Set("vx", B("GetRigid2DVelocity", V("gameobject", Self()), F("O", "x"))),
+                B("Rigid2DMovePosition", V("gameObject", Find("box")), V("POSITION", Vec2(50, 0)))), 2,
+                ("width", Flt), ("grounded", Bln), ("circle", gos), ("boxed", gos), ("clicked", Txt), ("vx", Flt));
+            Assert.Equal(2f, (float)db.GetVariableValue("width"), 4);
+            Assert.Equal(true, db.GetVariableValue("grounded"));
+            Assert.Equal("coin", Assert.Single((GameObject[])db.GetVariableValue("circle")).name);
+            Assert.Equal("ground", Assert.Single((GameObject[])db.GetVariableValue("boxed")).name);
+            Assert.Equal("coin", db.GetVariableValue("clicked"));
+            Assert.Equal(2f, db.GetVariableValue("vx"));
+            Assert.Equal(11f, box.transform.position.x, 3);
+        }
+    
+        static GameObject Body(string name, Vector3 at, params System.Type[] parts)
+        {
+            var go = new GameObject(name, parts);
+            go.transform.position = at;
+            return go;
+        }
+
+        [Fact]
+        public void Events()
+        {
+            Host.Reset();
+            var player = Body("player", Vector3.zero, typeof(BoxCollider), typeof(Rigidbody));
+            player.GetComponent<Rigidbody>().useGravity = false;
+            player.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 5);
+            Body("zone", new Vector3(0, 0, 2), typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
+            GameObject.Find("zone").tag = "Zone";
+            Body("wall", new Vector3(0, 0, 5), typeof(BoxCollider));
+            // 2D 刚体受重力下落, 所以触发区和墙放得近
+            var p2 = Body("p2", new Vector3(0, 10, 0), typeof(BoxCollider2D), typeof(Rigidbody2D));
+            p2.GetComponent<Rigidbody2D>().velocity = new Vector2(5, 0);
+            Body("zone2", new Vector3(1.5f, 10, 0), typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+            GameObject.Find("zone2").tag = "Zone";
+            Body("wall2", new Vector3(3, 10, 0), typeof(BoxCollider2D));
+            var kid = new GameObject("kid");
+            kid.transform.SetParent(player.transform);
+            var heard = BlockRuntimeTests.Load(kid, When(B("IfHasThenSetCurrentMessage", V("TITLE", Str("go"))),
+                Set("from", Name(B("GetMessageSendGameObject", V("message", B("GetCurrentMessage"))))),
+                Set("att", B("GetCurrentMessageAttachment"))), ("from", Txt), ("att", Txt));
+            var db = BlockRuntimeTests.Load(player, Cases(
+                B("OnEnable"), Set("enabled", Bool(true)),
+                B("StateEnter"), Set("entered", Bool(true)),
+                B("Start"), B("SendMessageToChildren", V("TARGET_OBJECT", Self()), V("TITLE", Str("go")), V("attachment", Str("hi")), F("IncloudSelf", "FALSE")),
+                B("OnTriggerEnter"), Set("zone", B("ColliderTag", V("collider", B("OnTriggerEnterDequeueValue")))),
+                B("OnCollisionEnter"), Set("hit", Name(B("CollisionGameobject", V("collision", B("OnCollisionEnterDequeueValue"))))),
+                B("OnDestroy"), B("SetStringPlayerPrefs", V("A", Str("bye")), V("B", Str("yes")))),
+                ("enabled", Bln), ("entered", Bln), ("zone", Txt), ("hit", Txt));
+            var db2 = BlockRuntimeTests.Load(p2, Cases(
+                B("OnTrigger2DEnter"), Set("zone", B("Collider2DTag", V("collider", B("OnTrigger2DEnterDequeueValue")))),
+                B("OnCollisionEnter2D"), Set("hit", Name(B("Collision2DGameobject", V("collision", B("OnCollisionEnter2DDequeueValue")))))),
+                ("zone", Txt), ("hit", Txt));
+            db.Enable();
+            Assert.Equal(true, db.GetVariableValue("enabled"));
+            Assert.Equal(true, db.GetVariableValue("entered"));
+            Host.Step(2);
+            Assert.Equal("player", heard.GetVariableValue("from"));
+            Assert.Equal("hi", heard.GetVariableValue("att"));
+            Host.Run(1.5f);
+            Assert.Equal("Zone", db.GetVariableValue("zone"));
+            Assert.Equal("wall", db.GetVariableValue("hit"));
+            Assert.Equal("Zone", db2.GetVariableValue("zone"));
+            Assert.Equal("wall2", db2.GetVariableValue("hit"));
+            PlayerPrefs.DeleteKey("bye");
+            Object.Destroy(player);
+            Host.Step(1);
+            Assert.Equal("yes", PlayerPrefs.GetString("bye"));
         }
     }
 }
