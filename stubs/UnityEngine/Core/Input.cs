@@ -18,7 +18,7 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
     }
 
-    public static class Input
+    public static partial class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
@@ -38,7 +38,7 @@ namespace UnityEngine
         /// <summary>屏幕上现在的触摸 (一直保持到下次设置).</summary>
         public static void SetTouches(params Touch[] touches) { touchList = touches; }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; ResetGyro(); }
 
         public static int touchCount { get { return touchList.Length; } }
         public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }

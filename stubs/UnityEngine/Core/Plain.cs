@@ -20,11 +20,11 @@ namespace UnityEngine
         public Rect rect { get; set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
     }
-    public class Shader : Object
+    public partial class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
-    public class Material : Object
+    public partial class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; mainTextureScale = source.mainTextureScale; mainTextureOffset = source.mainTextureOffset; }

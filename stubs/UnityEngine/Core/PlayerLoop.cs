@@ -48,7 +48,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>一帧: Start, FixedUpdate, Update, 协程, Invoke, LateUpdate, 帧尾.</summary>
+        /// <summary>一帧: Start, FixedUpdate, Update, 协程, Invoke, LateUpdate, OnGUI, 帧尾.</summary>
         public static void Frame()
         {
             foreach (var mb in Running())
@@ -66,6 +66,7 @@ namespace UnityEngine
             Resume(null);
             RunInvokes();
             CallAll("LateUpdate");
+            CallAll("OnGUI");
             Resume(typeof(WaitForEndOfFrame));
             foreach (var a in endOfFrame.ToArray()) { endOfFrame.Remove(a); a(); }
             foreach (var d in toDestroy.ToArray())
