@@ -2,7 +2,7 @@ using DORRITOR.Runtime;
 using System.Collections.Generic;
 using Ublockly;
 using UnityEngine;
-using Wit.BaiduAip.Speech.Tts;
+using static Wit.BaiduAip.Speech.Tts;
 
 namespace DORRITOR
 {

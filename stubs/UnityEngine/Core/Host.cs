@@ -43,6 +43,7 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Screen.Reset();
+            Microphone.Reset();
             Scenes.Clear();
             SceneBuilt = null;
         }
