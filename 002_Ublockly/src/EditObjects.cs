@@ -555,6 +555,13 @@ public class EditObjects : MonoBehaviour
     }
 
     /// <summary>
+    /// 离开选中的物品 (同点空地)
+    /// </summary>
+    public void ExitSelect(GameObject obj)
+    {
+        ExitSelect(obj, true, false);
+    }
+    /// <summary>
     /// 离开选中的物品
     /// </summary>
     public void ExitSelect(GameObject obj, bool judge,bool DLong)

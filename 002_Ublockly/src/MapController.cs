@@ -216,6 +216,67 @@ public class MapController : MonoSingleton<MapController>
         return true;
     }
 
+    /// <summary>
+    /// 放置检查: mapPos 是地图坐标 (世界坐标 x, z 加 150), 占 gridWidth x gridHeight 个栅格 (每格半个单位).
+    /// 吸附后的地图坐标给 validPos (高度是 mapPos 的), 占地最高和最低的地面高度给 maxAltitude, minAltitude.
+    /// </summary>
+    public bool AddCheck(Transform objTransform, Vector3 mapPos, int gridWidth, int gridHeight, ObjType objType, ObjGeneralCategory objCategory, out Vector3 validPos, out float maxAltitude, out float minAltitude)
+    {
+        //地图坐标换成栅格坐标后吸附
+        rightPos = ValidPosCaculate(mapPos.x * 2, mapPos.z * 2, gridWidth, gridHeight);
+        validPos = new Vector3(rightPos.x / 2, mapPos.y, rightPos.y / 2);
+        maxAltitude = 0;
+        minAltitude = 0;
+        if (!GridCaculate(rightPos, gridWidth, gridHeight))
+        {
+            return false;
+        }
+        CheckAltitude(gridWidth, gridHeight);
+        maxAltitude = _maxAltitude;
+        minAltitude = _minAltitude;
+        return GridPlaceCheck(objTransform, gridWidth, gridHeight, false, objType) && EnvironmentCheck();
+    }
+
+    /// <summary>
+    /// 把物体登记到地图上 (同 AddCheck 的检查; 放不下的不占栅格), 给它加上地图物体控制器
+    /// </summary>
+    public void AddObject(Transform objTransform, Vector3 mapPos, int gridWidth, int gridHeight, ObjType objType, ObjGeneralCategory objCategory, out Vector3 validPos, out float maxAltitude, out float minAltitude)
+    {
+        bool canPut = AddCheck(objTransform, mapPos, gridWidth, gridHeight, objType, objCategory, out validPos, out maxAltitude, out minAltitude);
+        if (canPut && GridPlaceCheck(objTransform, gridWidth, gridHeight, true, objType))
+        {
+            for (int i = 0; i < ableGrids.Count; i++)
+            {
+                ableGrids[i].Enter(objTransform);
+            }
+        }
+        ObjectMapController objectMapController = objTransform.gameObject.AddComponent<ObjectMapController>();
+        objectMapController.Initinal(this, new ObjMapPosIndicate(xStartPos, yStartPos, gridWidth, gridHeight, objCategory));
+    }
+
+    /// <summary>
+    /// 拖动检查: 物体按现在的占地 (posIndicate 的长宽) 放到 mapPos 是否可以, 吸附后的地图坐标和占地高度同 AddCheck
+    /// </summary>
+    public bool MoveCheck(Transform objTransform, Vector3 mapPos, ObjMapPosIndicate posIndicate, ObjType objType, ObjGeneralCategory objCategory, out Vector3 validPos, out float maxAltitude, out float minAltitude)
+    {
+        return AddCheck(objTransform, mapPos, posIndicate.XLength, posIndicate.YLength, objType, objCategory, out validPos, out maxAltitude, out minAltitude);
+    }
+
+    /// <summary>
+    /// 移动到 mapPos: 可以放时改登记的栅格和 posIndicate 的起点, 不能放时不动
+    /// </summary>
+    public bool MoveObject(Transform objTransform, Vector3 mapPos, ObjMapPosIndicate posIndicate, ObjType objType, ObjGeneralCategory objCategory, out Vector3 validPos, out float maxAltitude, out float minAltitude)
+    {
+        if (!MoveCheck(objTransform, mapPos, posIndicate, objType, objCategory, out validPos, out maxAltitude, out minAltitude))
+        {
+            return false;
+        }
+        posIndicate.XStartPos = xStartPos;
+        posIndicate.YStartPos = yStartPos;
+        UpdatePosMsg(objTransform, posIndicate);
+        return true;
+    }
+
     //移动时判断
     public bool MoveCheck(Transform obj, ObjectMapController objectMapController, ObjMapPosIndicate posIndicate, Vector3 moveDir, int checkNumber)
     {

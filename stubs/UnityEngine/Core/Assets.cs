@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): ScriptableObject, TextAsset, Resources (text from the project's Resources folders, blank placeholders otherwise), PlayerPrefs (kept in a file).
+// Engine stand-in (UnityEngine): ScriptableObject, TextAsset, Resources (text from the project's Resources folders, the host's asset table, blank placeholders otherwise), PlayerPrefs (kept in a file).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,6 +88,8 @@ namespace UnityEngine
                 if (file != null) return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileNameWithoutExtension(path) };
                 if (systemTypeInstance == typeof(TextAsset)) return null;
             }
+            var asset = Host.LoadAsset(path, systemTypeInstance);
+            if (asset != null) return asset;
             string key = systemTypeInstance.FullName + ":" + path;
             if (placeholders.TryGetValue(key, out var o) && o) return o;
             o = MakePlaceholder(path, systemTypeInstance);

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public static class Host
+    public static partial class Host
     {
         public class SceneEntry
         {
@@ -42,9 +42,11 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             Input.Reset();
+            MouseEvents.Reset();
             Screen.Reset();
             Scenes.Clear();
             SceneBuilt = null;
+            ResetAssets();
         }
 
         /// <summary>立即加载一个场景 (程序启动时加载场景 0).</summary>

@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): Input read from what the host sets (keys, mouse, axes, touches); no device.
+// Engine stand-in (UnityEngine): Input read from what the host sets (keys, mouse, axes, touches; on a touch screen the mouse button is the first finger); no device.
 using System;
 using System.Collections.Generic;
 
@@ -23,7 +23,10 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static Touch[] touchList = new Touch[0];
+        static Vector3 lastMousePosition;
         public static Vector3 mousePosition { get; set; }
+        /// <summary>宿主: 屏幕是触摸屏, 按着的鼠标左键就是第一根手指 (没有另外设置触摸时).</summary>
+        public static bool mouseIsTouch { get; set; }
         public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return down.Count > 0; } }
 
@@ -37,12 +40,25 @@ namespace UnityEngine
         public static void SetAxis(string name, float value) { axes[name] = value; }
         /// <summary>屏幕上现在的触摸 (一直保持到下次设置).</summary>
         public static void SetTouches(params Touch[] touches) { touchList = touches; }
-        internal static void EndFrame() { down.Clear(); up.Clear(); }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList = new Touch[0]; mousePosition = Vector3.zero; }
+        internal static void EndFrame() { down.Clear(); up.Clear(); lastMousePosition = mousePosition; }
+        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); touchList = new Touch[0]; mousePosition = lastMousePosition = Vector3.zero; mouseIsTouch = false; }
 
-        public static int touchCount { get { return touchList.Length; } }
-        public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
-        public static Touch GetTouch(int index) { return touchList[index]; }
+        /// <summary>设置的触摸; 没有时, 触摸屏上按着 (或这一帧刚松开) 的鼠标左键是一根手指.</summary>
+        static Touch[] Current
+        {
+            get
+            {
+                if (touchList.Length > 0 || !mouseIsTouch) return touchList;
+                bool pressed = down.Contains(KeyCode.Mouse0), released = up.Contains(KeyCode.Mouse0);
+                if (!held.Contains(KeyCode.Mouse0) && !released) return touchList;
+                Vector2 delta = pressed ? Vector2.zero : (Vector2)(mousePosition - lastMousePosition);
+                var phase = pressed ? TouchPhase.Began : released ? TouchPhase.Ended : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+                return new[] { new Touch { fingerId = 0, position = mousePosition, deltaPosition = delta, deltaTime = Time.deltaTime, tapCount = 1, phase = phase } };
+            }
+        }
+        public static int touchCount { get { return Current.Length; } }
+        public static Touch[] touches { get { return (Touch[])Current.Clone(); } }
+        public static Touch GetTouch(int index) { return Current[index]; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }

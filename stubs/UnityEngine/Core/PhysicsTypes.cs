@@ -33,7 +33,8 @@ namespace UnityEngine
 
     public partial class Camera : Behaviour
     {
-        public static Camera main { get { return FindObjectOfType<Camera>(); } }
+        /// <summary>标着 MainCamera 的相机 (没有标的时候, 第一个相机).</summary>
+        public static Camera main { get { var all = FindObjectsOfType<Camera>(); return System.Array.Find(all, c => c.CompareTag("MainCamera")) ?? (all.Length > 0 ? all[0] : null); } }
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;

@@ -24,7 +24,7 @@ namespace UnityEngine
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
     }
-    public class Material : Object
+    public partial class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; mainTextureScale = source.mainTextureScale; mainTextureOffset = source.mainTextureOffset; }
@@ -51,7 +51,8 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        /// <summary>引擎的内置层, 和项目设置里的层 (8 地形, 9 放置的物体).</summary>
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Terrain", "Goods" };
         public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }

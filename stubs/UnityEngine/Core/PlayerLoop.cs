@@ -62,6 +62,7 @@ namespace UnityEngine
             Resume(typeof(WaitForFixedUpdate));
             Physics.Step?.Invoke();
             Time.inFixed = false;
+            MouseEvents.Send();
             CallAll("Update");
             Resume(null);
             RunInvokes();

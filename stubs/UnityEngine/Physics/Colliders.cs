@@ -43,8 +43,8 @@ namespace UnityEngine
 
     /// <summary>网格不在这里: 按单位立方体.</summary>
     public class MeshCollider : Collider { }
-    /// <summary>地形数据不在这里: 按单位立方体.</summary>
-    public class TerrainCollider : Collider { }
+    /// <summary>地形的碰撞体 (高度面在 Terrain/Terrain.cs).</summary>
+    public partial class TerrainCollider : Collider { }
 
     /// <summary>2D 碰撞体: 在 XY 平面上的矩形包围盒.</summary>
     public class Collider2D : Behaviour

@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): physics queries (rays, sphere casts, overlaps; 2D rays, box casts, overlaps) against the bounds of enabled colliders on active objects.
+// Engine stand-in (UnityEngine): physics queries (rays, sphere casts, overlaps; 2D rays, box casts, overlaps) against the bounds of enabled colliders on active objects (rays against a terrain hit its heights).
 using System;
 using System.Collections.Generic;
 
@@ -79,6 +79,12 @@ namespace UnityEngine
             var dir = direction.normalized;
             foreach (var c in PhysicsWorld.Live(layerMask))
             {
+                if (c is TerrainCollider tc && tc.terrainData != null && !sweep)
+                {
+                    if (dir != Vector3.zero && tc.RaycastHeights(origin, dir, maxDistance, out float td, out Vector3 tp, out Vector3 tn))
+                        hits.Add(new RaycastHit { collider = c, distance = td, point = tp, normal = tn });
+                    continue;
+                }
                 var shape = c.GetShape();
                 if (sweep && shape.OverlapsSphere(origin, radius))
                 {

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace CodeWorld
+{
+    /// <summary>
+    /// 物体的图形化编程: 它的积木代码和工具箱. 选中的物体是积木界面正在编辑代码的那个 (current);
+    /// 没有选中物体时是场景里的积木目标 (ShowBox).
+    /// </summary>
+    public class Blockly : MonoBehaviour
+    {
+        public string blocklyCode;
+        public string toolBox;
+
+        /// <summary>积木界面正在编辑代码的物体</summary>
+        public static Blockly current;
+
+        /// <summary>
+        /// 初始化: 没有代码和工具箱时是空的
+        /// </summary>
+        public void Init()
+        {
+            if (blocklyCode == null)
+            {
+                blocklyCode = string.Empty;
+            }
+            if (toolBox == null)
+            {
+                toolBox = string.Empty;
+            }
+        }
+
+        /// <summary>
+        /// 物体被选中: 积木界面编辑它的代码
+        /// </summary>
+        public void StartSelect()
+        {
+            current = this;
+        }
+
+        /// <summary>
+        /// 物体取消选中
+        /// </summary>
+        public void ExitSelect()
+        {
+            if (current == this)
+            {
+                current = null;
+            }
+        }
+
+        /// <summary>
+        /// 显示这个目标的框 (没有选中物体时积木界面编辑它)
+        /// </summary>
+        public void ShowBox()
+        {
+            current = this;
+        }
+    }
+}
+
+namespace CodeWorld.Framework
+{
+}
