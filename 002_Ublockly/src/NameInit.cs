@@ -156,7 +156,7 @@ public class NameInit : MonoBehaviour
 
         // GetComponentsInChildren includes goodSizeFather itself at index 0, so the sides used
         // below start at index 1.
-        goodSize1 = goodSizeFather.GetComponentsInChildren<Transform>();
+        goodSize1 = goodSizeFather.GetComponentsInChildren<Transform>(true);
 
         if ((gameObject.GetComponent<Rigidbody>()) != null)
         {
@@ -262,7 +262,7 @@ public class NameInit : MonoBehaviour
         goodSizeFather.transform.position = transform.position;
         if (goodSize1.Length < 1)
         {
-            goodSize1 = goodSizeFather.GetComponentsInChildren<Transform>();
+            goodSize1 = goodSizeFather.GetComponentsInChildren<Transform>(true);
         }
         Vector3 v3 = GetComponent<BoxCollider>().size;
         // Needs at least eight children under goodSizeFather; odd indexes are the four faces

@@ -1,4 +1,4 @@
-// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, tree, quit).
+// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, tree, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -19,10 +19,14 @@ namespace Player
         public const string Help =
             "wait <seconds>            run game time\n" +
             "click <object path>       press the Button (or Toggle) on that object\n" +
-            "call <object path> <Component.Method> [argument]   call what the Inspector would have wired\n" +
-            "type <object path> <text> type into the InputField on that object and leave it\n" +
+            "call <object path> <Component.Method> [argument[|argument]]   call what the Inspector would have wired\n" +
+            "type <object path> <text> type into the InputField on that object and leave it (or set its Slider)\n" +
             "key <KeyCode>             press and release a key\n" +
-            "tree                      print the active hierarchy with its texts\n" +
+            "press <x> <y>             put a finger (the mouse button) down at that screen point\n" +
+            "drag <x1> <y1> <x2> <y2> [seconds]   move the finger from one point to the other (put down first if up)\n" +
+            "release                   lift the finger\n" +
+            "drag2 <ax> <ay> <bx> <by> <ax2> <ay2> <bx2> <by2> [seconds]   two fingers down, moved, lifted\n" +
+            "tree                      print the active hierarchy with its texts (and where 3D objects are on the screen)\n" +
             "quit";
 
         /// <summary>执行一行命令; quit 时返回 false.</summary>
@@ -41,6 +45,10 @@ namespace Player
                     case "call": Call(rest); Host.Step(); break;
                     case "type": Type(rest); Host.Step(); break;
                     case "key": Key(rest); break;
+                    case "press": Press(Numbers(rest, 2)); break;
+                    case "drag": Drag(Numbers(rest, 4)); break;
+                    case "release": Release(); break;
+                    case "drag2": Drag2(Numbers(rest, 8)); break;
                     case "tree": Tree(); break;
                     case "quit": return false;
                     case "help": output.WriteLine(Help); break;
@@ -58,6 +66,9 @@ namespace Player
         public static GameObject Find(string path)
         {
             var go = GameObject.Find(path);
+            if (go != null) return go;
+            // 名字里带 / 的物体 (地图上的物体叫 "类别/图标/模型")
+            go = Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(g => g.activeInHierarchy && g.name == path);
             if (go != null) return go;
             var last = Regex.Replace(path.Split('/').Last(), @"\[\d+\]$", "");
             go = Resources.FindObjectsOfTypeAll<GameObject>().FirstOrDefault(g => g.activeInHierarchy && g.name == last && PathOf(g.transform).EndsWith(path));
@@ -83,29 +94,102 @@ namespace Player
             throw new ArgumentException(path + " has no Button or Toggle");
         }
 
+        /// <summary>
+        /// 调 Inspector 会连的公开方法. 参数 (可以几个, 用 | 隔开): 字符串, 数字, 枚举名字, 或物体路径 (参数是物体或组件时).
+        /// </summary>
         void Call(string rest)
         {
             var p = rest.Split(new[] { ' ' }, 3);
-            if (p.Length < 2) throw new ArgumentException("call <object path> <Component.Method> [argument]");
+            if (p.Length < 2) throw new ArgumentException("call <object path> <Component.Method> [argument[|argument...]]");
             var go = Find(p[0]);
             int dot = p[1].LastIndexOf('.');
             var component = go.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == p[1].Substring(0, dot) || c.GetType().FullName == p[1].Substring(0, dot));
             if (component == null) throw new ArgumentException(p[0] + " has no " + p[1].Substring(0, dot));
             string method = p[1].Substring(dot + 1);
+            var values = p.Length > 2 ? p[2].Split('|') : new string[0];
             var mi = component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-                .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (p.Length > 2 ? 1 : 0));
-            if (mi == null) throw new ArgumentException("no public method " + p[1] + (p.Length > 2 ? "(argument)" : "()"));
-            object[] args = p.Length > 2 ? new[] { Convert.ChangeType(p[2], mi.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
+                .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == values.Length);
+            if (mi == null) throw new ArgumentException("no public method " + p[1] + " with " + values.Length + " argument(s)");
+            var args = mi.GetParameters().Select((pi, i) => Argument(values[i], pi.ParameterType)).ToArray();
             try { mi.Invoke(component, args); }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+        }
+
+        static object Argument(string value, Type type)
+        {
+            if (type == typeof(GameObject)) return Find(value);
+            if (typeof(Component).IsAssignableFrom(type)) return Find(value).GetComponent(type);
+            if (type.IsEnum) return Enum.Parse(type, value, true);
+            return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
         void Type(string rest)
         {
             var p = rest.Split(new[] { ' ' }, 2);
-            var field = Find(p[0]).GetComponent<InputField>();
-            if (field == null) throw new ArgumentException(p[0] + " has no InputField");
+            var go = Find(p[0]);
+            var slider = go.GetComponent<Slider>();
+            if (slider != null) { slider.value = float.Parse(p[1], CultureInfo.InvariantCulture); return; }
+            var field = go.GetComponent<InputField>();
+            if (field == null) throw new ArgumentException(p[0] + " has no InputField or Slider");
             field.Type(p.Length > 1 ? p[1] : "");
+        }
+
+        static float[] Numbers(string rest, int count)
+        {
+            var p = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            if (p.Length < count) throw new ArgumentException("needs " + count + " numbers");
+            return p;
+        }
+
+        /// <summary>手指 (鼠标左键) 在屏幕上这一点按下, 过一帧.</summary>
+        static void Press(float[] p)
+        {
+            Input.mousePosition = new Vector3(p[0], p[1], 0);
+            Input.SetKey(KeyCode.Mouse0, true);
+            Host.Step();
+        }
+
+        /// <summary>按着的手指在几秒里 (默认 0.5) 匀速移到另一点, 每帧一步; 没按着就先在起点按下.</summary>
+        static void Drag(float[] p)
+        {
+            if (!Input.GetMouseButton(0)) Press(p);
+            var from = new Vector3(p[0], p[1], 0);
+            var to = new Vector3(p[2], p[3], 0);
+            int frames = Mathf.Max(1, (int)Math.Round((p.Length > 4 ? p[4] : 0.5f) / Time.Step));
+            for (int i = 1; i <= frames; i++)
+            {
+                Input.mousePosition = Vector3.Lerp(from, to, (float)i / frames);
+                Host.Step();
+            }
+        }
+
+        /// <summary>抬起手指, 过一帧.</summary>
+        static void Release()
+        {
+            Input.SetKey(KeyCode.Mouse0, false);
+            Host.Step();
+        }
+
+        /// <summary>两根手指: 在 a, b 按下, 几秒里 (默认 0.5) 移到 a2, b2, 抬起.</summary>
+        static void Drag2(float[] p)
+        {
+            Vector2 a = new Vector2(p[0], p[1]), b = new Vector2(p[2], p[3]), a2 = new Vector2(p[4], p[5]), b2 = new Vector2(p[6], p[7]);
+            int frames = Mathf.Max(1, (int)Math.Round((p.Length > 8 ? p[8] : 0.5f) / Time.Step));
+            Input.SetTouches(new Touch { fingerId = 0, position = a, phase = TouchPhase.Began }, new Touch { fingerId = 1, position = b, phase = TouchPhase.Began });
+            Host.Step();
+            Vector2 lastA = a, lastB = b;
+            for (int i = 1; i <= frames; i++)
+            {
+                Vector2 na = Vector2.Lerp(a, a2, (float)i / frames), nb = Vector2.Lerp(b, b2, (float)i / frames);
+                Input.SetTouches(new Touch { fingerId = 0, position = na, deltaPosition = na - lastA, phase = TouchPhase.Moved },
+                                 new Touch { fingerId = 1, position = nb, deltaPosition = nb - lastB, phase = TouchPhase.Moved });
+                lastA = na; lastB = nb;
+                Host.Step();
+            }
+            Input.SetTouches(new Touch { fingerId = 0, position = a2, phase = TouchPhase.Ended }, new Touch { fingerId = 1, position = b2, phase = TouchPhase.Ended });
+            Host.Step();
+            Input.SetTouches();
+            Host.Step();
         }
 
         void Key(string name)
@@ -135,8 +219,33 @@ namespace Player
             if (image != null && image.sprite != null) line += " {" + image.sprite.name + "}";
             var input = t.GetComponent<InputField>();
             if (input != null) line += " <" + input.text + ">";
+            // 3D 物体在画面上的位置 (主相机或别的相机拍到它时)
+            if (t.GetComponent<Collider>() != null && !(t is RectTransform))
+                foreach (var cam in new[] { Camera.main }.Concat(GameObject.FindObjectsOfType<Camera>()))
+                {
+                    if (cam == null) continue;
+                    var sp = cam.WorldToScreenPoint(t.position);
+                    if (sp.z <= 0 || sp.x < 0 || sp.y < 0 || sp.x > Screen.width || sp.y > Screen.height) continue;
+                    line += " @(" + Mathf.RoundToInt(sp.x) + "," + Mathf.RoundToInt(sp.y) + ")";
+                    break;
+                }
             output.WriteLine(line);
-            foreach (Transform c in t) Print(c, depth + 1);
+            // 一串一样的空子物体 (同名, 同组件, 没有文字和子物体) 只打一行, 带个数
+            var children = t.Cast<Transform>().Where(c => c.gameObject.activeInHierarchy).ToList();
+            for (int i = 0; i < children.Count; i++)
+            {
+                int n = 1;
+                while (Plain(children[i]) && i + n < children.Count && Plain(children[i + n]) && children[i + n].name == children[i].name
+                       && Components(children[i + n]) == Components(children[i])) n++;
+                if (n > 1)
+                {
+                    output.WriteLine(new string(' ', (depth + 1) * 2) + children[i].name + " [" + Components(children[i]) + "] x" + n);
+                    i += n - 1;
+                }
+                else Print(children[i], depth + 1);
+            }
         }
+        static string Components(Transform t) { return string.Join(", ", t.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name)); }
+        static bool Plain(Transform t) { return t.childCount == 0 && t.GetComponent<Text>() == null && t.GetComponent<Collider>() == null; }
     }
 }

@@ -1,4 +1,4 @@
-// The program's start: the Loading, FreeLoading and CodeZhiMA scenes of the host's table (CodeZhiMA only shows the course code that arrived, until the coding world is built).
+// The program's start: the Loading and FreeLoading scenes of the host's table.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,17 +20,6 @@ namespace Player
         public static void FreeLoading()
         {
             new GameObject("FreeLoading", typeof(RectTransform)).AddComponent<global::FreeLoading>();
-        }
-
-        /// <summary>
-        /// CodeZhiMA (地图编辑和编程世界) 还没有搭: 场景里只有一行字, 显示带进来的课程代码 (ProcessController.StudentCode).
-        /// </summary>
-        public static void CodeZhiMA()
-        {
-            var root = new GameObject("CodeZhiMA", typeof(RectTransform));
-            var code = new GameObject("StudentCode", typeof(RectTransform)).AddComponent<Text>();
-            code.transform.SetParent(root.transform, false);
-            code.text = ProcessController.Instance.StudentCode;
         }
     }
 }

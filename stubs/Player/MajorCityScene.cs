@@ -1,4 +1,4 @@
-// The program's start: the MajorCity scene of the host's table, the hub (MajorCityUIManager, UserSystem and their panels under a Canvas, the list-item templates, the free-mode object), fields wired as the code reads them.
+// The program's start: the MajorCity scene of the host's table, the hub (MajorCityUIManager, UserSystem and their panels under a Canvas, the list-item templates, the camera and the free-mode object in front of it), fields wired as the code reads them.
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -134,8 +134,14 @@ namespace Player
             Set(user, "infoSettingPanel", setting.gameObject);
             Set(ui, "InfoSettingPanel", setting.transform);
 
-            // 城里的自由模式入口 (点它进入 FreeLoading), 事件系统, 统计
-            new GameObject("FreeModel").AddComponent<FreeModel>();
+            // 城里的自由模式入口 (点它进入 FreeLoading): 主相机正前方的一个物体; 事件系统, 统计
+            var cityCamera = new GameObject("Main Camera");
+            cityCamera.tag = "MainCamera";
+            cityCamera.AddComponent<Camera>();
+            cityCamera.transform.position = new Vector3(0, 0, -10);
+            var freeModel = new GameObject("FreeModel");
+            freeModel.AddComponent<FreeModel>();
+            freeModel.AddComponent<BoxCollider>().size = new Vector3(4, 4, 1);
             new GameObject("EventSystem").AddComponent<EventSystem>();
             new GameObject("TalkingStatistics").AddComponent<TalkingStatistics>();
         }

@@ -1,5 +1,5 @@
 // The program's start: the host's scene table (the engine's scenes are not in the tree): each scene's root objects
-// and the project components they hold, their serialized fields wired as the code reads them.
+// and the project components they hold, their serialized fields wired as the code reads them; the prefabs they load.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -27,10 +27,20 @@ namespace Player
             Host.AddScene("MajorCity", MajorCityScene.Build);
             // 4 进入编程世界前的加载, 5 编程世界
             Host.AddScene("FreeLoading", HubScenes.FreeLoading);
-            Host.AddScene("CodeZhiMA", HubScenes.CodeZhiMA);
+            Host.AddScene("CodeZhiMA", CodeZhiMAScene.Build);
+            CodeZhiMAScene.RegisterAssets();
+            // 应用跑在触摸屏上: 按着的鼠标左键是第一根手指
+            Input.mouseIsTouch = true;
         }
 
-        /// <summary>表里没连的引擎对象字段 (GameObject, Transform, UI ...) 用以字段命名的空白子物体补上.</summary>
+        static readonly System.Collections.Generic.HashSet<(UnityEngine.Object, string)> leftEmpty = new System.Collections.Generic.HashSet<(UnityEngine.Object, string)>();
+        /// <summary>场景里留空的字段 (运行时才设的, 如当前选中的物体): 不用空白子物体补.</summary>
+        public static void LeaveEmpty(UnityEngine.Object component, params string[] fields)
+        {
+            foreach (var f in fields) leftEmpty.Add((component, f));
+        }
+
+        /// <summary>表里没连的引擎对象字段 (GameObject, Transform, UI ...) 用以字段命名的空白子物体补上; 空的字符串和数组字段是空串和空数组.</summary>
         static void FillEmptyFields(Scene scene)
         {
             foreach (var root in scene.GetRootGameObjects())
@@ -41,8 +51,12 @@ namespace Player
                         foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         {
                             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+                            if (f.GetCustomAttribute<HideInInspector>() != null || leftEmpty.Contains((mb, f.Name))) continue;
                             if (f.IsNotSerialized || f.GetValue(mb) as UnityEngine.Object != null) continue;
                             var ft = f.FieldType;
+                            // 场景里存下的字符串和数组没有 null: 空串, 空数组
+                            if (ft == typeof(string) && f.GetValue(mb) == null) { f.SetValue(mb, ""); continue; }
+                            if (ft.IsArray && f.GetValue(mb) == null) { f.SetValue(mb, Array.CreateInstance(ft.GetElementType(), 0)); continue; }
                             bool engine = ft.Assembly == typeof(GameObject).Assembly;
                             if (!engine || !(ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft)) || ft.IsAbstract) continue;
                             var child = mb.transform.Find(f.Name)?.gameObject;
@@ -55,6 +69,7 @@ namespace Player
                             f.SetValue(mb, value);
                         }
                 }
+            leftEmpty.Clear();
         }
     }
 }
