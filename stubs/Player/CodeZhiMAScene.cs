@@ -235,7 +235,7 @@ namespace Player
             trigger.editObjects = editObjects;
             trigger.sizeOpen = Button(editModeTrigger.transform, "SizeOpen", () => trigger.OnClick("SizeOpen")).gameObject;
             trigger.rotate = Button(editModeTrigger.transform, "Rotate", () => trigger.OnClick("Rotate")).gameObject;
-            trigger.delete = Button(editModeTrigger.transform, "Delete", () => trigger.OnClick("Delete")).gameObject;
+            trigger.delete = Button(editModeTrigger.transform, "Delete", editObjects.OnClickShanChu).gameObject;   // 同编辑面板的删除 (从地图, 物体池, 底部栏去掉, 退出编辑)
             Button(editModeTrigger.transform, "Copy", () => trigger.OnClick("Copy"));
             Button(editModeTrigger.transform, "True", () => trigger.OnClick("True"));
             Button(editModeTrigger.transform, "False", () => trigger.OnClick("False"));

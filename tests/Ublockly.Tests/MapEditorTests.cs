@@ -49,7 +49,7 @@ namespace Ublockly.Tests
         {
             Application.logMessageReceived -= OnLog;
             server.Stop();
-            Assert.Empty(exceptions);
+            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions.Take(3)));
         }
 
         void Do(params string[] lines)
@@ -58,7 +58,12 @@ namespace Ublockly.Tests
         }
 
         static string Scene() { return SceneManager.GetActiveScene().name; }
-        static bool Shown(string path) { return GameObject.Find(path) != null; }
+        /// <summary>路径 (可以从中间的名字开始) 上有激活的物体.</summary>
+        static bool Shown(string path)
+        {
+            try { Commands.Find(path); return true; }
+            catch (ArgumentException) { return false; }
+        }
         static GameObject Placed(string name) { return global::ObjectPool.ownObject.FirstOrDefault(o => o && o.name == name); }
 
         /// <summary>物体在画面上的位置, 作 press/drag 的参数.</summary>
@@ -193,6 +198,188 @@ namespace Ublockly.Tests
             Assert.True(man == null);
             Assert.Empty(global::ObjectPool.ownObject);
             Assert.True(map.AddCheck(null, new Vector3(158, 18, 147), 2, 2, ObjType.Person, ObjGeneralCategory.Charactor, out _, out _, out _));
+        }
+
+        [Fact]
+        public void TheBottomBarListsObjectsToSelectHideShowAndDelete()
+        {
+            EnterFreeMode();
+            Place("CharactorPanel/XiaoMing", At(new Vector3(0, 18, 0)));
+            Do("click Building_But", "wait 0.1");
+            Place("BuildingPanel/House", At(new Vector3(10, 18, 5)));
+            var man = Placed("Charactor/小明/XiaoMing");
+            var house = Placed("Building/房子/House");
+
+            // 积木 (编程界面): 底部栏每个物体一行, 按类分开
+            Assert.False(Shown("Canvas/Bottom/bottomBG"));
+            Do("click rightUI/JiMuBut", "wait 0.1");
+            Assert.Equal("小明", Commands.Find("CharactorList/ButtomBG(Clone)/name").GetComponent<Text>().text);
+            Assert.Equal("房子", Commands.Find("BuildingList/ButtomBG(Clone)/name").GetComponent<Text>().text);
+            Assert.Equal(StateManager.EditState.BuildingBlock, StateManager.editState);
+            Assert.True(Commands.Find("Canvas/web").GetComponent<UniWebView>().Shown);
+
+            // 点一行选中它的物体, 再点取消
+            var editObjects = Camera.main.transform.parent.parent.GetComponent<EditObjects>();
+            Do("click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Assert.Same(man, editObjects.nowObj);
+            Assert.True(Shown("CharactorList/ButtomBG(Clone)/active"));
+            Do("click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Assert.Null(editObjects.nowObj);
+            Assert.False(Shown("CharactorList/ButtomBG(Clone)/active"));
+
+            // 隐藏, 显示
+            var body = house.transform.Find("Body").GetComponent<MeshRenderer>();
+            Do("click BuildingList/ButtomBG(Clone)/hide");
+            Assert.False(body.enabled);
+            Do("click BuildingList/ButtomBG(Clone)/show");
+            Assert.True(body.enabled);
+
+            // 删除: 物体和这一行
+            Do("click BuildingList/ButtomBG(Clone)/delete", "wait 0.1");
+            Assert.True(house == null);
+            Assert.Equal(0, Commands.Find("Canvas/Bottom/bottomBG/Viewport/BuildingList").transform.childCount);
+            Assert.Equal(new[] { man }, global::ObjectPool.ownObject);
+
+            // 返回场景编辑
+            Do("click Canvas/buttom/back", "wait 0.1");
+            Assert.False(Shown("Canvas/Bottom/bottomBG"));
+            Assert.True(Shown("Canvas/UI"));
+        }
+
+        [Fact]
+        public void AudioClipsArePlayedAndAddedToTheBlocksAndTheBottomBar()
+        {
+            EnterFreeMode();
+            Do("click Audio_But", "wait 0.1");
+            var tile = Commands.Find("AudioPanel/鸟叫").GetComponent<ItemPanel>();
+            Assert.Equal("小鸟的叫声", tile.clipDis.text);
+
+            // 试听
+            Do("click AudioPanel/鸟叫/play");
+            Assert.Same(tile.audioClip, tile.audioSource.clip);
+            Assert.True(Shown("AudioPanel/鸟叫/stop"));
+            Do("click AudioPanel/鸟叫/stop");
+            Assert.Null(tile.audioSource.clip);
+
+            // 加入: 积木的声音列表里有它, 底部声音栏多一行
+            Do("click AudioPanel/鸟叫/add", "wait 0.1");
+            Assert.Equal(new[] { tile.audioClip }, BlocklyUIManager.Instance.AudioList);
+            Assert.Equal("鸟叫", AudioController.Instance.ActiveAudioName());
+            Do("click rightUI/JiMuBut", "wait 0.1");
+            var row = Commands.Find("AudioList/BottomAudio").GetComponent<ButtomBG>();
+            Assert.Equal("鸟叫", row.clipName.text);
+            Do("click AudioList/BottomAudio/play");
+            Assert.Same(tile.audioClip, row.audioSource.clip);
+            Do("click AudioList/BottomAudio/stop");
+            Assert.Null(row.audioSource.clip);
+
+            // 底部那一行删掉: 移出列表, 图书馆里又能加
+            Do("click AudioList/BottomAudio/delete", "wait 0.1");
+            Assert.Empty(BlocklyUIManager.Instance.AudioList);
+            Assert.False(Shown("AudioList/BottomAudio"));
+            Do("click Canvas/buttom/back", "wait 0.1", "click Audio_But", "wait 0.1");
+            Assert.True(Shown("AudioPanel/鸟叫/add"));
+
+            // 图书馆里加入再移出
+            Do("click AudioPanel/鸟叫/add", "wait 0.1", "click AudioPanel/鸟叫/sub", "wait 0.1");
+            Assert.Empty(AudioController.Instance.ActiveAudioClip);
+            Assert.Equal(0, UnityEngine.Object.FindObjectOfType<ButtomUIGood>().goodPanelBG[6].childCount);
+        }
+
+        [Fact]
+        public void TriggersAreResizedTurnedCopiedDeletedAndTagged()
+        {
+            EnterFreeMode();
+            Do("click Trigger_But", "wait 0.1");
+            Place("TriggerPanel/TriggerWare", At(new Vector3(0, 18, 0)));
+            var trigger = Placed("Trigger/触发器/TriggerWare");
+            Assert.Equal("Trigger", trigger.tag);
+
+            // 标签: 加一个, 重名和空名不加
+            var attributes = UnityEngine.Object.FindObjectOfType<AttributeController>();
+            Do("type AttributePanel/inputField door", "click AttributePanel/addAttribute");
+            Do("type AttributePanel/inputField do or", "click AttributePanel/addAttribute");
+            Assert.True(Shown("tishi/chongfu"));
+            Do("wait 1.1", "click AttributePanel/addAttribute");
+            Assert.True(Shown("tishi/shuru"));
+            Assert.Equal(new[] { "door" }, attributes.attributeStore);
+            Assert.Equal(new[] { "door" }, BlocklyUIManager.Instance.TriggerList);
+
+            // 选中触发器: 标签框出现, 给它打开 door
+            Do("press " + At(trigger), "release", "wait 0.6");
+            Assert.True(Shown("AttributePanel/frame"));
+            Do("click listBG/AttributeBG(Clone)/noActive");
+            Assert.Equal("door", trigger.GetComponent<NameInit>().selfAttribute);
+            Assert.True(Shown("listBG/AttributeBG(Clone)/active"));
+
+            // 长按: 触发器的工具. 改大小: 按住它往右拖, 左边不动, 右边跟着走
+            LongPress(trigger);
+            Assert.True(Shown("Canvas/Edit/editModeTrigger"));
+            Do("click editModeTrigger/SizeOpen", "wait 0.1");
+            Do("press " + At(trigger), "drag " + At(trigger) + " " + At(new Vector3(3, 18, 0)) + " 0.5", "release");
+            Do("click editModeTrigger/True");
+            Assert.True(trigger.transform.localScale.x > 1);
+            Assert.Equal(trigger.transform.localScale.x - 1, trigger.transform.position.x * 2, 3);
+
+            // 转 90 度, 复制 (往 z 方向挪一个缩放的距离)
+            Do("click editModeTrigger/Rotate");
+            Assert.Equal(90f, trigger.transform.eulerAngles.y, 3);
+            Do("click editModeTrigger/Copy", "wait 0.1");
+            var copy = Commands.Find("Trigger/触发器/TriggerWare(Clone)");
+            Assert.NotNull(copy);
+            Assert.Equal(trigger.transform.position + new Vector3(0, 0, trigger.transform.localScale.z), copy.transform.position);
+
+            // 删掉标签, 删掉触发器
+            Do("click listBG/AttributeBG(Clone)/delete", "wait 0.1");
+            Assert.Empty(attributes.attributeStore);
+            Assert.Empty(BlocklyUIManager.Instance.TriggerList);
+            Do("click editModeTrigger/Delete", "wait 0.1");
+            Assert.True(trigger == null);
+            Assert.False(Shown("Canvas/Edit/editModeTrigger"));
+            Assert.Empty(global::ObjectPool.ownObject);
+        }
+
+        [Fact]
+        public void TheTerrainBrushRaisesLowersFlattensAndPaints()
+        {
+            EnterFreeMode();
+            Do("click Building_But", "wait 0.1");
+            Place("BuildingPanel/House", At(new Vector3(30, 18, 0)));
+            var house = Placed("Building/房子/House");
+            var terrain = Terrain.activeTerrain;
+            Func<float, float, float> height = (x, z) => terrain.SampleHeight(new Vector3(x, 0, z));
+            // 一块地上的最高和最低 (每单位一个点)
+            Func<float, float, float, float, float> max = (x0, z0, x1, z1) => Enumerable.Range((int)x0, (int)(x1 - x0) + 1).SelectMany(x => Enumerable.Range((int)z0, (int)(z1 - z0) + 1).Select(z => height(x, z))).Max();
+            Func<float, float, float, float, float> min = (x0, z0, x1, z1) => Enumerable.Range((int)x0, (int)(x1 - x0) + 1).SelectMany(x => Enumerable.Range((int)z0, (int)(z1 - z0) + 1).Select(z => height(x, z))).Min();
+
+            // 升高 (目标 0.5, 即 50), 笔刷半径 3: 按住房子所在的地方; 地面升起来 (相机斜着看, 笔刷随地面向相机这边移),
+            // 不超过目标, 笔刷外 (远离相机那边) 不动; 地面变了的房子被删掉
+            Do("click TerrainTools/Mount_But", "wait 0.1");
+            Assert.True(Shown("BrushSize/brushSlider"));
+            Do("type BrushSize/brushSlider 3", "press " + At(new Vector3(30, 18, 0)), "wait 2", "release", "wait 0.1");
+            float hill = max(20, -10, 36, 6);
+            Assert.InRange(hill, 20f, 50f);
+            Assert.Equal(18f, height(34, 0), 3);
+            Assert.Equal(18f, height(30, 4), 3);
+            Assert.True(house == null);
+            Assert.Empty(global::ObjectPool.ownObject);
+
+            // 推平 (目标 0.18, 即 18): 在小山上按住, 按过的地方回到 18
+            Do("click TerrainTools/Level_But", "wait 0.1", "press " + At(new Vector3(28, 20, -2)), "wait 3", "release");
+            Assert.InRange(max(20, -10, 36, 6), 18f, hill - 1);
+            Assert.Equal(18f, height(28, -2), 1);
+
+            // 降低 (目标 0): 地面往下, 不低于 0; 笔刷外 (靠相机那边) 不动
+            Do("click TerrainTools/Water_But", "wait 0.1", "press " + At(new Vector3(-20, 18, 10)), "wait 2", "release");
+            Assert.InRange(min(-30, 5, -15, 20), 0f, 16f);
+            Assert.Equal(18f, height(-16, 10), 3);
+
+            // 贴图: 选沙子, 笔刷半径 10, 刷六秒 (贴图的权重一格两个单位); 笔刷外不变
+            Do("click TerrainTools/Surface_But", "wait 0.1", "click Material/Sand", "type BrushSize/brushSlider 10", "press " + At(new Vector3(0, 18, -20)), "wait 6", "release");
+            var weights = terrain.terrainData.GetAlphamaps(75, 65, 1, 1);
+            Assert.Equal(1f, weights[0, 0, 1], 2);
+            Assert.Equal(0f, weights[0, 0, 0], 2);
+            Assert.Equal(1f, terrain.terrainData.GetAlphamaps(75, 55, 1, 1)[0, 0, 0]);
         }
     }
 }

@@ -31,8 +31,14 @@ namespace UnityEngine.Events
             {
                 if (p.target == null) continue;
                 var call = p.argument != null ? new[] { p.argument } : args;
-                var mi = p.target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)
-                    .FirstOrDefault(m => m.Name == p.methodName && m.GetParameters().Length == call.Length);
+                var methods = p.target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public);
+                var mi = methods.FirstOrDefault(m => m.Name == p.methodName && m.GetParameters().Length == call.Length);
+                // 不带参数的方法也能连在带参数的事件上 (参数不传)
+                if (mi == null && p.argument == null)
+                {
+                    mi = methods.FirstOrDefault(m => m.Name == p.methodName && m.GetParameters().Length == 0);
+                    call = new object[0];
+                }
                 if (mi == null) { Debug.LogError("Missing method " + p.target.GetType().Name + "." + p.methodName); continue; }
                 try { mi.Invoke(p.target, call); }
                 catch (System.Reflection.TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
