@@ -276,8 +276,9 @@ public void GetFreeModelNames(GetGetFreeNameCallBack callBack)
   /// <param name="callback"></param>
   public void SaveStudentCode(string msg, Callback callback)
   {
-    // Always saves against the first class, and throws if the user has no classes.
-    MonoSingleton<HttpRequset>.Instance.SaveStudentCode(UserId, userInfo.classesInfo[0].classId, CourseId, msg, callback);
+    // 存到这门课所在的班 (allExperiences 与 classesInfo 同序); throws if the user has no classes.
+    int classIndex = Mathf.Max(0, allExperiences.FindIndex(e => System.Array.Exists(e.courseInfo, c => c.courseId == CourseId)));
+    MonoSingleton<HttpRequset>.Instance.SaveStudentCode(UserId, userInfo.classesInfo[classIndex].classId, CourseId, msg, callback);
   }
   /// <summary>
   /// 读取自由模式代码

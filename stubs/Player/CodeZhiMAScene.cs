@@ -342,7 +342,6 @@ namespace Player
             var editModeCamera = Hidden(preview.transform, "editModeCamera");
             Button(editModeCamera.transform, "delete", forCamera.OnClickDeleteBut);
             Button(editModeCamera.transform, "confirm", forCamera.OnClickConfirmBut);
-            var editCamera = Child(preview.transform, "editCamera");
             var previewBackground = Hidden(preview.transform, "previewBackground");
             var keys = Child(previewBackground.transform, "directionKeyBackground");
             foreach (var dir in new[] { "Up", "Down", "Left", "Right" })
@@ -364,7 +363,7 @@ namespace Player
             forCamera.trueBut = Button(functionBG.transform, "True", () => forCamera.ControllerFunction("True")).gameObject;
             forCamera.exitBut = Button(functionBG.transform, "Exit", () => forCamera.ControllerFunction("Exit")).gameObject;
             forCamera.slider = height;
-            forCamera.editCamera = editCamera;
+            forCamera.editCamera = editModeCamera;   // 预览时收起相机物体的编辑按钮, 关掉预览时再显示 (确定后退出编辑)
             forCamera.previewBackground = previewBackground;
             forCamera.directionKeyBackground = keys;
             forCamera.changeHight = changeHight;

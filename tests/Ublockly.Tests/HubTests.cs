@@ -149,9 +149,10 @@ namespace Ublockly.Tests
             Do("wait 3");
             Assert.Equal("CodeZhiMA", Scene());
             Assert.Equal("504", ProcessController.Instance.CourseId);
-            Assert.Contains("\"mapName\":\"搭建小城市\"", ProcessController.Instance.StudentCode);
-            Assert.True(ProcessController.Instance.IsStudentCode);
             Assert.Contains("getInfoForUser?classId=202&userId=10001&courseId=504 -> 0", serverLog.ToString());
+            // 编辑器 (课堂模式) 读进课程的地图
+            Do("wait 0.6");
+            Assert.NotNull(Commands.Find("Charactor/小明/XiaoMing"));
         }
 
         [Fact]

@@ -85,6 +85,14 @@ namespace Ublockly.Tests
             Do("click CreatModelPanel/slot0", "wait 0.2");
         }
 
+        /// <summary>从主城进第二个班的课 "搭建小城市" (课堂模式): 学生的地图在编辑器开始半秒后读进来.</summary>
+        void EnterCourse()
+        {
+            Do("click MajorCityPanel/CourseButton", "wait 0.3", "click ClassButtonParent/ClassButton(Clone)[2]", "wait 0.1", "click CourseButtonParent/CourseButton(Clone)", "wait 4");
+            Assert.Equal("CodeZhiMA", Scene());
+            Do("wait 0.6");
+        }
+
         /// <summary>选中图书馆的一格, 在地上那一点按下松开, 再取消选中这一格.</summary>
         void Place(string tile, string at)
         {
@@ -380,6 +388,225 @@ namespace Ublockly.Tests
             Assert.Equal(1f, weights[0, 0, 1], 2);
             Assert.Equal(0f, weights[0, 0, 0], 2);
             Assert.Equal(1f, terrain.terrainData.GetAlphamaps(75, 55, 1, 1)[0, 0, 0]);
+        }
+
+        [Fact]
+        public void GridModeShowsTheGridTheSizeBoxesAndTheCameraView()
+        {
+            EnterFreeMode();
+            Place("CharactorPanel/XiaoMing", At(new Vector3(0, 18, 0)));
+            Do("click Trigger_But", "wait 0.1");
+            Place("TriggerPanel/3D Camera", At(new Vector3(10, 18, 0)));
+            var man = Placed("Charactor/小明/XiaoMing").GetComponent<NameInit>();
+            var camera = Placed("Trigger/摄像机/3D Camera");
+            Assert.Same(camera, global::ObjectPool.objCamera);
+            var view = Camera.main.GetComponent<CameraView>();
+            Func<bool> drawing = () => (bool)typeof(CameraView).GetField("DrawFrame", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(view);
+
+            Do("click UI/WangGe", "wait 0.1");
+            Assert.True(Shown("WangGeGrid"));
+            Assert.True(man.goodSizeFather.activeSelf);
+            Assert.Equal(Color.blue, man.nowColor);
+            Assert.True(drawing());
+
+            Do("click UI/WangGe", "wait 0.1");
+            Assert.False(Shown("WangGeGrid"));
+            Assert.False(man.goodSizeFather.activeSelf);
+            Assert.False(drawing());
+        }
+
+        [Fact]
+        public void TheCameraIsMovedByTheGlobeTheDialAndTheFingers()
+        {
+            EnterFreeMode();
+            var root = GameObject.Find("CameraRoot").transform;
+            var zoom = GameObject.Find("CameraRoot/CameraPitch/CameraZoom").transform;
+            var compass = GameObject.Find("CompassCamera").GetComponent<Camera>();
+            Func<string, string> onCompass = name =>
+            {
+                var p = compass.WorldToScreenPoint(GameObject.Find(name).transform.position);
+                return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
+            };
+
+            // 地球: 按住往上拖, 相机架往后退 (高度不变), 地球跟着转
+            var globe = GameObject.Find("Rotate").transform;
+            var globeTurn = globe.rotation;
+            string g = onCompass("Rotate");
+            Do("press " + g, "drag " + g + " " + g.Split(' ')[0] + " " + (int.Parse(g.Split(' ')[1]) + 100) + " 0.5", "release");
+            Assert.True(root.position.z < -1);
+            Assert.Equal(18f, root.position.y);
+            Assert.NotEqual(globeTurn, globe.rotation);
+            Assert.True(Camera.main.GetComponent<CrontrollerCamera1>().enabled);
+
+            // 转盘: 横着拖, 相机架转过来
+            string w = onCompass("Wan");
+            Do("press " + w, "drag " + w + " " + (int.Parse(w.Split(' ')[0]) + 60) + " " + w.Split(' ')[1] + " 0.3", "release");
+            Assert.NotEqual(0f, root.eulerAngles.y);
+            root.rotation = Quaternion.identity;
+
+            // 一根手指在地上拖: 相机架朝反方向平移
+            var before = root.position;
+            Do("press 960 540", "drag 960 540 760 540 0.3", "release");
+            Assert.True(root.position.x - before.x > 1);
+
+            // 两根手指: 张开拉近, 扭转转向, 一起往上抬头
+            float z = zoom.localPosition.z;
+            Do("drag2 860 540 1060 540 760 540 1160 540 0.3");
+            Assert.True(zoom.localPosition.z > z);
+            Do("drag2 860 540 1060 540 860 440 1060 640 0.3");
+            Assert.NotEqual(0f, root.eulerAngles.y);
+            var pitch = GameObject.Find("CameraRoot/CameraPitch").transform;
+            Do("drag2 860 540 1060 540 860 640 1060 640 0.3");
+            Assert.NotEqual(0f, pitch.localEulerAngles.x);
+
+            // 右栏的显示按钮: 侧栏滑出, 小地球的画面移到右边
+            Do("click rightUI/ShowBut", "wait 0.5");
+            Assert.Equal(new Rect(0.7f, 0, 1, 1), compass.rect);
+            Assert.Equal(new Vector2(340, 0), GameObject.Find("Canvas/SidePanel").GetComponent<RectTransform>().anchoredPosition);
+            Do("click rightUI/ShowBut", "wait 0.5");
+            Assert.Equal(new Rect(0, 0, 1, 1), compass.rect);
+
+            // 全屏: 编辑的界面收起, 右边只剩运行和退出全屏
+            Do("click rightUI/fullScreen");
+            Assert.False(Shown("Canvas/UI"));
+            Assert.True(Shown("Canvas/right/exitFull"));
+            Assert.True(UnityEngine.Object.FindObjectOfType<MoveTheCamera>().isFullScrene);
+            Do("click right/exitFull");
+            Assert.True(Shown("Canvas/UI"));
+            Assert.False(Shown("Canvas/right"));
+        }
+
+        [Fact]
+        public void ACameraObjectIsPreviewedAndMovedThroughItsCruiseControl()
+        {
+            EnterFreeMode();
+            Do("click Trigger_But", "wait 0.1");
+            Place("TriggerPanel/3D Camera", At(new Vector3(10, 18, 0)));
+            var camera = Placed("Trigger/摄像机/3D Camera");
+            Assert.Equal(new Vector3(10, 19, 0), camera.transform.position);
+            Assert.NotNull(camera.GetComponent<CruiseCameraCtl>());
+            Assert.True(Shown("CameraProjectionFollow/projection"));
+
+            // 底部栏里它那一行的预览: 主相机到了它的镜头里
+            Do("click rightUI/JiMuBut", "wait 0.1", "click TriggerList/ButtomCameraBG(Clone)/preview", "wait 0.1");
+            Assert.Same(camera.transform.Find("Body/Lens"), Camera.main.transform.parent);
+            Assert.True(global::ObjectPool.isYuLan);
+            Assert.Equal(0f, Commands.Find("changeHight/slider").GetComponent<Slider>().value);
+
+            // 方向键: 沿投影的朝向移一格; 升高一档 (高度范围 30 的十分之一); 滑条直接定高度
+            Do("click directionKeyBackground/Up", "wait 0.1");
+            Assert.Equal(new Vector3(10, 19, 1), camera.transform.position);
+            Do("click directionKeyBackground/Right", "wait 0.1");
+            Assert.Equal(new Vector3(11, 19, 1), camera.transform.position);
+            Do("click changeHight/Add", "wait 0.1");
+            Assert.Equal(22f, camera.transform.position.y, 3);
+            Assert.Equal(0.1f, Commands.Find("changeHight/slider").GetComponent<Slider>().value, 3);
+            Do("type changeHight/slider 0.5");
+            Assert.Equal(34f, camera.transform.position.y, 3);
+            Do("click previewBackground/RotateRight");
+            Assert.Equal(90f, camera.transform.eulerAngles.y, 3);
+            Assert.Equal(90f, CameraProjectionFollow.Instance.Y, 3);
+
+            // 运行积木时隐藏其余的按钮, 停止后回来
+            Do("click functionBG/Play");
+            Assert.True(BlocklyUIManager.Instance.isPlayBlockly);
+            Assert.False(Shown("previewBackground/directionKeyBackground"));
+            Do("click functionBG/Stop");
+            Assert.False(BlocklyUIManager.Instance.isPlayBlockly);
+
+            // 退出预览: 相机物体回到预览前, 主相机回到相机架上
+            Do("click functionBG/Exit", "wait 0.1");
+            Assert.Equal(new Vector3(10, 19, 0), camera.transform.position);
+            Assert.Equal("CameraZoom", Camera.main.transform.parent.name);
+            Assert.Equal(Vector3.zero, Camera.main.transform.localPosition);
+            Assert.False(global::ObjectPool.isYuLan);
+            Do("click editModeCamera/confirm", "wait 0.1");
+            Assert.False(Camera.main.transform.parent.parent.GetComponent<EditObjects>().isDownLongPrass);
+        }
+
+        [Fact]
+        public void FreeMapsAreSavedToASlotLoadedBackAndDeleted()
+        {
+            EnterFreeMode();
+            Place("CharactorPanel/XiaoMing", At(new Vector3(0, 18, 0)));
+            Do("click Building_But", "wait 0.1");
+            Place("BuildingPanel/House", At(new Vector3(10, 18, 6)));
+            var man = Placed("Charactor/小明/XiaoMing");
+            man.GetComponent<CodeWorld.Blockly>().blocklyCode = "<xml><block type=\"MoveForward\"/></xml>";   // 编程界面写进去的代码
+            Do("press " + At(man), "release", "wait 0.6");
+            LongPress(man);
+            Do("click editMode/xuanzhuan/S", "click quedingquxiao/queding", "wait 0.1");
+            Do("type AttributePanel/inputField door", "click AttributePanel/addAttribute");
+            Do("click TerrainTools/Mount_But", "wait 0.1", "press " + At(new Vector3(-40, 18, 30)), "wait 1", "release", "click TerrainTools/Mount_But", "wait 0.1");
+            float hill = Terrain.activeTerrain.SampleHeight(new Vector3(-41, 0, 29));
+            Assert.True(hill > 19);
+
+            // 保存: 选存档位 1, 起名字 (只留前 8 个字)
+            Do("click Canvas/SaveBut", "wait 0.1", "click freeFaceSave/slot1", "type whetherSaveBG/name 小明的新家和大房子", "click whetherSaveBG/true", "wait 1");
+            Assert.True(Shown("SaveResult/SaveTextSucceeded"));
+            Assert.Contains("POST /zhima/user/saveFreeBuilding -> 0", serverLog.ToString());
+            Assert.Equal("小明的新家和大房", ProcessController.Instance.freeModelNames.mapInfos.Single().name);
+
+            // 退出再进来: 存档位 1 有名字; 读它: 物体, 位置, 朝向, 代码, 标签, 地形都回来了
+            Do("click SaveResult/return", "click Over/quit", "click quitSelectBG/quit", "wait 3");
+            Assert.Equal("CodeZhiMA", Scene());
+            Assert.Empty(global::ObjectPool.ownObject);
+            Assert.Equal("小明的新家和大房", Commands.Find("CreatModelPanel/slot1/Text").GetComponent<Text>().text);
+            Assert.Equal(18f, Terrain.activeTerrain.SampleHeight(new Vector3(-41, 0, 29)), 3);
+            Do("click CreatModelPanel/slot1", "wait 1");
+            Assert.False(Shown("Canvas/LoadingSavePanel"));
+            man = Placed("Charactor/小明/XiaoMing");
+            var house = Placed("Building/房子/House");
+            Assert.Equal(new Vector3(0, 18, 0), man.transform.position);
+            Assert.Equal(90f, man.transform.eulerAngles.y, 3);
+            Assert.Equal(new Vector3(10, 18, 6), house.transform.position);
+            Assert.Equal("<xml><block type=\"MoveForward\"/></xml>", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
+            Assert.Equal("小明", man.GetComponent<NameInit>().BG._name.text);
+            Assert.Equal(new[] { "door" }, UnityEngine.Object.FindObjectOfType<AttributeController>().attributeStore);
+            Assert.Equal(hill, Terrain.activeTerrain.SampleHeight(new Vector3(-41, 0, 29)), 3);
+            // 读回来的物体占着地图
+            Assert.False(global::MapController.Instance.AddCheck(null, new Vector3(160, 18, 156), 2, 2, ObjType.Person, ObjGeneralCategory.Charactor, out _, out _, out _));
+
+            // 删除存档位 1
+            Do("click Over/quit", "click quitSelectBG/quit", "wait 3", "click CreatModelPanel/slot1/delete", "click DeleteConfirmUI/confirm", "wait 1");
+            Assert.Equal("删除成功", Commands.Find("DeleteResultMsg/Text").GetComponent<Text>().text);
+            Assert.Equal("空位", Commands.Find("CreatModelPanel/slot1/Text").GetComponent<Text>().text);
+            Assert.Contains("POST /zhima/user/deleteFreeModelMap -> 0", serverLog.ToString());
+            Do("click DeleteResult/confirm");
+            Assert.False(Shown("CreatModelPanel/DeleteResult"));
+        }
+
+        [Fact]
+        public void AClassMapIsLoadedFromTheCourseAndSavedForTheStudent()
+        {
+            Host.LoadScene(0);
+            Do("wait 2.1", "click LoginPanel/Login", "click RegisterPanel/pwdMode", "type pwdPanel/pwdMobNum 13800000001", "type pwdPanel/pwdValue abc123", "click pwdPanel/login", "wait 5");
+            EnterCourse();
+            // 不选存档位; 课程的地图 (两个物体和代码, 投影朝向 90) 读进来了
+            Assert.False(Shown("Canvas/CreatModelPanel"));
+            Assert.False(Shown("Canvas/LoadingSavePanel"));
+            var man = Placed("Charactor/小明/XiaoMing");
+            Assert.Equal(new Vector3(5, 18, 5), man.transform.position);
+            Assert.Equal("<xml><block type=\"MoveForward\"/></xml>", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
+            Assert.Equal(new Vector3(-10, 18, 12), Placed("Building/房子/House").transform.position);
+            Assert.Equal(90f, CameraProjectionFollow.Instance.Y);
+            Assert.Null(ProcessController.Instance.StudentCode);
+
+            // 加一棵树, 保存: 存到这门课学生的代码
+            Do("click Plant_But", "wait 0.1");
+            Place("PlantPanel/Tree", At(new Vector3(-4, 18, -4)));
+            Do("click Canvas/SaveBut", "wait 0.1");
+            Assert.True(Shown("SaveSelect/classFaceSave"));
+            Do("click classFaceSave/save", "wait 1");
+            Assert.True(Shown("SaveResult/SaveTextSucceeded"));
+            Assert.Contains("POST /zhima/course/saveCodeForUser -> 0", serverLog.ToString());
+
+            // 退出回到主城, 再进这门课: 三个物体
+            Do("click SaveResult/return", "click Over/quit", "click quitSelectBG/quit", "wait 1");
+            Assert.Equal("MajorCity", Scene());
+            EnterCourse();
+            Assert.Equal(3, global::ObjectPool.ownObject.Count);
+            Assert.Equal(new Vector3(-4, 18, -4), Placed("Plant/大树/Tree").transform.position);
         }
     }
 }
