@@ -152,26 +152,24 @@ public class GoodStat : MonoBehaviour
     }
     void OnBeginTransform(LE_EObjectEditMode p_editMode, Transform p_transform)
     {
-        // Reads this component's own transform, so the values captured are those of the GoodStat
-        // object, not of the handle target.
-        if (transform != null)
+        if (p_transform != null)
         {
-            m_beginTransformPos = transform.position;
-            m_beginTransformRot = transform.rotation;
-            m_beginTransformLocalScale = transform.localScale;
+            m_beginTransformPos = p_transform.position;
+            m_beginTransformRot = p_transform.rotation;
+            m_beginTransformLocalScale = p_transform.localScale;
         }
 
     }
 
     void OnEndTransform(LE_EObjectEditMode p_editMode, Transform p_transform)
     {
-        if (transform != null)
+        if (p_transform != null)
         {
             // The command stores deltas from the begin snapshot: position and scale as
             // differences, rotation as inverse(begin) * end.
-            Vector3 pos = transform.position - m_beginTransformPos;
-            Quaternion rot = Quaternion.Inverse(m_beginTransformRot) * transform.rotation;
-            Vector3 scale = transform.localScale - m_beginTransformLocalScale;
+            Vector3 pos = p_transform.position - m_beginTransformPos;
+            Quaternion rot = Quaternion.Inverse(m_beginTransformRot) * p_transform.rotation;
+            Vector3 scale = p_transform.localScale - m_beginTransformLocalScale;
             // Needs now to be set to an object carrying LE_Object before a transform ends.
             LE_CmdTransformObject cmd = new LE_CmdTransformObject(now.GetComponent<LE_LevelEditor.Core.LE_Object>(), pos, rot, scale);
             // The command goes to the undo stack and is marked as already performed.

@@ -608,5 +608,22 @@ namespace Ublockly.Tests
             Assert.Equal(3, global::ObjectPool.ownObject.Count);
             Assert.Equal(new Vector3(-4, 18, -4), Placed("Plant/大树/Tree").transform.position);
         }
+
+        [Fact]
+        public void AMoveByTheEditHandleIsUndone()
+        {
+            EnterFreeMode();
+            Place("CharactorPanel/XiaoMing", At(new Vector3(0, 18, 0)));
+            var man = Placed("Charactor/小明/XiaoMing");
+            Do("press " + At(man), "release", "wait 0.6");
+
+            // 编辑手柄 (代码里没有打开它的地方): 拖它的 x 轴, 物体沿 x 移动; 撤销回到原处
+            Do("call GoodStat GoodStat.CreatMode Charactor/小明/XiaoMing|MOVE", "wait 0.1");
+            var arrow = Commands.Find("Charactor/小明/XiaoMingMOVE/X");
+            Do("press " + At(arrow), "drag " + At(arrow) + " " + At(arrow.transform.position + new Vector3(5, 0, 0)) + " 0.5", "release");
+            Assert.True(man.transform.position.x > 1);
+            Do("click UI/Undo");
+            Assert.Equal(new Vector3(0, 18, 0), man.transform.position);
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             string text = message == null ? "Null" : message.ToString();
             string prefix = type == LogType.Log ? "" : "[" + type + "] ";
-            Console.WriteLine(prefix + text); if (Environment.GetEnvironmentVariable("UBTRACE") != null && stack != "") Console.WriteLine(stack); /*TMPTRACE*/
+            Console.WriteLine(prefix + text);
             Application.RaiseLog(text, stack, type);
         }
         public static void Log(object message) { Write(LogType.Log, message); }
