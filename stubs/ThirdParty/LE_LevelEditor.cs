@@ -28,7 +28,7 @@ namespace LE_LevelEditor.Core
     }
 
     /// <summary>
-    /// 物体的编辑手柄: 跟着目标; 按住一根轴拖动, 目标沿这根轴移动 (旋转手柄: 绕轴转, 每单位 45 度; 缩放手柄: 这一轴的缩放).
+    /// 物体的编辑手柄: 跟着目标; 按住一根轴 (随手柄转过) 拖动, 目标沿这根轴移动 (旋转手柄: 绕轴转, 每单位 45 度; 缩放手柄: 这一轴的缩放).
     /// 开始、每一步、结束各发一次事件.
     /// </summary>
     public class LE_ObjectEditHandle : MonoBehaviour
@@ -40,7 +40,7 @@ namespace LE_LevelEditor.Core
         public event Action<LE_EObjectEditMode, Transform> OnEndTransform;
 
         LE_ObjectEditHandleCollider dragged;
-        Vector3 axis;
+        Vector3 localAxis, axis;
         float lastAlong;
 
         void Update()
@@ -56,7 +56,8 @@ namespace LE_LevelEditor.Core
                 if (c != null && c.transform.IsChildOf(transform))
                 {
                     dragged = c;
-                    axis = c.m_axisID == 0 ? Vector3.right : c.m_axisID == 1 ? Vector3.up : Vector3.forward;
+                    localAxis = c.m_axisID == 0 ? Vector3.right : c.m_axisID == 1 ? Vector3.up : Vector3.forward;
+                    axis = transform.rotation * localAxis;
                     lastAlong = Along(ray);
                     OnBeginTransform?.Invoke(m_editMode, Target);
                 }
@@ -72,7 +73,7 @@ namespace LE_LevelEditor.Core
                     {
                         case LE_EObjectEditMode.MOVE: Target.position += axis * delta; break;
                         case LE_EObjectEditMode.ROTATE: Target.Rotate(axis, delta * 45f, Space.World); break;
-                        case LE_EObjectEditMode.SCALE: Target.localScale += axis * delta; break;
+                        case LE_EObjectEditMode.SCALE: Target.localScale += localAxis * delta; break;
                     }
                     OnTransform?.Invoke(m_editMode, Target);
                 }

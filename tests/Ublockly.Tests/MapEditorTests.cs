@@ -541,8 +541,12 @@ namespace Ublockly.Tests
             float hill = Terrain.activeTerrain.SampleHeight(new Vector3(-41, 0, 29));
             Assert.True(hill > 19);
 
-            // 保存: 选存档位 1, 起名字 (只留前 8 个字)
-            Do("click Canvas/SaveBut", "wait 0.1", "click freeFaceSave/slot1", "type whetherSaveBG/name 小明的新家和大房子", "click whetherSaveBG/true", "wait 1");
+            // 保存: 选中的物体先取消选中; 选存档位 1, 起名字 (只留前 8 个字)
+            var editObjects = Camera.main.transform.parent.parent.GetComponent<EditObjects>();
+            Assert.Same(man, editObjects.nowObj);
+            Do("click Canvas/SaveBut", "wait 0.1");
+            Assert.Null(editObjects.nowObj);
+            Do("click freeFaceSave/slot1", "type whetherSaveBG/name 小明的新家和大房子", "click whetherSaveBG/true", "wait 1");
             Assert.True(Shown("SaveResult/SaveTextSucceeded"));
             Assert.Contains("POST /zhima/user/saveFreeBuilding -> 0", serverLog.ToString());
             Assert.Equal("小明的新家和大房", ProcessController.Instance.freeModelNames.mapInfos.Single().name);
