@@ -7,12 +7,10 @@ namespace LapinerTools.uMyGUI
     {
         /// <summary>各页的内容.</summary>
         public GameObject[] m_tabContents = new GameObject[0];
-        public int SelectedTab { get; private set; }
 
         /// <summary>显示第 index 页, 其他页隐藏.</summary>
         public void SelectTab(int index)
         {
-            SelectedTab = index;
             for (int i = 0; i < m_tabContents.Length; i++)
                 if (m_tabContents[i] != null) m_tabContents[i].SetActive(i == index);
         }

@@ -1,5 +1,4 @@
-// Engine stand-in (UnityEngine): meshes and their renderers as data, material properties by name, GL's immediate drawing calls (nothing is drawn), the camera's viewport point.
-using System.Collections.Generic;
+// Engine stand-in (UnityEngine): meshes and their renderers as data, a material's main colour by name, GL's immediate drawing calls (nothing is drawn), the camera's viewport point.
 
 namespace UnityEngine
 {
@@ -14,7 +13,6 @@ namespace UnityEngine
     public class MeshFilter : Component
     {
         public Mesh mesh { get; set; }
-        public Mesh sharedMesh { get { return mesh; } set { mesh = value; } }
     }
 
     public class MeshRenderer : Renderer { }
@@ -22,14 +20,11 @@ namespace UnityEngine
 
     public partial class Material
     {
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        /// <summary>"_Color" 是主颜色 (color).</summary>
+        /// <summary>"_Color" 是主颜色 (color); 别的属性不画, 不记.</summary>
         public void SetColor(string name, Color value)
         {
             if (name == "_Color") color = value;
-            else colors[name] = value;
         }
-        public Color GetColor(string name) { return name == "_Color" ? color : colors.TryGetValue(name, out var c) ? c : Color.black; }
         /// <summary>不画: 总是可用.</summary>
         public bool SetPass(int pass) { return true; }
     }

@@ -27,8 +27,6 @@ namespace UnityEngine
             get { return alphas.GetLength(2); }
             set { alphas = new float[alphas.GetLength(0), alphas.GetLength(0), Math.Max(1, value)]; }
         }
-        public int alphamapWidth { get { return alphas.GetLength(1); } }
-        public int alphamapHeight { get { return alphas.GetLength(0); } }
 
         /// <summary>[y, x] 的一块, 值 0..1.</summary>
         public float[,] GetHeights(int xBase, int yBase, int width, int height)
@@ -46,8 +44,6 @@ namespace UnityEngine
             maxHeight = 0;
             foreach (var h in heights) if (h > maxHeight) maxHeight = h;
         }
-        /// <summary>高度图一格的高度 (世界单位).</summary>
-        public float GetHeight(int x, int y) { return heights[y, x] * size.y; }
         internal float MaxHeight { get { return maxHeight * size.y; } }
 
         /// <summary>[y, x, 层] 的一块.</summary>
