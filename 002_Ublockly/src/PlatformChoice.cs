@@ -23,8 +23,3 @@ public class PlatformChoice : MonoBehaviour
 
 
 }
-
-/// <summary>
-/// Signature of the UiManager.refreshPosition handlers, such as PositionRefresh.UpdatePosition.
-/// </summary>
-public delegate void RefreshPosition();

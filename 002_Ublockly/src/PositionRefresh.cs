@@ -34,5 +34,8 @@ public class PositionRefresh : MonoBehaviour
     }
     public void OnDestroy()
     {
+        // 删掉的物体不再被刷新 (场景卸载时 UiManager 可能已经不在)
+        if (UiManager.Instance != null)
+            UiManager.Instance.refreshPosition -= UpdatePosition;
     }
 }

@@ -85,8 +85,7 @@ public class UiManager : MonoBehaviour
     void Start()
     {
         UICamera = GameObject.Find("UI Camera");
-        // gvrMain is never assigned in this class, so it must be set before Start runs or this
-        // line throws.
+        gvrMain = GameObject.Find("GvrMain");
         gvrMain.SetActive(false);
         aim.SetActive(false);
         // Index 6 matches the default that ThemeSelect(0) picks through GoodsPanel(6), so GoodsObj

@@ -1,4 +1,4 @@
-// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, tree, quit).
+// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, turning the phone, tree, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -19,13 +19,14 @@ namespace Player
         public const string Help =
             "wait <seconds>            run game time\n" +
             "click <object path>       press the Button (or Toggle) on that object\n" +
-            "call <object path> <Component.Method> [argument[|argument]]   call what the Inspector would have wired\n" +
+            "call <object path> <Component.Method> [argument[|argument]]   call what the Inspector would have wired (a result is printed)\n" +
             "type <object path> <text> type into the InputField on that object and leave it (or set its Slider)\n" +
             "key <KeyCode>             press and release a key\n" +
             "press <x> <y>             put a finger (the mouse button) down at that screen point\n" +
             "drag <x1> <y1> <x2> <y2> [seconds]   move the finger from one point to the other (put down first if up)\n" +
             "release                   lift the finger\n" +
             "drag2 <ax> <ay> <bx> <by> <ax2> <ay2> <bx2> <by2> [seconds]   two fingers down, moved, lifted\n" +
+            "gyro <x> <y> <z>          turn the phone: the gyroscope's attitude as angles in degrees (x down, y right)\n" +
             "tree                      print the active hierarchy with its texts (and where 3D objects are on the screen)\n" +
             "quit";
 
@@ -49,6 +50,7 @@ namespace Player
                     case "drag": Drag(Numbers(rest, 4)); break;
                     case "release": Release(); break;
                     case "drag2": Drag2(Numbers(rest, 8)); break;
+                    case "gyro": Gyro(Numbers(rest, 3)); break;
                     case "tree": Tree(); break;
                     case "quit": return false;
                     case "help": output.WriteLine(Help); break;
@@ -95,7 +97,8 @@ namespace Player
         }
 
         /// <summary>
-        /// 调 Inspector 会连的公开方法. 参数 (可以几个, 用 | 隔开): 字符串, 数字, 枚举名字, 或物体路径 (参数是物体或组件时).
+        /// 调 Inspector 会连的公开方法. 参数 (可以几个, 用 | 隔开): 字符串, 数字, 枚举名字, 向量 (x,y,z), 或物体路径 (参数是物体或组件时).
+        /// 方法有返回值时打印出来.
         /// </summary>
         void Call(string rest)
         {
@@ -111,7 +114,11 @@ namespace Player
                 .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == values.Length);
             if (mi == null) throw new ArgumentException("no public method " + p[1] + " with " + values.Length + " argument(s)");
             var args = mi.GetParameters().Select((pi, i) => Argument(values[i], pi.ParameterType)).ToArray();
-            try { mi.Invoke(component, args); }
+            try
+            {
+                var result = mi.Invoke(component, args);
+                if (mi.ReturnType != typeof(void)) output.WriteLine("= " + Convert.ToString(result, CultureInfo.InvariantCulture));
+            }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
         }
 
@@ -120,6 +127,7 @@ namespace Player
             if (type == typeof(GameObject)) return Find(value);
             if (typeof(Component).IsAssignableFrom(type)) return Find(value).GetComponent(type);
             if (type.IsEnum) return Enum.Parse(type, value, true);
+            if (type == typeof(Vector3)) { var v = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
@@ -189,6 +197,13 @@ namespace Player
             Input.SetTouches(new Touch { fingerId = 0, position = a2, phase = TouchPhase.Ended }, new Touch { fingerId = 1, position = b2, phase = TouchPhase.Ended });
             Host.Step();
             Input.SetTouches();
+            Host.Step();
+        }
+
+        /// <summary>手机转到这个姿态 (陀螺仪的 attitude, 欧拉角), 过一帧.</summary>
+        static void Gyro(float[] p)
+        {
+            Input.gyro.attitude = Quaternion.Euler(p[0], p[1], p[2]);
             Host.Step();
         }
 

@@ -20,7 +20,9 @@ namespace Player
                 Console.WriteLine("== editor API http://127.0.0.1:" + UblocklyEditor.Http.HttpServer.Start(port).Port + "/app/");
             }
             UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine("== scene " + scene.name);
-            Host.LoadScene(0);
+            // --scene <名字>: 从这个场景开始, 不从场景 0 (旧的主题编辑器 ThemeEditor 没有别的场景加载它)
+            int scene = Array.IndexOf(args, "--scene");
+            Host.LoadScene(scene >= 0 && scene + 1 < args.Length ? Host.Scenes.FindIndex(s => s.Name == args[scene + 1]) : 0);
             var commands = new Commands(Console.Out);
             // 交互时游戏按真实时间跑; 输入被重定向时 (脚本, 测试) 只在命令里前进, 结果可重复.
             if (Console.IsInputRedirected)

@@ -29,6 +29,9 @@ namespace Player
             Host.AddScene("FreeLoading", HubScenes.FreeLoading);
             Host.AddScene("CodeZhiMA", CodeZhiMAScene.Build);
             CodeZhiMAScene.RegisterAssets();
+            // 6 旧的主题编辑器 (UiManager): 没有场景加载它, 用 --scene ThemeEditor 从它开始
+            Host.AddScene("ThemeEditor", ThemeEditorScene.Build);
+            ThemeEditorScene.RegisterAssets();
             // 应用跑在触摸屏上: 按着的鼠标左键是第一根手指
             Input.mouseIsTouch = true;
         }

@@ -1,4 +1,4 @@
-// Stand-in of the Multiplatform Runtime Level Editor (LE_LevelEditor): the GUI interface's edit modes, the terrain brush acting on the terrain's heights and paint, the level data saved and loaded through its events, objects with edit handles, transform commands for undo.
+// Stand-in of the Multiplatform Runtime Level Editor (LE_LevelEditor): the GUI interface's edit modes, the terrain brush acting on the terrain's heights and paint, the level data saved and loaded through its events, objects picked and deleted through the GUI's object edit buttons and given edit handles, transform commands for undo.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -16,9 +16,13 @@ namespace LE_LevelEditor.Core
     /// <summary>编辑手柄的种类 (预制体 "ObjectEditHandle" + 名字).</summary>
     public enum LE_EObjectEditMode { MOVE, ROTATE, SCALE }
 
-    /// <summary>编辑器能放、能改的物体.</summary>
+    /// <summary>编辑器能放、能改的物体: 图标, 能不能移动、旋转、缩放 (不能的就不给那种手柄).</summary>
     public class LE_Object : MonoBehaviour
     {
+        public string IconPath { get; set; } = "";
+        public bool IsMovable { get; set; } = true;
+        public bool IsRotatable { get; set; } = true;
+        public bool IsScaleable { get; set; } = true;
     }
 
     /// <summary>手柄上的一根轴 (0 x, 1 y, 2 z): 按住它拖动改目标.</summary>
@@ -187,7 +191,59 @@ namespace LE_LevelEditor.UI
         float brushSize = 5f, brushAmount = 0.2f, targetValue = 0.5f;
         int paintTexture;
 
-        public void OnEditModeBtn(int mode) { editMode = (LE_EEditMode)mode; }
+        public void OnEditModeBtn(int mode) { editMode = (LE_EEditMode)mode; picking = false; Select(null); }
+
+        // ---- 物体编辑: 界面上的移动/旋转/缩放按钮 ----
+        bool picking;
+        LE_EObjectEditMode objectEditMode;
+        LE_Object selected;
+        LE_ObjectEditHandle handle;
+
+        /// <summary>
+        /// 物体编辑的手柄 (0 移动, 1 旋转, 2 缩放): 从此点一个编辑器物体就选中它, 给它这种手柄 (物体不许的没有), 点空处放开;
+        /// 已选中的换手柄. 再选别的编辑模式 (OnEditModeBtn) 就不再选物体, 放开选中的.
+        /// </summary>
+        public void OnObjectEditModeBtn(int mode)
+        {
+            objectEditMode = (LE_EObjectEditMode)mode;
+            picking = true;
+            Select(selected);
+        }
+
+        /// <summary>删掉选中的物体.</summary>
+        public void OnSelectedObjectDeleteBtn()
+        {
+            if (selected == null) return;
+            Destroy(selected.gameObject);
+            Select(null);
+        }
+
+        void Select(LE_Object obj)
+        {
+            if (handle != null) Destroy(handle.gameObject);
+            handle = null;
+            selected = obj;
+            if (obj == null) return;
+            bool allowed = objectEditMode == LE_EObjectEditMode.MOVE ? obj.IsMovable : objectEditMode == LE_EObjectEditMode.ROTATE ? obj.IsRotatable : obj.IsScaleable;
+            if (!allowed) return;
+            var prefab = Resources.Load<GameObject>("ObjectEditHandle" + objectEditMode);
+            handle = Instantiate(prefab, obj.transform.position, obj.transform.rotation).GetComponent<LE_ObjectEditHandle>();
+            handle.Target = obj.transform;
+        }
+
+        /// <summary>选物体时: 按下的地方是手柄的轴就交给手柄, 是编辑器物体就选中它, 否则放开.</summary>
+        void Pick()
+        {
+            var cam = Camera.main;
+            if (cam == null) return;
+            LE_Object obj = null;
+            if (Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
+            {
+                if (hit.collider.GetComponent<LE_ObjectEditHandleCollider>() != null) return;
+                obj = hit.collider.GetComponentInParent<LE_Object>();
+            }
+            if (obj != selected) Select(obj);
+        }
         public void OnTerrainEditModeBtn(int mode) { terrainEditMode = mode; }
         public void OnTerrainEditBrushSizeChanged(float value) { brushSize = value; }
         public void OnTerrainEditBrushAmountChanged(float value) { brushAmount = value; }
@@ -214,6 +270,7 @@ namespace LE_LevelEditor.UI
 
         void Update()
         {
+            if (picking && Input.GetMouseButtonDown(0) && !(EventSystem.current != null && EventSystem.current.IsPointerOverGameObject())) Pick();
             if (editMode != LE_EEditMode.TERRAIN || !Input.GetMouseButton(0)) return;
             if (EventSystem.current != null && EventSystem.current.IsPointerOverGameObject()) return;
             var terrain = Terrain.activeTerrain;

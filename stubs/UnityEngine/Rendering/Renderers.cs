@@ -30,6 +30,8 @@ namespace UnityEngine
         public bool useWorldSpace { get; set; } = true;
         public float startWidth { get; set; } = 1f;
         public float endWidth { get; set; } = 1f;
+        public Color startColor { get; set; } = Color.white;
+        public Color endColor { get; set; } = Color.white;
         /// <summary>改点数时保留前面的点, 新点是零.</summary>
         public int positionCount
         {
@@ -42,6 +44,11 @@ namespace UnityEngine
             positions[index] = position;
         }
         public Vector3 GetPosition(int index) { return index >= 0 && index < positions.Length ? positions[index] : Vector3.zero; }
+        /// <summary>写入前 positionCount 个点 (数组多出的不要).</summary>
+        public void SetPositions(Vector3[] points)
+        {
+            Array.Copy(points, positions, Math.Min(points.Length, positions.Length));
+        }
     }
 
     public class SpriteRenderer : Renderer

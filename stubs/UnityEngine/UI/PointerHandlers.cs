@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine.EventSystems): the pointer press/release handler interfaces; the host calls them as the event system would.
+// Engine stand-in (UnityEngine.EventSystems): the pointer press/release and drag handler interfaces; the host calls them as the event system would.
 namespace UnityEngine.EventSystems
 {
     public interface IPointerDownHandler
@@ -8,5 +8,17 @@ namespace UnityEngine.EventSystems
     public interface IPointerUpHandler
     {
         void OnPointerUp(PointerEventData eventData);
+    }
+    public interface IBeginDragHandler
+    {
+        void OnBeginDrag(PointerEventData eventData);
+    }
+    public interface IDragHandler
+    {
+        void OnDrag(PointerEventData eventData);
+    }
+    public interface IEndDragHandler
+    {
+        void OnEndDrag(PointerEventData eventData);
     }
 }
