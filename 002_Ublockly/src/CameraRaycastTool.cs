@@ -120,7 +120,7 @@ public class CameraRaycastTool : Singleton<CameraRaycastTool>
     /// <summary>
     /// 检测逻辑
     /// </summary>
-    private void Update()
+    public void Update()
     {
         //若未开始监听则不触发动作
         if (inRegardent == true)

@@ -4,6 +4,7 @@ using LapinerTools.uMyGUI;
 using LE_LevelEditor.Core;
 using LE_LevelEditor.Example;
 using LE_LevelEditor.UI;
+using DORRITOR;
 using DORRITOR.Runtime;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -301,6 +302,20 @@ namespace Player
             rightCs.right = right;
             rightCs.returnBG = returnBG;
             blocklyUI.stop = rightCs.stop;
+            blocklyUI.webCtrl = webCtrl;
+
+            // 网页里的积木编辑器: 网页的区域 (page) 上的 WebEventListener 在页面加载完时交给它积木定义和场景信息;
+            // ShowCode 在网页和物体之间传代码
+            webCtrl.referenceRectTransform.gameObject.AddComponent<WebEventListener>();
+            var showCode = new GameObject("ShowCode").AddComponent<ShowCode>();
+            showCode.webCtrl1 = webCtrl;
+            SceneTable.LeaveEmpty(showCode, "targetObj");
+
+            // 说话的气泡 (积木 "说")
+            var bubblePanel = Child(t, "BubblePanel").AddComponent<BubblePanel>();
+            bubblePanel.bubble = Hidden(bubblePanel.transform, "bubble");
+            bubblePanel.icon = Child(bubblePanel.bubble.transform, "icon").AddComponent<Image>();
+            bubblePanel.text = Child(bubblePanel.bubble.transform, "text").AddComponent<Text>();
 
             // ---- 底部物体栏 (编程界面里显示: 每个放上的物体一行) 和声音栏; 管它们的 BottomCommand 在外面一层 ----
             var bottom = Child(t, "Bottom");
@@ -336,6 +351,78 @@ namespace Player
             jimu.le_event = le;
             SceneTable.LeaveEmpty(jimu, "nowSource");
             rightCs.bottomBG = bottomBG;
+
+            // ---- 第一人称和 VR: UI/first 进第一人称 (主相机落到地上), 它的按键 anjian 里 VR 打开 VR 相机 (双眼, 陀螺仪转头,
+            // 盯着 Play, Stop, Return 两秒按下它, 摇杆 JOY 走动, RETURN 退出), exitFirst 退出第一人称 ----
+            // VR 相机 (VRInit 先于 VRSetting 开始, 两个都在场景的根上: VRSetting 开始时把 VR 相机关掉)
+            var vrCamera = new GameObject("VRCamera");
+            vrCamera.AddComponent<VRInit>();
+            var head = Node(vrCamera.transform, "Head", Vector3.zero);
+            head.AddComponent<VRCameraRotate>();
+            Node(head.transform, "LeftEye", new Vector3(-0.03f, 0, 0)).AddComponent<Camera>();
+            var rightEye = Node(head.transform, "RightEye", new Vector3(0.03f, 0, 0));
+            rightEye.AddComponent<Camera>();
+            var gaze = Node(rightEye.transform, "Gaze", Vector3.zero);
+            // 盯着按下的按钮: 在前方左边, 右边, 下边
+            var vrPlay = Node(vrCamera.transform, "Play", new Vector3(-4, 0, 6));
+            vrPlay.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
+            var vrStop = Node(vrCamera.transform, "Stop", new Vector3(4, 0, 6));
+            vrStop.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
+            var vrReturn = Node(vrCamera.transform, "Return", new Vector3(0, -4, 6));
+            vrReturn.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
+            // 两只眼睛前的画面: 盯着的进度, 背景, 退出, 摇杆
+            var vrCanvas = Child(vrCamera.transform, "VRCanvas");
+            var controllervr = vrCanvas.AddComponent<Controllervr>();
+            var vrCast = vrCanvas.AddComponent<VRCast>();
+            vrCast.image = gaze.transform;
+            vrCast.BlocklyUIManager = blocklyUI;
+            vrCast.play = vrPlay;
+            vrCast.stop = vrStop;
+            vrCast.fanhui = vrReturn;
+            vrCast.controllervr = controllervr;
+            vrCast.imageleft = Child(vrCanvas.transform, "imageleft").AddComponent<Image>();
+            vrCast.imageright = Child(vrCanvas.transform, "imageright").AddComponent<Image>();
+            vrCast.terrain = terrain;
+            var vrBG = Child(vrCanvas.transform, "BG");
+            var vrRETURN = Button(vrCanvas.transform, "RETURN", controllervr.OnExit).gameObject;
+            var joy = Child(vrCanvas.transform, "JOY");
+            joy.GetComponent<RectTransform>().anchoredPosition = new Vector2(200, 200);
+            var border = Child(joy.transform, "border").GetComponent<RectTransform>();
+            border.anchoredPosition = new Vector2(100, 0);
+            var uiJoy = Child(joy.transform, "knob").AddComponent<UIJoy>();
+            uiJoy.all = vrCamera.transform;
+            uiJoy.border = border;
+
+            var vrSettingGo = new GameObject("VRSetting");
+            var vrSetting = vrSettingGo.AddComponent<VRSetting>();
+            controllervr.veSetting = vrSetting;
+            Button(ui.transform, "first", vrSetting.OnOpenFirst);
+            var anjian = Hidden(t, "anjian");
+            var vrButton = Button(anjian.transform, "VR", vrSetting.OnOpenVR).gameObject;
+            Button(anjian.transform, "exitFirst", vrSetting.OnCloseFirst);
+            vrSetting.text = positionText.gameObject;
+            vrSetting.background = ui;
+            vrSetting.web = webImage;
+            vrSetting.webCtrl = webCtrl;
+            vrSetting.diqiu = diqiuUI;
+            vrSetting.zhinanzhen = zhinanzhen;
+            vrSetting.returnBG = returnBG;
+            vrSetting.bottom = buttom;
+            vrSetting.bottombg = bottomBG;
+            vrSetting.maincamera = zoom.transform;
+            vrSetting.earthCollider = globe;
+            vrSetting.anjian = anjian;
+            vrSetting.VR = vrButton;
+            vrSetting.vrCamera = vrCamera;
+            vrSetting.terrain = terrain;
+            vrSetting.BG = vrBG;
+            vrSetting.RETURN = vrRETURN;
+            vrSetting.JOY = joy;
+            vrSetting.rightEye = rightEye.transform;
+            vrSetting.stop = rightCs.stop;
+            // 全屏的运行和停止也收起 (放出) VR 的画面 (有相机物体时)
+            rightCs.play.GetComponent<Button>().onClick.AddListener(vrSetting.OnPlayBut);
+            rightCs.stop.GetComponent<Button>().onClick.AddListener(vrSetting.OnStopBut);
 
             // ---- 相机物体: 编辑按钮和预览 (方向键, 升降, 转投影, 运行停止, 确定退出) ----
             var preview = Child(t, "CameraPreview");
@@ -670,6 +757,13 @@ namespace Player
             body.AddComponent<MeshFilter>();
             body.AddComponent<MeshRenderer>();
             if (path == "Trigger/3D Camera") Node(body.transform, "Lens", Vector3.zero);
+            if (path == "Charactor/XiaoMing")
+            {
+                // 人物的动画: 站着, 走
+                var animation = body.AddComponent<Animation>();
+                animation.AddClip(new AnimationClip { name = "idle" }, "idle");
+                animation.AddClip(new AnimationClip { name = "walk" }, "walk");
+            }
             return go;
         }
     }

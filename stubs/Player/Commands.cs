@@ -1,4 +1,4 @@
-// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, tree, quit).
+// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, the user's blocks and messages on the block editor page, the device's tilt, tree, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -27,6 +27,9 @@ namespace Player
             "release                   lift the finger\n" +
             "drag2 <ax> <ay> <bx> <by> <ax2> <ay2> <bx2> <by2> [seconds]   two fingers down, moved, lifted\n" +
             "tree                      print the active hierarchy with its texts (and where 3D objects are on the screen)\n" +
+            "blocks <xml>              the user's blocks on the block editor page (Blockly XML on one line)\n" +
+            "page <url>                a message from the block editor page (e.g. dorritor://loadAllBlocks)\n" +
+            "gyro <x> <y> <z>          hold the device at these angles (the gyroscope's attitude, degrees)\n" +
             "quit";
 
         /// <summary>执行一行命令; quit 时返回 false.</summary>
@@ -50,6 +53,9 @@ namespace Player
                     case "release": Release(); break;
                     case "drag2": Drag2(Numbers(rest, 8)); break;
                     case "tree": Tree(); break;
+                    case "blocks": UniWebView.HostSetWorkspace(rest); Host.Step(); break;
+                    case "page": UniWebView.HostMessage(rest); Host.Step(); break;
+                    case "gyro": var g = Numbers(rest, 3); Input.gyro.attitude = Quaternion.Euler(g[0], g[1], g[2]); Host.Step(); break;
                     case "quit": return false;
                     case "help": output.WriteLine(Help); break;
                     default: output.WriteLine("? unknown command: " + parts[0] + "\n" + Help); break;

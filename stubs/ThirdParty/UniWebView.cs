@@ -43,7 +43,7 @@ public static class UniWebViewHelper
 
 /// <summary>
 /// 网页视图. 没有浏览器: 积木编辑器页面的那一份在这里, 只有代码调用的那些:
-/// 页面加载完 (下一帧) 发 OnPageFinished; 页面留着工作区 XML, setXmlAndCleanUndo(字符串) 设它,
+/// 页面加载完 (下一帧) 发 OnPageFinished; 页面留着工作区 XML, setXmlAndCleanUndo(字符串) 设它 (没有参数: 清空),
 /// getXmlText() 把它作为 JSON 字符串的内容交回; SceneInfo.x = ... 记下; OnBlocksLoaded() 等别的脚本都答成功;
 /// location.reload 重新加载 (工作区清空). 脚本的结果都在下一帧回来, 像真的页面一样是异步的.
 /// 用户在页面上拼积木, 页面发消息, 由宿主 (Player 的命令) 调 HostSetWorkspace, HostMessage.
@@ -62,6 +62,7 @@ public class UniWebView : MonoBehaviour
     readonly Queue<Action> pending = new Queue<Action>();
     readonly List<string> schemes = new List<string> { "uniwebview" };
     readonly Dictionary<string, string> sceneInfo = new Dictionary<string, string>();
+    readonly List<string> scripts = new List<string>();
     string userAgent = "Mozilla/5.0 (Linux; Android)";
     string url;
     string workspace = EmptyWorkspace;
@@ -93,16 +94,19 @@ public class UniWebView : MonoBehaviour
         if (!pages.Contains(this)) pages.Add(this);
         workspace = EmptyWorkspace;
         sceneInfo.Clear();
+        scripts.Clear();
         pending.Enqueue(() => { if (OnPageFinished != null) OnPageFinished(this, 200, url); });
     }
 
     public void AddJavaScript(string jsString, Action<UniWebViewNativeResultPayload> completionHandler)
     {
+        scripts.Add(jsString);
         Answer(completionHandler, "0", "");
     }
 
     public void EvaluateJavaScript(string jsString, Action<UniWebViewNativeResultPayload> completionHandler)
     {
+        scripts.Add(jsString);
         string js = jsString.Trim().TrimEnd(';').Trim();
         if (js.StartsWith("getXmlText(", StringComparison.Ordinal))
         {
@@ -114,7 +118,8 @@ public class UniWebView : MonoBehaviour
             string arg = js.Substring("setXmlAndCleanUndo(".Length, js.Length - "setXmlAndCleanUndo(".Length - 1);
             try
             {
-                workspace = JsonSerializer.Deserialize<string>(arg) ?? EmptyWorkspace;
+                // 没有参数 (undefined): 工作区清空
+                workspace = arg.Trim() == "" ? EmptyWorkspace : JsonSerializer.Deserialize<string>(arg) ?? EmptyWorkspace;
                 Answer(completionHandler, "0", "");
             }
             catch (JsonException)
@@ -173,6 +178,9 @@ public class UniWebView : MonoBehaviour
         var p = Pages.FirstOrDefault();
         return p != null && p.sceneInfo.TryGetValue(name, out string v) ? v : null;
     }
+
+    /// <summary>第一个打开的页面 (这次加载以来) 执行过的脚本, 按顺序 (AddJavaScript 和 EvaluateJavaScript); 没有页面为空.</summary>
+    public static IList<string> HostScripts { get { var p = Pages.FirstOrDefault(); return p == null ? new List<string>() : p.scripts.ToList(); } }
 
     /// <summary>有打开的页面在显示.</summary>
     public static bool HostVisible { get { return Pages.Any(p => p.visible); } }

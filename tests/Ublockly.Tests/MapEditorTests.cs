@@ -532,8 +532,8 @@ namespace Ublockly.Tests
             Do("click Building_But", "wait 0.1");
             Place("BuildingPanel/House", At(new Vector3(10, 18, 6)));
             var man = Placed("Charactor/小明/XiaoMing");
-            man.GetComponent<CodeWorld.Blockly>().blocklyCode = "<xml><block type=\"MoveForward\"/></xml>";   // 编程界面写进去的代码
             Do("press " + At(man), "release", "wait 0.6");
+            Do("blocks <xml><block type=\"DORRITOR.MoveStep\" id=\"m\"/></xml>");   // 选中的物体: 编程界面 (网页) 上的积木
             LongPress(man);
             Do("click editMode/xuanzhuan/S", "click quedingquxiao/queding", "wait 0.1");
             Do("type AttributePanel/inputField door", "click AttributePanel/addAttribute");
@@ -564,7 +564,7 @@ namespace Ublockly.Tests
             Assert.Equal(new Vector3(0, 18, 0), man.transform.position);
             Assert.Equal(90f, man.transform.eulerAngles.y, 3);
             Assert.Equal(new Vector3(10, 18, 6), house.transform.position);
-            Assert.Equal("<xml><block type=\"MoveForward\"/></xml>", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
+            Assert.Equal("\"<xml><block type=\\\"DORRITOR.MoveStep\\\" id=\\\"m\\\"/></xml>\"", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
             Assert.Equal("小明", man.GetComponent<NameInit>().BG._name.text);
             Assert.Equal(new[] { "door" }, UnityEngine.Object.FindObjectOfType<AttributeController>().attributeStore);
             Assert.Equal(hill, Terrain.activeTerrain.SampleHeight(new Vector3(-41, 0, 29)), 3);
@@ -591,7 +591,7 @@ namespace Ublockly.Tests
             Assert.False(Shown("Canvas/LoadingSavePanel"));
             var man = Placed("Charactor/小明/XiaoMing");
             Assert.Equal(new Vector3(5, 18, 5), man.transform.position);
-            Assert.Equal("<xml><block type=\"MoveForward\"/></xml>", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
+            Assert.StartsWith("\"<xml><block type=\\\"DORRITOR.OnLevelStart\\\"", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
             Assert.Equal(new Vector3(-10, 18, 12), Placed("Building/房子/House").transform.position);
             Assert.Equal(90f, CameraProjectionFollow.Instance.Y);
             Assert.Null(ProcessController.Instance.StudentCode);

@@ -1,10 +1,12 @@
+using DORRITOR.Runtime;
 using UnityEngine;
 
 namespace CodeWorld
 {
     /// <summary>
     /// 物体的图形化编程: 它的积木代码和工具箱. 选中的物体是积木界面正在编辑代码的那个 (current);
-    /// 没有选中物体时是场景里的积木目标 (ShowBox).
+    /// 没有选中物体时是场景里的积木目标 (ShowBox). 代码是网页给的样子 (JSON 字符串, 带引号):
+    /// 选中时交给网页 (ShowCode.LoadCode), 取消选中时从网页收回来 (ShowCode.GetCode).
     /// </summary>
     public class Blockly : MonoBehaviour
     {
@@ -30,11 +32,20 @@ namespace CodeWorld
         }
 
         /// <summary>
-        /// 物体被选中: 积木界面编辑它的代码
+        /// 物体被选中: 积木界面编辑它的代码 (已经在编辑它: 不变; 网页上原来的代码先交回原来的物体)
         /// </summary>
         public void StartSelect()
         {
+            if (current == this)
+            {
+                return;
+            }
+            if (current != null)
+            {
+                current.ExitSelect();
+            }
             current = this;
+            MonoSingleton<ShowCode>.Instance.LoadCode(this);
         }
 
         /// <summary>
@@ -44,6 +55,7 @@ namespace CodeWorld
         {
             if (current == this)
             {
+                MonoSingleton<ShowCode>.Instance.GetCode(this);
                 current = null;
             }
         }
@@ -53,7 +65,7 @@ namespace CodeWorld
         /// </summary>
         public void ShowBox()
         {
-            current = this;
+            StartSelect();
         }
     }
 }

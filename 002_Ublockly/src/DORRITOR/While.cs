@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using Ublockly.Xml;
 using Ublockly.UGUI;
-using Ublockly.Util;
+using static Ublockly.Util;
 using DORRITOR.Runtime;
 
 namespace DORRITOR

@@ -1,5 +1,6 @@
 using CodeWorld;
 using Ublockly;
+using Ublockly.Block;
 using UnityEngine;
 
 namespace DORRITOR.Runtime
