@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CodeWorld;
 using DORRITOR.Runtime;
+using Ublockly;
 using UnityEngine;
 
 /// <summary>
@@ -108,6 +109,11 @@ public class BlocklyUIManager : MonoSingleton<BlocklyUIManager>
             if (blockly == null)
             {
                 continue;
+            }
+            // 装过的积木先停下: ShowCode 换上新的, 旧的在帧尾才移除, 不能让它们也跑这一帧
+            foreach (DynamicUBlockBehaviour old in obj.GetComponents<DynamicUBlockBehaviour>())
+            {
+                old.enabled = false;
             }
             if (blockly == Blockly.current)
             {
