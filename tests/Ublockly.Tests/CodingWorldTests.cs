@@ -178,5 +178,44 @@ namespace Ublockly.Tests
             Assert.Equal(Vector3.one * 2, man.transform.localScale);
             Assert.Equal(90f, house.transform.eulerAngles.y, 3);
         }
+        [Fact]
+        public void CameraBlocksMoveTurnFollowAndWatch()
+        {
+            EnterFreeMode();
+            Place("Building_But", "BuildingPanel/House", new Vector3(0, 18, 0));
+            Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(6, 18, 0));
+            Place("Trigger_But", "TriggerPanel/3D Camera", new Vector3(0, 18, -8));
+            var man = Placed("Charactor/小明/XiaoMing");
+            var cam = Placed("Trigger/摄像机/3D Camera");
+            Do("click rightUI/JiMuBut", "wait 0.1", "click TriggerList/ButtomCameraBG(Clone)", "wait 0.1");
+            Do("blocks " + WhenStarted(B("DORRITOR.CameraCastRay"), B("WaitForSecondsControl", V("TIME", Num(1.5f))), B("DORRITOR.CameraRise", V("value", Num(2))),
+                B("DORRITOR.LeftRightMove", V("value", Num(2)), F("Direction", "backwards")),
+                B("DORRITOR.LeftRightRotate", V("value", Num(90)), F("Direction", "left")),
+                B("DORRITOR.ArrowheadLeftRotate")));
+            Do("click BuildingList/ButtomBG(Clone)", "wait 0.1");
+            Do("blocks <xml>" + Chain(B("DORRITOR.UnderWatch", V("value", Num(1))), B("DORRITOR.SpeakBubble", F("VALUE", "被看到了"))) + "</xml>");
+            Do("click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Do("blocks " + WhenStarted(B("WaitForSecondsControl", V("TIME", Num(6.5f))), B("DORRITOR.CameraFollowMode", F("mode", "fixation")), Step(3), B("DORRITOR.CameraLookAt")));
+            // 运行: 主相机挂到相机物体上; 相机发出射线, 房子被看了 1 秒就说话; 相机升高, 后退, 左转, 箭头左转
+            Do("click rightUI/fullScreen", "click right/play", "wait 1.5");
+            Assert.Equal("Lens", Camera.main.transform.parent.name);
+            Assert.Equal("被看到了", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
+            Do("wait 5");
+            Assert.Equal(new Vector3(0, 21, -10), cam.transform.position);
+            Assert.Equal(180f, cam.transform.eulerAngles.y, 3);
+            Assert.Equal(270f, CameraProjectionFollow.Instance.transform.eulerAngles.y, 3);
+            // 小明: 相机跟着他 (不转) 走 3 步, 然后看着他
+            Do("wait 2.5");
+            Assert.Equal(new Vector3(0, 21, -7), cam.transform.position);
+            Assert.True(Vector3.Angle(cam.transform.forward, man.transform.position - cam.transform.position) < 1);
+
+            // 停止: 相机物体回到原处, 主相机回到相机架
+            Do("click right/stop", "wait 0.1");
+            Assert.Equal(new Vector3(0, 19, -8), cam.transform.position);
+            Assert.Equal(Vector3.zero, cam.transform.eulerAngles);
+            Assert.Equal(0f, CameraProjectionFollow.Instance.transform.eulerAngles.y, 3);
+            Assert.Equal("CameraZoom", Camera.main.transform.parent.name);
+            Assert.Equal(Vector3.zero, Camera.main.transform.localPosition);
+        }
     }
 }
