@@ -118,9 +118,13 @@ namespace Ublockly.Tests
         {
             EnterFreeMode();
             Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(0, 18, 0));
+            Place("Vehicle_But", "VehiclePanel/Car", new Vector3(10, 18, 0));
             var man = Placed("Charactor/小明/XiaoMing");
-            // 编程界面, 底部栏选中小明, 拼积木: 走两次一步, 成立就右转, 变大到 2, 隐藏, 说话, 显示
-            Do("click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            var car = Placed("Vehicle/汽车/Car");
+            // 编程界面: 汽车一直走; 小明走两次一步, 成立就右转, 变大到 2, 隐藏, 说话, 显示
+            Do("click rightUI/JiMuBut", "wait 0.1", "click VehicleList/ButtomBG(Clone)", "wait 0.1");
+            Do("blocks " + WhenStarted(B("DORRITOR.Loop", S("STATEMENT", Step(1)))));
+            Do("click CharactorList/ButtomBG(Clone)", "wait 0.1");
             Do("blocks " + WhenStarted(
                 B("DORRITOR.While", V("TO", Num(2)), S("STATEMENT", Step(1))),
                 B("DORRITOR.If", V("CONDITION", Bool(true)), S("STATEMENT_TRUE", B("DORRITOR.RightRotateAngle"))),
@@ -133,6 +137,7 @@ namespace Ublockly.Tests
             Assert.True(BlocklyUIManager.Instance.isPlayBlockly);
             Assert.Equal(new Vector3(0, 18, 2), man.transform.position);
             Assert.Equal(90f, man.transform.eulerAngles.y, 3);
+            Assert.True(car.transform.position.z > 5);
             Assert.Equal(Vector3.one * 2, man.transform.localScale);
             Assert.False(man.transform.Find("Body").GetComponent<Renderer>().enabled);
             Assert.Equal("你好", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
@@ -140,14 +145,19 @@ namespace Ublockly.Tests
             Assert.False(Shown("BubblePanel/bubble"));
             Assert.True(man.transform.Find("Body").GetComponent<Renderer>().enabled);
 
-            // 停止: 回到运行前; 代码留在小明身上
-            Do("click right/stop", "wait 0.1");
+            // 停止: 回到运行前, 不再动; 代码留在小明身上
+            Do("click right/stop", "wait 1");
             Assert.False(BlocklyUIManager.Instance.isPlayBlockly);
             Assert.True(Shown("right/play"));
             Assert.Equal(new Vector3(0, 18, 0), man.transform.position);
             Assert.Equal(0f, man.transform.eulerAngles.y, 3);
             Assert.Equal(Vector3.one, man.transform.localScale);
+            Assert.Equal(new Vector3(10, 18, 0), car.transform.position);
             Assert.Contains("DORRITOR.While", man.GetComponent<CodeWorld.Blockly>().blocklyCode);
+            // 再运行: 从头再跑一次 (只一次)
+            Do("click right/play", "wait 1.5");
+            Assert.Equal(new Vector3(0, 18, 2), man.transform.position);
+            Do("click right/stop", "wait 0.1");
         }
         [Fact]
         public void TriggersStartTheirBlocks()
@@ -216,6 +226,30 @@ namespace Ublockly.Tests
             Assert.Equal(0f, CameraProjectionFollow.Instance.transform.eulerAngles.y, 3);
             Assert.Equal("CameraZoom", Camera.main.transform.parent.name);
             Assert.Equal(Vector3.zero, Camera.main.transform.localPosition);
+        }
+        [Fact]
+        public void SoundAnimationAndSpeechBlocks()
+        {
+            EnterFreeMode();
+            Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(0, 18, 0));
+            var man = Placed("Charactor/小明/XiaoMing");
+            // 声音库里加上鸟叫: 网页的声音下拉框 (名字, 序号); 动画下拉框是页面加载时给的
+            Do("click Audio_But", "wait 0.1", "click AudioPanel/鸟叫/add", "wait 0.1");
+            Assert.Equal("[[\"鸟叫\",\"0\"]]", UniWebView.HostSceneInfo("audioList"));
+            Assert.Equal("[]", UniWebView.HostSceneInfo("animList"));
+
+            // 小明: 走路的动画, 放鸟叫, 放完鸟叫, 用女声说 "你好呀" 说完, 然后说 "说完了"
+            Do("click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Do("blocks " + WhenStarted(B("DORRITOR.AnimList", F("ANIMNAME", "walk")), B("DORRITOR.AudioList", F("AUDIONAME", "0")),
+                B("DORRITOR.AudioPlayThrough", F("AUDIOThrough", "0")),
+                B("DORRITOR.TextToSpeechThrough", F("value", "你好呀"), F("O", "woman")), B("DORRITOR.SpeakBubble", F("VALUE", "说完了"))));
+            Do("click rightUI/fullScreen", "click right/play", "wait 0.25");
+            Assert.True(man.GetComponentInChildren<Animation>().IsPlaying("walk"));
+            Assert.Equal(new[] { "鸟叫", "鸟叫" }, man.GetComponents<AudioSource>().Take(2).Select(a => a.clip.name));
+            Assert.NotNull(man.GetComponent<TtsFunction>());
+            Assert.False(Shown("BubblePanel/bubble"));
+            Do("wait 0.75");
+            Assert.Equal("说完了", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
         }
     }
 }
