@@ -251,5 +251,24 @@ namespace Ublockly.Tests
             Do("wait 0.75");
             Assert.Equal("说完了", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
         }
+        [Fact]
+        public void AnActorsCodeIsSavedWithTheMapAndRunsWhenLoadedBack()
+        {
+            EnterFreeMode();
+            Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(0, 18, 0));
+            string code = WhenStarted(Step(3));
+            Do("click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1", "blocks " + code);
+            // 保存到存档位 1, 退出, 读回来
+            Do("click Canvas/SaveBut", "wait 0.1", "click freeFaceSave/slot1", "type whetherSaveBG/name 会走的小明", "click whetherSaveBG/true", "wait 1");
+            Assert.Contains("POST /zhima/user/saveFreeBuilding -> 0", serverLog.ToString());
+            Do("click SaveResult/return", "click Over/quit", "click quitSelectBG/quit", "wait 3", "click CreatModelPanel/slot1", "wait 1");
+            var man = Placed("Charactor/小明/XiaoMing");
+            Assert.Equal(new Vector3(0, 18, 0), man.transform.position);
+            // 运行: 走 3 步; 编程界面里选中小明: 网页上是他的积木
+            Do("click rightUI/fullScreen", "click right/play", "wait 1.5");
+            Assert.Equal(new Vector3(0, 18, 3), man.transform.position);
+            Do("click right/stop", "click right/exitFull", "click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Assert.Equal(code, UniWebView.HostWorkspace);
+        }
     }
 }
