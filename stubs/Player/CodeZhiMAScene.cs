@@ -363,12 +363,12 @@ namespace Player
             var rightEye = Node(head.transform, "RightEye", new Vector3(0.03f, 0, 0));
             rightEye.AddComponent<Camera>();
             var gaze = Node(rightEye.transform, "Gaze", Vector3.zero);
-            // 盯着按下的按钮: 在前方左边, 右边, 下边
+            // 盯着按下的按钮: 在前方左边, 右边, 上边
             var vrPlay = Node(vrCamera.transform, "Play", new Vector3(-4, 0, 6));
             vrPlay.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
             var vrStop = Node(vrCamera.transform, "Stop", new Vector3(4, 0, 6));
             vrStop.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
-            var vrReturn = Node(vrCamera.transform, "Return", new Vector3(0, -4, 6));
+            var vrReturn = Node(vrCamera.transform, "Return", new Vector3(0, 4, 6));
             vrReturn.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
             // 两只眼睛前的画面: 盯着的进度, 背景, 退出, 摇杆
             var vrCanvas = Child(vrCamera.transform, "VRCanvas");

@@ -270,5 +270,51 @@ namespace Ublockly.Tests
             Do("click right/stop", "click right/exitFull", "click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1");
             Assert.Equal(code, UniWebView.HostWorkspace);
         }
+        [Fact]
+        public void FirstPersonAndVRWithGazeButtonsAndJoystick()
+        {
+            EnterFreeMode();
+            Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(20, 18, 20));
+            var man = Placed("Charactor/小明/XiaoMing");
+            Do("click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1", "blocks " + WhenStarted(Step(2)), "click Canvas/buttom/back", "wait 1");
+            var zoom = Camera.main.transform.parent;
+
+            // 第一人称: 相机放平, 相机的手势关掉, 编辑界面收起, 第一人称的按键出来
+            Do("click UI/first", "wait 0.1");
+            Assert.Equal(Vector3.zero, Camera.main.transform.eulerAngles);
+            Assert.False(Camera.main.GetComponent<ControllerCamera>().enabled);
+            Assert.False(Camera.main.GetComponent<CrontrollerCamera1>().enabled);
+            Assert.False(Shown("Canvas/UI"));
+            Assert.True(Shown("anjian"));
+
+            // VR: VR 相机在主相机下面的地上 (高 1)
+            Do("click anjian/VR", "wait 0.1");
+            var vr = global::ObjectPool.vrCamera;
+            Assert.True(vr.activeSelf);
+            Assert.False(Shown("anjian"));
+            Assert.Equal(new Vector2(Camera.main.transform.position.x, Camera.main.transform.position.z), new Vector2(vr.transform.position.x, vr.transform.position.z));
+            Assert.Equal(19f, vr.transform.position.y, 3);
+            // 转头盯着左前方的 Play 两秒: 积木运行; 盯着右前方的 Stop: 停止
+            Do("gyro 0 -33.69 0", "wait 3.5");
+            Assert.True(BlocklyUIManager.Instance.isPlayBlockly);
+            Assert.Equal(new Vector3(20, 18, 22), man.transform.position);
+            Do("gyro 0 33.69 0", "wait 3");
+            Assert.False(BlocklyUIManager.Instance.isPlayBlockly);
+            Assert.Equal(new Vector3(20, 18, 20), man.transform.position);
+            // 摇杆往右推 60 (速度 4), 一秒走 4
+            float x = vr.transform.position.x;
+            Do("gyro 0 0 0", "wait 0.5", "press 200 200", "call knob UIJoy.OnBeginDrag", "drag 200 200 260 200 0.1", "call knob UIJoy.OnDraging", "wait 1", "release", "call knob UIJoy.OnDragEnd");
+            Assert.InRange(vr.transform.position.x - x, 3.8f, 4.6f);
+            // 盯着上方的 Return: 退出 VR; 退出第一人称
+            Do("gyro -33.69 0 0", "wait 3");
+            Assert.False(vr.activeSelf);
+            Assert.True(Shown("anjian"));
+            Do("click anjian/exitFirst", "wait 0.1");
+            Assert.Equal(new Vector3(0, 0, -25), zoom.localPosition);
+            Assert.Equal(50f, Camera.main.transform.eulerAngles.x, 3);
+            Assert.True(Camera.main.GetComponent<ControllerCamera>().enabled);
+            Assert.True(Shown("Canvas/UI"));
+            Assert.False(Shown("anjian"));
+        }
     }
 }
