@@ -250,6 +250,8 @@ namespace Ublockly.Tests
             Assert.False(Shown("BubblePanel/bubble"));
             Do("wait 0.75");
             Assert.Equal("说完了", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
+            Do("click right/stop");
+            Assert.False(Shown("BubblePanel/bubble"));
         }
         [Fact]
         public void AnActorsCodeIsSavedWithTheMapAndRunsWhenLoadedBack()

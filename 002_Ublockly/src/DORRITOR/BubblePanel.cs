@@ -4,7 +4,7 @@ using UnityEngine.UI;
 namespace DORRITOR
 {
     /// <summary>
-    /// 说话气泡 (积木 "说"): 显示说的话和说话物体的图标; 每个字显示 timePerChar 秒, 至少 minTime 秒, 然后说完, 气泡收起.
+    /// 说话气泡 (积木 "说"): 显示说的话和说话物体的图标; 每个字显示 timePerChar 秒, 至少 minTime 秒, 然后说完, 气泡收起 (积木停止时也收起).
     /// </summary>
     public class BubblePanel : MonoBehaviour
     {
@@ -38,6 +38,12 @@ namespace DORRITOR
         public bool SpeckOver()
         {
             return Time.time >= overTime;
+        }
+
+        void Start()
+        {
+            // 积木停止时气泡收起
+            MonoSingleton<BlocklyUIManager>.Instance.BlocklyStopEvent += () => bubble.SetActive(false);
         }
 
         void Update()
