@@ -1,4 +1,4 @@
-// The program's start: the CodeZhiMA scene of the host's table (the map editor: terrain, camera rig, library, placing and editing, bottom bar, triggers, saving and loading) and the prefabs it loads from Resources, fields wired as the code reads them.
+// The program's start: the CodeZhiMA scene of the host's table (the map editor: terrain, camera rig, library, placing and editing, bottom bar, triggers, saving and loading; the coding world: the block editor page, play and stop, the speech bubble, first person and VR) and the prefabs it loads from Resources, fields wired as the code reads them.
 using System.Collections.Generic;
 using LapinerTools.uMyGUI;
 using LE_LevelEditor.Core;
@@ -19,6 +19,7 @@ namespace Player
     /// 地形在第 8 层 (Terrain), 放的物体在第 9 层 (Goods). 相机架: CameraRoot (平移, y 18) > CameraPitch (EditObjects) >
     /// CameraZoom (往下看 50 度) > Main Camera (本地为零, 预览相机物体后回到这里). 罗盘相机在地形下面看着地球 (Rotate) 和转盘 (Wan),
     /// 它们在画面右下角. 界面都在 Canvas 下; 按钮的 onClick 连着 Inspector 里连的方法.
+    /// 编程世界: 积木编辑器网页 (Canvas/web, 区域 page), ShowCode, 说话气泡 (Canvas/BubblePanel), VR 相机 (VRCamera) 和 VRSetting.
     /// </summary>
     public static class CodeZhiMAScene
     {
