@@ -1,4 +1,4 @@
-// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, turning the phone, tree, quit).
+// The program's start: typed commands, one a line, as a user's hand (wait, click, call, type, key, press/drag/release and two-finger drags on the screen, the user's blocks and messages on the block editor page, the device's tilt, tree, quit).
 using System;
 using System.Globalization;
 using System.IO;
@@ -28,6 +28,8 @@ namespace Player
             "drag2 <ax> <ay> <bx> <by> <ax2> <ay2> <bx2> <by2> [seconds]   two fingers down, moved, lifted\n" +
             "gyro <x> <y> <z>          turn the phone: the gyroscope's attitude as angles in degrees (x down, y right)\n" +
             "tree                      print the active hierarchy with its texts (and where 3D objects are on the screen)\n" +
+            "blocks <xml>              the user's blocks on the block editor page (Blockly XML on one line)\n" +
+            "page <url>                a message from the block editor page (e.g. dorritor://loadAllBlocks)\n" +
             "quit";
 
         /// <summary>执行一行命令; quit 时返回 false.</summary>
@@ -52,6 +54,8 @@ namespace Player
                     case "drag2": Drag2(Numbers(rest, 8)); break;
                     case "gyro": Gyro(Numbers(rest, 3)); break;
                     case "tree": Tree(); break;
+                    case "blocks": UniWebView.HostSetWorkspace(rest); Host.Step(); break;
+                    case "page": UniWebView.HostMessage(rest); Host.Step(); break;
                     case "quit": return false;
                     case "help": output.WriteLine(Help); break;
                     default: output.WriteLine("? unknown command: " + parts[0] + "\n" + Help); break;
