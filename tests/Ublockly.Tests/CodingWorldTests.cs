@@ -17,56 +17,14 @@ namespace Ublockly.Tests
     /// 编程世界 (CodeZhiMA): 编程界面 (网页) 里拼积木, 运行和停止, 相机物体, 声音和动画, VR. 从主城进自由模式,
     /// 用户的命令 (按, 松开, 点按钮, 网页上的积木 blocks), 真的 HTTP 到进程内的 ApiServer.
     /// </summary>
-    public class CodingWorldTests : IDisposable
+    public class CodingWorldTests : PlayerSession
     {
-        readonly ApiServer.Server server;
-        readonly StringWriter serverLog = new StringWriter();
-        readonly Commands commands = new Commands(TextWriter.Null);
-        readonly List<string> exceptions = new List<string>();
 
         public CodingWorldTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new ApiServer.Server(ApiServer.Server.DataFile) { Log = TextWriter.Synchronized(serverLog) };
-            server.Start(port);
-            Environment.SetEnvironmentVariable("UBLOCKLY_API", "http://127.0.0.1:" + port);
-            SceneTable.Register();
-            PlayerPrefs.DeleteAll();
+            failOn = new[] { LogType.Exception, LogType.Error };
             global::ObjectPool.ownObject = new List<GameObject>();
             global::ObjectPool.objCamera = null;
-            Application.logMessageReceived += OnLog;
-        }
-
-        void OnLog(string condition, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception || type == LogType.Error) exceptions.Add(condition + "\n" + stackTrace);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            server.Stop();
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions.Take(3)));
-        }
-
-        void Do(params string[] lines)
-        {
-            foreach (var l in lines) commands.Run(l);
-        }
-
-        static GameObject Placed(string name) { return global::ObjectPool.ownObject.FirstOrDefault(o => o && o.name == name); }
-        static string At(Vector3 world)
-        {
-            var p = Camera.main.WorldToScreenPoint(world);
-            return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
-        }
-        static bool Shown(string path)
-        {
-            try { Commands.Find(path); return true; }
-            catch (ArgumentException) { return false; }
         }
 
         /// <summary>登录, 自由模式, 新地图.</summary>

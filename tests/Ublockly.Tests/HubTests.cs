@@ -13,30 +13,11 @@ namespace Ublockly.Tests
     /// <summary>
     /// 登录之后: Loading, 主城的通知, 作业, 课程, 个人信息, 退出. Player 的场景表, 用户的命令, 真的 HTTP 到进程内的 ApiServer.
     /// </summary>
-    public class HubTests : IDisposable
+    public class HubTests : PlayerSession
     {
-        readonly ApiServer.Server server;
-        readonly StringWriter serverLog = new StringWriter();
-        readonly Commands commands = new Commands(TextWriter.Null);
 
         public HubTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new ApiServer.Server(ApiServer.Server.DataFile) { Log = TextWriter.Synchronized(serverLog) };
-            server.Start(port);
-            Environment.SetEnvironmentVariable("UBLOCKLY_API", "http://127.0.0.1:" + port);
-            SceneTable.Register();
-            PlayerPrefs.DeleteAll();
-        }
-
-        public void Dispose() { server.Stop(); }
-
-        void Do(params string[] lines)
-        {
-            foreach (var l in lines) commands.Run(l);
         }
 
         /// <summary>从 Logo 开始, 用密码登录, 等 Loading 进入主城.</summary>
@@ -56,9 +37,6 @@ namespace Ublockly.Tests
             Assert.Equal("MajorCity", Scene());
         }
 
-        static string Scene() { return SceneManager.GetActiveScene().name; }
-        static string Text(string path) { return Commands.Find(path).GetComponent<Text>().text; }
-        static bool Shown(string path) { return GameObject.Find(path) != null; }
 
         [Fact]
         public void LoadingReachesMajorCityWithTheUserInfo()

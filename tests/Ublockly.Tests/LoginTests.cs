@@ -15,29 +15,12 @@ namespace Ublockly.Tests
     /// <summary>
     /// 登录/注册场景: Player 的场景表从 Logo 开始, 用户的命令 (type, click, wait), 真的 HTTP 到进程内的 ApiServer.
     /// </summary>
-    public class LoginTests : IDisposable
+    public class LoginTests : PlayerSession
     {
-        readonly ApiServer.Server server;
-        readonly StringWriter serverLog = new StringWriter();
-        readonly TextWriter log;
-        readonly Commands commands = new Commands(TextWriter.Null);
 
         public LoginTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new ApiServer.Server(ApiServer.Server.DataFile);
-            log = TextWriter.Synchronized(serverLog);
-            server.Log = log;
-            server.Start(port);
-            Environment.SetEnvironmentVariable("UBLOCKLY_API", "http://127.0.0.1:" + port);
-            SceneTable.Register();
-            PlayerPrefs.DeleteAll();
         }
-
-        public void Dispose() { server.Stop(); }
 
         void Start()
         {
@@ -45,13 +28,6 @@ namespace Ublockly.Tests
             Host.Run(2.1f);
         }
 
-        void Do(params string[] lines)
-        {
-            foreach (var l in lines) commands.Run(l);
-        }
-
-        static bool Shown(string path) { return GameObject.Find(path) != null; }
-        static string Scene() { return SceneManager.GetActiveScene().name; }
 
         /// <summary>服务器控制台上给这个手机号的最新验证码.</summary>
         string CodeFor(string phone)

@@ -15,64 +15,16 @@ namespace Ublockly.Tests
     /// <summary>
     /// 地图编辑器 (CodeZhiMA): 从主城进自由模式 (或课堂), 用户的命令 (按, 拖, 松开, 点按钮), 真的 HTTP 到进程内的 ApiServer.
     /// </summary>
-    public class MapEditorTests : IDisposable
+    public class MapEditorTests : PlayerSession
     {
-        readonly ApiServer.Server server;
-        readonly StringWriter serverLog = new StringWriter();
-        readonly Commands commands = new Commands(TextWriter.Null);
-        /// <summary>运行中抛出的异常 (引擎记下的): 每个测试最后应为空.</summary>
-        readonly List<string> exceptions = new List<string>();
 
         public MapEditorTests()
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = new ApiServer.Server(ApiServer.Server.DataFile) { Log = TextWriter.Synchronized(serverLog) };
-            server.Start(port);
-            Environment.SetEnvironmentVariable("UBLOCKLY_API", "http://127.0.0.1:" + port);
-            SceneTable.Register();
-            PlayerPrefs.DeleteAll();
+            failOn = new[] { LogType.Exception };
             // 进程里只进一次编辑器 (退出编辑器时应用自己清空)
             global::ObjectPool.ownObject = new List<GameObject>();
             global::ObjectPool.objCamera = null;
-            Application.logMessageReceived += OnLog;
         }
-
-        void OnLog(string condition, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(condition + "\n" + stackTrace);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            server.Stop();
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions.Take(3)));
-        }
-
-        void Do(params string[] lines)
-        {
-            foreach (var l in lines) commands.Run(l);
-        }
-
-        static string Scene() { return SceneManager.GetActiveScene().name; }
-        /// <summary>路径 (可以从中间的名字开始) 上有激活的物体.</summary>
-        static bool Shown(string path)
-        {
-            try { Commands.Find(path); return true; }
-            catch (ArgumentException) { return false; }
-        }
-        static GameObject Placed(string name) { return global::ObjectPool.ownObject.FirstOrDefault(o => o && o.name == name); }
-
-        /// <summary>物体在画面上的位置, 作 press/drag 的参数.</summary>
-        static string At(Vector3 world)
-        {
-            var p = Camera.main.WorldToScreenPoint(world);
-            return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
-        }
-        static string At(GameObject go) { return At(go.transform.position); }
 
         /// <summary>登录, 在主城点自由模式的物体, 进编辑器, 选一个空的存档位 (新地图).</summary>
         void EnterFreeMode()

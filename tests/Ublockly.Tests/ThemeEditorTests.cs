@@ -12,46 +12,17 @@ namespace Ublockly.Tests
     /// <summary>
     /// 旧的主题编辑器 (ThemeEditor, UiManager): 从 Player 的场景表加载, 用户的命令 (点按钮, 按, 拖, 松开, 转手机).
     /// </summary>
-    public class ThemeEditorTests : IDisposable
+    public class ThemeEditorTests : PlayerSession
     {
-        readonly Commands commands = new Commands(TextWriter.Null);
-        readonly List<string> exceptions = new List<string>();
 
-        public ThemeEditorTests()
+        public ThemeEditorTests() : base(false)
         {
-            SceneTable.Register();
-            Application.logMessageReceived += OnLog;
+            failOn = new[] { LogType.Exception };
             SceneManager.LoadScene("ThemeEditor");
             Host.Step();
         }
 
-        void OnLog(string condition, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(condition + "\n" + stackTrace);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-            Assert.True(exceptions.Count == 0, string.Join("\n", exceptions.Take(3)));
-        }
-
-        void Do(params string[] lines)
-        {
-            foreach (var l in lines) commands.Run(l);
-        }
-
-        static bool Shown(string path)
-        {
-            try { Commands.Find(path); return true; }
-            catch (ArgumentException) { return false; }
-        }
         static GameObject[] All(string name) { return GameObject.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToArray(); }
-        static string At(Vector3 world)
-        {
-            var p = Camera.main.WorldToScreenPoint(world);
-            return Mathf.RoundToInt(p.x) + " " + Mathf.RoundToInt(p.y);
-        }
 
         [Fact]
         public void ThemesShowTheirGoodsAndBuildingsArePlacedOncePerPress()
