@@ -22,17 +22,18 @@ namespace UnityEngine
         Transform transformField;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, null, true) { }
-        public GameObject(string name, params Type[] components) : this(name, components.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)), true)
+        public GameObject(string name) : this(typeof(Transform), name) { }
+        public GameObject(string name, params Type[] components) : this(components.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform), name)
         {
             foreach (var t in components)
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
-        internal GameObject(string name, Type transformType, bool awake)
+        /// <summary>一个物体和它的 Transform (或 RectTransform); 组件在外面加.</summary>
+        internal GameObject(Type transformType, string name)
         {
             this.name = name;
             sceneHandle = SceneManager.ActiveHandle;
-            Attach((Component)Activator.CreateInstance(transformType ?? typeof(Transform), true), false);
+            Attach((Component)Activator.CreateInstance(transformType, true), false);
             All.Add(this);
         }
 

@@ -122,7 +122,7 @@ namespace UnityEngine
             if (original is GameObject go) return CloneGameObject(go, parent, worldStays, map);
             if (original is Component c)
             {
-                var g = CloneGameObject(c.gameObject, parent, worldStays, map);
+                CloneGameObject(c.gameObject, parent, worldStays, map);
                 return (Object)map[c];
             }
             var receiver = original as ISerializationCallbackReceiver;
@@ -138,11 +138,7 @@ namespace UnityEngine
         public static Object Finish(Object copy)
         {
             GameObject go = copy as GameObject ?? (copy as Component)?.gameObject;
-            if (go != null)
-            {
-                go.transform.root.gameObject.hideFlags = go.transform.root.gameObject.hideFlags;
-                go.AwakeTree();
-            }
+            if (go != null) go.AwakeTree();
             return copy;
         }
 
@@ -165,7 +161,7 @@ namespace UnityEngine
 
         static GameObject Build(GameObject src, Dictionary<object, object> map)
         {
-            var copy = new GameObject(src.name, src.transform.GetType() == typeof(Transform) ? null : src.transform.GetType(), false);
+            var copy = new GameObject(src.transform.GetType(), src.name);
             copy.isPlaceholder = src.isPlaceholder;
             copy.tag = src.tag;
             copy.layer = src.layer;
@@ -241,14 +237,8 @@ namespace UnityEngine
             object copy;
             try { copy = Activator.CreateInstance(t, true); } catch { return v; }
             map[v] = copy;
-            CopyPlain(v, copy, map);
+            CopyFields(v, copy, map);
             return copy;
-        }
-
-        static void CopyPlain(object src, object dst, Dictionary<object, object> map)
-        {
-            foreach (var fi in SerializedFields(src.GetType()))
-                fi.SetValue(dst, CloneValue(fi.GetValue(src), map));
         }
     }
 }

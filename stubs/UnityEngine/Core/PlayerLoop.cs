@@ -12,11 +12,10 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> toDestroy = new List<(Object, float)>();
         class InvokeEntry { public MonoBehaviour target; public string method; public float at; public float repeat; }
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        internal static readonly List<Action> endOfFrame = new List<Action>();
 
         public static void Reset()
         {
-            live.Clear(); toDestroy.Clear(); invokes.Clear(); endOfFrame.Clear();
+            live.Clear(); toDestroy.Clear(); invokes.Clear();
         }
         public static void Register(Component c) { if (!live.Contains(c)) live.Add(c); }
         public static void Unregister(Component c) { live.Remove(c); }
@@ -60,7 +59,7 @@ namespace UnityEngine
             Time.inFixed = true;
             CallAll("FixedUpdate");
             Resume(typeof(WaitForFixedUpdate));
-            Physics.Step?.Invoke();
+            Physics.Simulate();
             Time.inFixed = false;
             MouseEvents.Send();
             CallAll("Update");
@@ -69,7 +68,6 @@ namespace UnityEngine
             CallAll("LateUpdate");
             CallAll("OnGUI");
             Resume(typeof(WaitForEndOfFrame));
-            foreach (var a in endOfFrame.ToArray()) { endOfFrame.Remove(a); a(); }
             foreach (var d in toDestroy.ToArray())
                 if (d.at <= Time.time + 1e-6f)
                 {
@@ -234,11 +232,5 @@ namespace UnityEngine
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;
         internal void Complete() { progressField = 1f; done = true; completed?.Invoke(this); }
-    }
-
-    /// <summary>物理步进的挂钩 (物理在后面的 issue 里补全).</summary>
-    public static partial class Physics
-    {
-        internal static Action Step;
     }
 }

@@ -63,9 +63,8 @@ namespace UnityEngine
         static readonly HashSet<Pair> pairs3D = new HashSet<Pair>();
         static readonly HashSet<Pair> pairs2D = new HashSet<Pair>();
 
-        static Physics() { Step = Simulate; }
-
-        static void Simulate()
+        /// <summary>播放循环每帧在 FixedUpdate 之后调用.</summary>
+        internal static void Simulate()
         {
             if (Time.timeScale <= 0f) return;
             float dt = Time.fixedDeltaTime;
