@@ -123,7 +123,7 @@ namespace Player
             le.OnTerrainPaintTextureChanged(2);   // 贴图列表初始选中的是最后一张 (岩石), 同 SetFloorMaterial
             new GameObject("ExampleGame_Editor").AddComponent<ExampleGame_Editor>();
             var projection = new GameObject("CameraProjectionFollow").AddComponent<CameraProjectionFollow>();
-            Set(projection, "projection", Hidden(projection.transform, "projection"));
+            Set(projection, "projection", Panel(projection.transform, "projection"));
             SceneTable.LeaveEmpty(projection, "camera3D");
             var audioController = new GameObject("AudioController").AddComponent<AudioController>();
             SceneTable.LeaveEmpty(audioController, "audioSource");
@@ -143,27 +143,27 @@ namespace Player
             var tabs = Child(library.transform, "Tabs");
             for (int i = 0; i < tabNames.Length; i++)
             {
-                var page = Hidden(library.transform, tabNames[i] + "Panel");
+                var page = Panel(library.transform, tabNames[i] + "Panel");
                 fathers[i] = page.transform;
                 if (tabNames[i] == "Effects" || tabNames[i] == "Shape") continue;   // 没有这两类的标签页
                 var tab = Child(tabs.transform, tabNames[i] + "_But");
                 tab.AddComponent<Image>();
                 tab.AddComponent<Button>();
-                Hidden(tab.transform, "mask");
+                Panel(tab.transform, "mask");
                 tab.AddComponent<ItemTypePanel>().item = page;
                 if (tabNames[i] == "Charactor") operating.lastItemTyle_1 = tab;
             }
             readText.fathers = fathers;
 
             // 笔刷大小 (地形模式时显示), 分页 (0 物体, 1 地形)
-            var brush = Hidden(ui.transform, "BrushSize");
+            var brush = Panel(ui.transform, "BrushSize");
             var slider = Child(brush.transform, "brushSlider").AddComponent<Slider>();
             slider.minValue = 1;
             slider.maxValue = 20;
             slider.value = 5;
             slider.onValueChanged.AddPersistentListener(operating, "OnSliderBrushSize");
             var tabBox = Child(ui.transform, "TabBox").AddComponent<uMyGUI_TabBox>();
-            tabBox.m_tabContents = new[] { Child(tabBox.transform, "ObjectPage"), Hidden(tabBox.transform, "TerrainPage") };
+            tabBox.m_tabContents = new[] { Child(tabBox.transform, "ObjectPage"), Panel(tabBox.transform, "TerrainPage") };
             operating.le_GUIInterface = le;
             operating.tabbox = tabBox;
             operating.value = slider;
@@ -172,7 +172,7 @@ namespace Player
 
             // ---- 地形工具: 升高 (M), 降低 (W), 推平 (L), 贴图 (S) 和贴图选择 ----
             var terrainTools = Child(ui.transform, "TerrainTools");
-            var materialPicker = Hidden(terrainTools.transform, "Material");
+            var materialPicker = Panel(terrainTools.transform, "Material");
             var floor = materialPicker.AddComponent<SetFloorMaterial>();
             var floorNames = new[] { "Grass", "Sand", "Rock" };
             floor.materials = new GameObject[3];
@@ -184,7 +184,7 @@ namespace Player
                 b.AddComponent<Image>().sprite = new Sprite { name = floorNames[i] };
                 floor.buttons[i] = b.AddComponent<Button>();
                 floor.buttons[i].onClick.AddListener(() => { floor.OnClickSelect(index); le.OnTerrainPaintTextureChanged(index); });   // Inspector 连线 (参数 0..2)
-                floor.materials[i] = Hidden(b.transform, "selected");
+                floor.materials[i] = Panel(b.transform, "selected");
             }
             floor.nowSprite = Child(materialPicker.transform, "nowSprite").AddComponent<Image>();
             SceneTable.LeaveEmpty(floor, "selectObj");
@@ -193,20 +193,20 @@ namespace Player
                 var b = Child(terrainTools.transform, name);
                 b.AddComponent<Image>();
                 b.AddComponent<Button>();
-                Hidden(b.transform, "mask");
+                Panel(b.transform, "mask");
                 b.AddComponent<TerrainPanel>().material = materialPicker;
             }
 
             // ---- 智能网格, 显示右栏, 全屏 ----
             var wangGe = canvas.AddComponent<WangGe>();
             var wangGeButton = Child(ui.transform, "WangGe").AddComponent<Button>();
-            var wangGeOn = Hidden(wangGeButton.transform, "on");
+            var wangGeOn = Panel(wangGeButton.transform, "on");
             wangGeButton.onClick.AddListener(() => { wangGeOn.SetActive(!wangGeOn.activeSelf); wangGe.OnClickWanGe(wangGeOn); });   // Inspector: 切换 on, 然后 OnClickWanGe(on)
             wangGe.terrainGrid = wangGeGrid;
 
             // ---- 编辑一个物体: 长按进入, 旋转 缩放 显示 删除 改名 确定 取消 ----
             var edit = Child(t, "Edit");
-            var editMode = Hidden(edit.transform, "editMode");
+            var editMode = Panel(edit.transform, "editMode");
             var xuanzhuan = Child(editMode.transform, "xuanzhuan");
             Button(xuanzhuan.transform, "S", () => editObjects.OnClickXuanZhuan("S"));
             Button(xuanzhuan.transform, "N", () => editObjects.OnClickXuanZhuan("N"));
@@ -219,10 +219,10 @@ namespace Player
             var quedingquxiao = Child(editMode.transform, "quedingquxiao");
             Button(quedingquxiao.transform, "queding", editObjects.OnQueDing);
             Button(quedingquxiao.transform, "quxiao", editObjects.OnQuXiao);
-            var changeNameBG = Hidden(edit.transform, "changeNameBG");
+            var changeNameBG = Panel(edit.transform, "changeNameBG");
             var changeName = changeNameBG.AddComponent<ChangeName>();
             changeName.inputField = Child(changeNameBG.transform, "inputField").AddComponent<InputField>();
-            changeName.inputName = Hidden(changeNameBG.transform, "inputName");
+            changeName.inputName = Panel(changeNameBG.transform, "inputName");
             Button(changeNameBG.transform, "True", () => changeName.OnClickButton1("True"));
             Button(changeNameBG.transform, "False", () => changeName.OnClickButton1("False"));
             var gauge = Child(edit.transform, "gauge").AddComponent<Image>();
@@ -230,9 +230,9 @@ namespace Player
             var positionText = Child(edit.transform, "position").AddComponent<Text>();
 
             // 触发器的工具: 改大小 (在地上拖边), 转 90 度, 复制, 删除, 确定, 取消
-            var editModeTrigger = Hidden(edit.transform, "editModeTrigger");
+            var editModeTrigger = Panel(edit.transform, "editModeTrigger");
             var trigger = editModeTrigger.AddComponent<TriggerController>();
-            var sizeEditorGo = Hidden(editModeTrigger.transform, "sizeEditor");
+            var sizeEditorGo = Panel(editModeTrigger.transform, "sizeEditor");
             trigger.sizeEditor = sizeEditorGo.AddComponent<TriggerSizeEditor>();
             trigger.editObjects = editObjects;
             trigger.sizeOpen = Button(editModeTrigger.transform, "SizeOpen", () => trigger.OnClick("SizeOpen")).gameObject;
@@ -250,11 +250,11 @@ namespace Player
             attribute.inputField = Child(attributePanel.transform, "inputField").AddComponent<InputField>();
             attribute.addAttribute = Button(attributePanel.transform, "addAttribute", attribute.OnClickAdd);
             attribute.listBG = Child(attributePanel.transform, "listBG").transform;
-            var tishiGo = Hidden(attributePanel.transform, "tishi");
+            var tishiGo = Panel(attributePanel.transform, "tishi");
             attribute.tishi = tishiGo.AddComponent<TiShi>();
-            attribute.tishi.shuru = Hidden(tishiGo.transform, "shuru");
-            attribute.tishi.chongfu = Hidden(tishiGo.transform, "chongfu");
-            attribute.frame = Hidden(attributePanel.transform, "frame");
+            attribute.tishi.shuru = Panel(tishiGo.transform, "shuru");
+            attribute.tishi.chongfu = Panel(tishiGo.transform, "chongfu");
+            attribute.frame = Panel(attributePanel.transform, "frame");
             SceneTable.LeaveEmpty(attribute, "nowObj");
 
             // ---- 右上: 显示右栏, 全屏, 积木 (编程界面), 保存, 退出 ----
@@ -273,10 +273,10 @@ namespace Player
             var diqiuUI = Child(t, "diqiu");
             var diqiucontroller = Child(t, "diqiucontroller");
             var cameraCollider = Child(t, "cameraCollider");
-            var jimuPlane = Hidden(t, "jimuPlane");
-            var buttom = Hidden(t, "buttom");
+            var jimuPlane = Panel(t, "jimuPlane");
+            var buttom = Panel(t, "buttom");
             Button(buttom.transform, "back", @return.Button);
-            var returnBG = Hidden(t, "returnBG");
+            var returnBG = Panel(t, "returnBG");
             var webView = Child(t, "web");
             var webImage = webView.AddComponent<Image>();
             webImage.enabled = false;
@@ -285,7 +285,7 @@ namespace Player
             webCtrl.referenceRectTransform = Child(webView.transform, "page").GetComponent<RectTransform>();
 
             // 全屏时的右栏: 运行, 停止, 退出全屏
-            var right = Hidden(t, "right");
+            var right = Panel(t, "right");
             var rightCs = right.AddComponent<Right>();
             rightCs.play = Button(right.transform, "play", rightCs.PlayAni).gameObject;
             rightCs.stop = Button(right.transform, "stop", rightCs.StopAni).gameObject;
@@ -314,7 +314,7 @@ namespace Player
 
             // 说话的气泡 (积木 "说")
             var bubblePanel = Child(t, "BubblePanel").AddComponent<BubblePanel>();
-            bubblePanel.bubble = Hidden(bubblePanel.transform, "bubble");
+            bubblePanel.bubble = Panel(bubblePanel.transform, "bubble");
             bubblePanel.icon = Child(bubblePanel.bubble.transform, "icon").AddComponent<Image>();
             bubblePanel.text = Child(bubblePanel.bubble.transform, "text").AddComponent<Text>();
 
@@ -324,7 +324,7 @@ namespace Player
             var buttomUIGood = bottom.AddComponent<ButtomUIGood>();
             bottomCommand.buttomUIGood = buttomUIGood;
             SceneTable.LeaveEmpty(bottomCommand, "lastObj", "newObj");
-            var bottomBG = Hidden(bottom.transform, "bottomBG");
+            var bottomBG = Panel(bottom.transform, "bottomBG");
             var viewport = Child(bottomBG.transform, "Viewport");
             var rowNames = new[] { "BuildingList", "CharactorList", "PlantList", "VehicleList", "EffectsList", "ShapeList", "AudioList", "TriggerList" };
             buttomUIGood.goodPanelBG = new Transform[rowNames.Length];
@@ -398,7 +398,7 @@ namespace Player
             var vrSetting = vrSettingGo.AddComponent<VRSetting>();
             controllervr.veSetting = vrSetting;
             Button(ui.transform, "first", vrSetting.OnOpenFirst);
-            var anjian = Hidden(t, "anjian");
+            var anjian = Panel(t, "anjian");
             var vrButton = Button(anjian.transform, "VR", vrSetting.OnOpenVR).gameObject;
             Button(anjian.transform, "exitFirst", vrSetting.OnCloseFirst);
             vrSetting.text = positionText.gameObject;
@@ -428,10 +428,10 @@ namespace Player
             // ---- 相机物体: 编辑按钮和预览 (方向键, 升降, 转投影, 运行停止, 确定退出) ----
             var preview = Child(t, "CameraPreview");
             var forCamera = preview.AddComponent<BackGroundForCamera>();
-            var editModeCamera = Hidden(preview.transform, "editModeCamera");
+            var editModeCamera = Panel(preview.transform, "editModeCamera");
             Button(editModeCamera.transform, "delete", forCamera.OnClickDeleteBut);
             Button(editModeCamera.transform, "confirm", forCamera.OnClickConfirmBut);
-            var previewBackground = Hidden(preview.transform, "previewBackground");
+            var previewBackground = Panel(preview.transform, "previewBackground");
             var keys = Child(previewBackground.transform, "directionKeyBackground");
             foreach (var dir in new[] { "Up", "Down", "Left", "Right" })
             {
@@ -489,7 +489,7 @@ namespace Player
             editObjects.image = gauge;
             editObjects.moveTheCamera = moveTheCamera;
             editObjects.mapController = map;
-            editObjects.stop = Hidden(edit.transform, "stop");
+            editObjects.stop = Panel(edit.transform, "stop");
             SceneTable.LeaveEmpty(editObjects, "nowObj", "lastObj");
 
             // ---- 放置: 选中图书馆的格子后在地上按住拖动, 松开放下 ----
@@ -517,19 +517,19 @@ namespace Player
                 Button(b.transform, "delete", () => creatPanel.DeleteMap(slot));
             }
             Button(choose.transform, "return", creatPanel.Return);
-            creatPanel.DeleteConfirmUI = Hidden(choose.transform, "DeleteConfirmUI");
+            creatPanel.DeleteConfirmUI = Panel(choose.transform, "DeleteConfirmUI");
             Button(creatPanel.DeleteConfirmUI.transform, "confirm", creatPanel.DeleteConfirm);
             Button(creatPanel.DeleteConfirmUI.transform, "cancel", creatPanel.DeleteCancle);
-            creatPanel.DeleteResult = Hidden(choose.transform, "DeleteResult");
-            creatPanel.DeleteResultMsg = Hidden(creatPanel.DeleteResult.transform, "DeleteResultMsg");
+            creatPanel.DeleteResult = Panel(choose.transform, "DeleteResult");
+            creatPanel.DeleteResultMsg = Panel(creatPanel.DeleteResult.transform, "DeleteResultMsg");
             creatPanel.DeleteResultText = Label(creatPanel.DeleteResultMsg.transform, "");
             Button(creatPanel.DeleteResult.transform, "confirm", creatPanel.Confirm);
             choose.SetActive(false);
 
-            var saveSelectBG = Hidden(t, "SaveSelect");
+            var saveSelectBG = Panel(t, "SaveSelect");
             var saveSelect = saveSelectBG.AddComponent<SaveSelect>();
-            saveSelect.freeFaceSave = Hidden(saveSelectBG.transform, "freeFaceSave");
-            saveSelect.classFaceSave = Hidden(saveSelectBG.transform, "classFaceSave");
+            saveSelect.freeFaceSave = Panel(saveSelectBG.transform, "freeFaceSave");
+            saveSelect.classFaceSave = Panel(saveSelectBG.transform, "classFaceSave");
             saveSelect.saveSelectText = new Text[4];
             for (int i = 0; i < 4; i++)
             {
@@ -541,7 +541,7 @@ namespace Player
             Button(saveSelect.freeFaceSave.transform, "close", saveSelect.OnClose);
             Button(saveSelect.classFaceSave.transform, "save", saveSelect.OnTrue);
             Button(saveSelect.classFaceSave.transform, "cancel", saveSelect.OnCover);
-            saveSelect.whetherSaveBG = Hidden(saveSelectBG.transform, "whetherSaveBG");
+            saveSelect.whetherSaveBG = Panel(saveSelectBG.transform, "whetherSaveBG");
             var nameField = Child(saveSelect.whetherSaveBG.transform, "name").AddComponent<InputField>();
             nameField.placeholder = Label(nameField.transform, "");
             nameField.textComponent = Label(nameField.transform, "");
@@ -568,15 +568,15 @@ namespace Player
             Set(loadingSave, "loading", Child(loadingSave.transform, "loading"));
 
             var succeeded = Child(t, "SaveSucceededPanel").AddComponent<SaveSucceededPanel>();
-            var saveResult = Hidden(succeeded.transform, "SaveResult");
+            var saveResult = Panel(succeeded.transform, "SaveResult");
             Set(succeeded, "SaveResult", saveResult);
-            Set(succeeded, "SaveTextSucceeded", Hidden(saveResult.transform, "SaveTextSucceeded"));
-            Set(succeeded, "SaveTextDefeated", Hidden(saveResult.transform, "SaveTextDefeated"));
+            Set(succeeded, "SaveTextSucceeded", Panel(saveResult.transform, "SaveTextSucceeded"));
+            Set(succeeded, "SaveTextDefeated", Panel(saveResult.transform, "SaveTextDefeated"));
             Button(saveResult.transform, "return", succeeded.Return);
 
             // 退出: 退出框 (保存后退出, 直接退出, 关掉)
             var over = Child(t, "Over").AddComponent<Over>();
-            var quitSelectBG = Hidden(t, "quitSelectBG");
+            var quitSelectBG = Panel(t, "quitSelectBG");
             Button(over.transform, "quit", () => over.End(quitSelectBG));   // Inspector 连线 (参数: 退出框)
             var saveExit = quitSelectBG.AddComponent<SaveExit>();
             saveExit.saveSelectBG = saveSelectBG;
@@ -629,28 +629,6 @@ namespace Player
             return go;
         }
 
-        static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        static GameObject Hidden(Transform parent, string name)
-        {
-            var go = Child(parent, name);
-            go.SetActive(false);
-            return go;
-        }
-
-        /// <summary>预制体上的按钮: Inspector 里连到预制体上组件的方法, 实例化后连到副本.</summary>
-        static GameObject TemplateButton(Transform parent, string name, Object target, string method)
-        {
-            var go = Child(parent, name);
-            go.AddComponent<Button>().onClick.AddPersistentListener(target, method);
-            return go;
-        }
-
         // ---- 预制体 ----
 
         /// <summary>图书馆的物体格子: 图标, 名字, 选中时的高亮.</summary>
@@ -662,7 +640,7 @@ namespace Player
             go.AddComponent<Button>();
             Set(panel, "_ice", Child(go.transform, "icon").AddComponent<Image>());
             Set(panel, "_name", Child(go.transform, "name").AddComponent<Text>());
-            panel.image = Hidden(go.transform, "image").AddComponent<Image>();
+            panel.image = Panel(go.transform, "image").AddComponent<Image>();
             return go;
         }
 
@@ -703,7 +681,7 @@ namespace Player
             var go = new GameObject(name, typeof(RectTransform));
             var row = go.AddComponent<ButtomBG>();
             go.AddComponent<Button>().onClick.AddPersistentListener(row, "SekectedBut");
-            row.active = Hidden(go.transform, "active").AddComponent<Image>();
+            row.active = Panel(go.transform, "active").AddComponent<Image>();
             row._image = Child(go.transform, "image").AddComponent<Image>();
             row._name = Child(go.transform, "name").AddComponent<Text>();
             row._point = Child(go.transform, "point").AddComponent<Text>();
@@ -724,7 +702,7 @@ namespace Player
             row.attribute = Child(go.transform, "attribute").AddComponent<Text>();
             row.delete = Child(go.transform, "delete").AddComponent<Button>();
             row.noActive = Child(go.transform, "noActive").AddComponent<Button>();
-            row.active = Hidden(go.transform, "active").AddComponent<Button>();
+            row.active = Panel(go.transform, "active").AddComponent<Button>();
             return go;
         }
 

@@ -152,20 +152,6 @@ namespace Player
             return Child(parent, name).AddComponent<Text>();
         }
 
-        static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        /// <summary>模板上的按钮 (name 为空时是模板自己): Inspector 里连到模板上组件的方法, 复制后连到副本.</summary>
-        static void TemplateButton(Transform parent, string name, Object target, string method)
-        {
-            var go = name == null ? parent.gameObject : Child(parent, name);
-            go.AddComponent<Button>().onClick.AddPersistentListener(target, method);
-        }
-
         /// <summary>班级和课程按钮的模板: 图片, 按钮, 文字 (点击由 CoursePanel 在代码里连).</summary>
         static GameObject ListButton(Transform templates, string name)
         {

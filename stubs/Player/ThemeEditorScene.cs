@@ -81,13 +81,13 @@ namespace Player
             // 右边: 创建物体 (两个主题), 重置, 削弱
             var right = Child(canvas.transform, "Right");
             var create = Child(right.transform, "CreatePanel");
-            var reset = Hidden(right.transform, "ResetPanel");
+            var reset = Panel(right.transform, "ResetPanel");
             Button(reset.transform, "reset", ui.Reset);
-            ui.rightPanel = new[] { create, reset, Hidden(right.transform, "WeakenPanel") };
+            ui.rightPanel = new[] { create, reset, Panel(right.transform, "WeakenPanel") };
             Labelled(create.transform, "小言的家", "小言的家", () => ui.ThemeSelect(0));   // Inspector 连线 (参数 0, 1)
             Labelled(create.transform, "大城市", "大城市", () => ui.ThemeSelect(1));
-            var home = Hidden(create.transform, "HomeGoods");
-            var city = Hidden(create.transform, "CityGoods");
+            var home = Panel(create.transform, "HomeGoods");
+            var city = Panel(create.transform, "CityGoods");
             home.AddComponent<ScrollRect>();
             city.AddComponent<ScrollRect>();
             ui.Theme = new[] { home, city };
@@ -97,7 +97,7 @@ namespace Player
             {
                 int index = i;
                 ui.GoodsObj[i] = Resources.Load<GameObject>("ThemeEditor/" + homeGoods[i].name);
-                ui.Goods[i] = Hidden(Labelled(home.transform, homeGoods[i].name, homeGoods[i].label, () => ui.GoodsPanel(index)).transform, "on");
+                ui.Goods[i] = Panel(Labelled(home.transform, homeGoods[i].name, homeGoods[i].label, () => ui.GoodsPanel(index)).transform, "on");
             }
             ui.CityObj = new GameObject[cityGoods.Length];
             ui.CityGoods = new GameObject[cityGoods.Length];
@@ -105,7 +105,7 @@ namespace Player
             {
                 int index = i;
                 ui.CityObj[i] = Resources.Load<GameObject>("ThemeEditor/" + cityGoods[i].name);
-                ui.CityGoods[i] = Hidden(Labelled(city.transform, cityGoods[i].name, cityGoods[i].label, () => ui.CityPanel(index)).transform, "on");
+                ui.CityGoods[i] = Panel(Labelled(city.transform, cityGoods[i].name, cityGoods[i].label, () => ui.CityPanel(index)).transform, "on");
             }
 
             // 左边: 物品 (重开物品面板), 变换 (移动, 旋转, 缩放: 编辑器的物体编辑手柄), 重置
@@ -113,14 +113,14 @@ namespace Player
             var goodsTab = Button(left.transform, "goods", () => { ui.RightPanel(0); ui.OperationPanel(0); ui.GoodInit(); });
             var transformTab = Button(left.transform, "transform", () => ui.OperationPanel(1));
             var resetTab = Button(left.transform, "reset", () => { ui.OperationPanel(2); ui.RightPanel(1); });
-            ui.Operation = new[] { Child(goodsTab.transform, "on"), Hidden(transformTab.transform, "on"), Hidden(resetTab.transform, "on") };
+            ui.Operation = new[] { Child(goodsTab.transform, "on"), Panel(transformTab.transform, "on"), Panel(resetTab.transform, "on") };
             var tools = Child(left.transform, "Tools");
             var toolNames = new[] { "move", "rotate", "scale" };
             ui.Transform = new GameObject[3];
             for (int i = 0; i < 3; i++)
             {
                 int index = i;
-                ui.Transform[i] = Hidden(Button(tools.transform, toolNames[i], () => { ui.GoodTransform(index); le.OnObjectEditModeBtn(index); }).transform, "on");
+                ui.Transform[i] = Panel(Button(tools.transform, toolNames[i], () => { ui.GoodTransform(index); le.OnObjectEditModeBtn(index); }).transform, "on");
             }
 
             Button(canvas.transform, "delete", ui.ObjectDelete);
@@ -166,20 +166,6 @@ namespace Player
             go.AddComponent<TerrainCollider>().terrainData = data;
             go.AddComponent<MeasuredTopographicAltitude>().terrain = terrain;
             return terrain;
-        }
-
-        static GameObject Child(Transform parent, string name)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent, false);
-            return go;
-        }
-
-        static GameObject Hidden(Transform parent, string name)
-        {
-            var go = Child(parent, name);
-            go.SetActive(false);
-            return go;
         }
 
         static GameObject Labelled(Transform parent, string name, string label, UnityEngine.Events.UnityAction onClick)
@@ -229,7 +215,7 @@ namespace Player
             ice.AddComponent<SpriteRenderer>();
             mic.ice = ice.transform;
             mic.UI = Child(go.transform, "UI");
-            mic.Panel = new[] { Child(mic.UI.transform, "Panel0"), Hidden(mic.UI.transform, "Panel1"), Hidden(mic.UI.transform, "Panel2") };
+            mic.Panel = new[] { Child(mic.UI.transform, "Panel0"), Panel(mic.UI.transform, "Panel1"), Panel(mic.UI.transform, "Panel2") };
             Label(mic.Panel[0].transform, "录一段语音?");
             Label(mic.Panel[1].transform, "按住录音");
             Label(mic.Panel[2].transform, "录好了");
