@@ -45,12 +45,12 @@ public class BlocklyUIManager : MonoSingleton<BlocklyUIManager>
         {
             AudioList = new List<AudioClip>(audios);
         }
-        List<string> names = new List<string>();
+        List<string[]> options = new List<string[]>();
         for (int i = 0; i < AudioList.Count; i++)
         {
-            names.Add("[\"" + AudioList[i].name + "\",\"" + i + "\"]");
+            options.Add(new[] { AudioList[i].name, i.ToString() });
         }
-        webCtrl.EvaluateJavaScript("SceneInfo.audioList = [" + string.Join(",", names) + "];");
+        SendOptions("audioList", options, null);
     }
 
     /// <summary>
@@ -62,12 +62,12 @@ public class BlocklyUIManager : MonoSingleton<BlocklyUIManager>
         {
             TriggerList = new List<string>(triggers);
         }
-        List<string> names = new List<string>();
+        List<string[]> options = new List<string[]>();
         for (int i = 0; i < TriggerList.Count; i++)
         {
-            names.Add("[\"" + TriggerList[i] + "\",\"" + TriggerList[i] + "\"]");
+            options.Add(new[] { TriggerList[i], TriggerList[i] });
         }
-        webCtrl.EvaluateJavaScript("SceneInfo.triListThrough = [" + string.Join(",", names) + "];");
+        SendOptions("triListThrough", options, null);
     }
 
     /// <summary>
@@ -75,16 +75,29 @@ public class BlocklyUIManager : MonoSingleton<BlocklyUIManager>
     /// </summary>
     public void RefreshAnimList(GameObject target, Action callBack)
     {
-        List<string> names = new List<string>();
+        List<string[]> options = new List<string[]>();
         Animation animation = target.GetComponentInChildren<Animation>();
         if (animation != null)
         {
             foreach (AnimationState state in animation)
             {
-                names.Add("[\"" + state.name + "\",\"" + state.name + "\"]");
+                options.Add(new[] { state.name, state.name });
             }
         }
-        webCtrl.EvaluateJavaScript("SceneInfo.animList = [" + string.Join(",", names) + "];", x => callBack());
+        SendOptions("animList", options, x => callBack());
+    }
+
+    /// <summary>
+    /// 网页上积木下拉框的选项: SceneInfo.listName = [["名字","值"],...]
+    /// </summary>
+    void SendOptions(string listName, List<string[]> options, Action<string> callBack)
+    {
+        List<string> items = new List<string>();
+        foreach (string[] option in options)
+        {
+            items.Add("[\"" + option[0] + "\",\"" + option[1] + "\"]");
+        }
+        webCtrl.EvaluateJavaScript("SceneInfo." + listName + " = [" + string.Join(",", items) + "];", callBack);
     }
 
     /// <summary>
