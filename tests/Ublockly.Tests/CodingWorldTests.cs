@@ -27,15 +27,6 @@ namespace Ublockly.Tests
             global::ObjectPool.objCamera = null;
         }
 
-        /// <summary>登录, 自由模式, 新地图.</summary>
-        void EnterFreeMode()
-        {
-            Host.LoadScene(0);
-            Do("wait 2.1", "click LoginPanel/Login", "click RegisterPanel/pwdMode", "type pwdPanel/pwdMobNum 13800000001", "type pwdPanel/pwdValue abc123", "click pwdPanel/login", "wait 5",
-               "press 960 540", "release", "wait 3", "click CreatModelPanel/slot0", "wait 0.2");
-            Assert.Equal("CodeZhiMA", SceneManager.GetActiveScene().name);
-        }
-
         void Place(string tab, string tile, Vector3 at)
         {
             Do("click " + tab, "wait 0.1", "click " + tile, "wait 0.1", "press " + At(at), "release", "wait 0.1", "click " + tile, "wait 0.1");

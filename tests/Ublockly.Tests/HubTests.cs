@@ -20,16 +20,6 @@ namespace Ublockly.Tests
         {
         }
 
-        /// <summary>从 Logo 开始, 用密码登录, 等 Loading 进入主城.</summary>
-        void LogIn(string phone = "13800000001", string pwd = "abc123")
-        {
-            Host.LoadScene(0);
-            Do("wait 2.1", "click LoginPanel/Login", "click RegisterPanel/pwdMode", "type pwdPanel/pwdMobNum " + phone, "type pwdPanel/pwdValue " + pwd, "click pwdPanel/login", "wait 1");
-            Assert.Equal("Loading", Scene());
-            Do("wait 4");
-            Assert.Equal("MajorCity", Scene());
-        }
-
         /// <summary>退出到场景 0, 用保存的账号再进主城.</summary>
         void LogInAgain()
         {

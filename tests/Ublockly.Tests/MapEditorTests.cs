@@ -26,17 +26,6 @@ namespace Ublockly.Tests
             global::ObjectPool.objCamera = null;
         }
 
-        /// <summary>登录, 在主城点自由模式的物体, 进编辑器, 选一个空的存档位 (新地图).</summary>
-        void EnterFreeMode()
-        {
-            Host.LoadScene(0);
-            Do("wait 2.1", "click LoginPanel/Login", "click RegisterPanel/pwdMode", "type pwdPanel/pwdMobNum 13800000001", "type pwdPanel/pwdValue abc123", "click pwdPanel/login", "wait 5");
-            Assert.Equal("MajorCity", Scene());
-            Do("press 960 540", "release", "wait 3");
-            Assert.Equal("CodeZhiMA", Scene());
-            Do("click CreatModelPanel/slot0", "wait 0.2");
-        }
-
         /// <summary>从主城进第二个班的课 "搭建小城市" (课堂模式): 学生的地图在编辑器开始半秒后读进来.</summary>
         void EnterCourse()
         {
@@ -535,8 +524,7 @@ namespace Ublockly.Tests
         [Fact]
         public void AClassMapIsLoadedFromTheCourseAndSavedForTheStudent()
         {
-            Host.LoadScene(0);
-            Do("wait 2.1", "click LoginPanel/Login", "click RegisterPanel/pwdMode", "type pwdPanel/pwdMobNum 13800000001", "type pwdPanel/pwdValue abc123", "click pwdPanel/login", "wait 5");
+            LogIn();
             EnterCourse();
             // 不选存档位; 课程的地图 (两个物体和代码, 投影朝向 90) 读进来了
             Assert.False(Shown("Canvas/CreatModelPanel"));

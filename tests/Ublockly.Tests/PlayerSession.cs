@@ -58,6 +58,25 @@ namespace Ublockly.Tests
             foreach (var l in lines) commands.Run(l);
         }
 
+        /// <summary>从 Logo 开始, 用密码登录, 等 Loading 进入主城.</summary>
+        protected void LogIn(string phone = "13800000001", string pwd = "abc123")
+        {
+            Host.LoadScene(0);
+            Do("wait 2.1", "click LoginPanel/Login", "click RegisterPanel/pwdMode", "type pwdPanel/pwdMobNum " + phone, "type pwdPanel/pwdValue " + pwd, "click pwdPanel/login", "wait 1");
+            Assert.Equal("Loading", Scene());
+            Do("wait 4");
+            Assert.Equal("MajorCity", Scene());
+        }
+
+        /// <summary>登录, 在主城点自由模式的物体, 进编辑器, 选一个空的存档位 (新地图).</summary>
+        protected void EnterFreeMode()
+        {
+            LogIn();
+            Do("press 960 540", "release", "wait 3");
+            Assert.Equal("CodeZhiMA", Scene());
+            Do("click CreatModelPanel/slot0", "wait 0.2");
+        }
+
         protected static string Scene() { return SceneManager.GetActiveScene().name; }
         protected static string Text(string path) { return Commands.Find(path).GetComponent<Text>().text; }
         /// <summary>路径 (可以从中间的名字开始) 上有激活的物体.</summary>
