@@ -137,22 +137,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
         /// <summary>Translation, then rotation, then scale: M * p = pos + q * Scale(s, p).</summary>
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
         {
@@ -195,21 +179,6 @@ namespace UnityEngine
         public void SetTRS(Vector3 pos, Quaternion q, Vector3 s)
         {
             this = TRS(pos, q, s);
-        }
-
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            return TRS(vector, Quaternion.identity, Vector3.one);
-        }
-
-        public static Matrix4x4 Rotate(Quaternion q)
-        {
-            return TRS(Vector3.zero, q, Vector3.one);
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            return TRS(Vector3.zero, Quaternion.identity, vector);
         }
 
         /// <summary>The inverse matrix, or Matrix4x4.zero when the matrix is singular.</summary>

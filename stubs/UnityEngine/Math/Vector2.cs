@@ -39,11 +39,6 @@ namespace UnityEngine
             get { return oneVector; }
         }
 
-        public static Vector2 up
-        {
-            get { return upVector; }
-        }
-
         public static Vector2 down
         {
             get { return downVector; }

@@ -50,11 +50,6 @@ namespace UnityEngine
             get { return zeroVector; }
         }
 
-        public static Vector4 one
-        {
-            get { return oneVector; }
-        }
-
         public float this[int index]
         {
             get
