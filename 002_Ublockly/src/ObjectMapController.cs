@@ -209,7 +209,7 @@ public class ObjectMapController : MonoBehaviour
                     }
                     else
                     {
-                        transform.Translate(moveDir.normalized * steepDis, Space.Self);
+                        transform.Translate(moveDir.normalized * steepDis, Space.World);
                         // Keep the object on the terrain surface after each partial step.
                         transform.position = new Vector3(transform.position.x, mapController.mapTerrain.SampleHeight(new Vector3(transform.position.x, 0, transform.position.z)), transform.position.z);
                     }                
@@ -217,7 +217,7 @@ public class ObjectMapController : MonoBehaviour
             }
             else
             {             
-                transform.Translate(moveDir.normalized * steepDis, Space.Self);
+                transform.Translate(moveDir.normalized * steepDis, Space.World);
                 transform.position = new Vector3(transform.position.x, mapController.mapTerrain.SampleHeight(new Vector3(transform.position.x, 0, transform.position.z)), transform.position.z);
             }
         }

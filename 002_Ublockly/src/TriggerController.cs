@@ -122,6 +122,10 @@ public class TriggerController : MonoBehaviour
         // The copy is offset along world z by the original's z scale. A zone at z 10 with scale z
         // 4 gets its copy at z 14.
         GameObject gc = Instantiate(nowObject, nowObject.transform.position + new Vector3(0, 0, nowObject.transform.localScale.z), nowObject.transform.rotation);
+        // 复制品和放置的触发器一样: 同名 (读地图时按名字找预制体), 进物体池 (保存), 底部栏有它的一行
+        gc.name = nowObject.name;
+        ObjectPool.ListAddObject(gc);
+        FindObjectOfType<BottomCommand>().ReceiveMessage(gc, "Add");
         startTran = gc.transform;
     }
     public void OnClickDelete()

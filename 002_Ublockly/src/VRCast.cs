@@ -46,6 +46,7 @@ public class VRCast : MonoBehaviour
                     BlocklyUIManager.Play();
                     //开始按钮关闭
                     play.SetActive(false);
+                    stop.SetActive(true);
 
                     timer = 0;
 
@@ -61,6 +62,7 @@ public class VRCast : MonoBehaviour
                     play.GetComponent<BoxCollider>().enabled = false;
                     BlocklyUIManager.Stop();
                     stop.SetActive(false);
+                    play.SetActive(true);
                     timer = 0;
                     Invoke("OnOpenObjPlay", 2f);
                 }

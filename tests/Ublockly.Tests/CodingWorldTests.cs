@@ -70,9 +70,9 @@ namespace Ublockly.Tests
             Place("Vehicle_But", "VehiclePanel/Car", new Vector3(10, 18, 0));
             var man = Placed("Charactor/小明/XiaoMing");
             var car = Placed("Vehicle/汽车/Car");
-            // 编程界面: 汽车一直走; 小明走两次一步, 成立就右转, 变大到 2, 隐藏, 说话, 显示
+            // 编程界面: 汽车一直绕圈 (左转, 走两步, 停下); 小明走两次一步, 成立就右转, 变大到 2, 隐藏, 说话, 显示
             Do("click rightUI/JiMuBut", "wait 0.1", "click VehicleList/ButtomBG(Clone)", "wait 0.1");
-            Do("blocks " + WhenStarted(B("DORRITOR.Loop", S("STATEMENT", Step(1)))));
+            Do("blocks " + WhenStarted(B("DORRITOR.Loop", S("STATEMENT", B("DORRITOR.LeftRotateAngle"), Step(2), B("DORRITOR.StopMove")))));
             Do("click CharactorList/ButtomBG(Clone)", "wait 0.1");
             Do("blocks " + WhenStarted(
                 B("DORRITOR.While", V("TO", Num(2)), S("STATEMENT", Step(1))),
@@ -82,16 +82,21 @@ namespace Ublockly.Tests
                 B("DORRITOR.SpeakBubble", F("VALUE", "你好")),
                 B("DORRITOR.ShowObject")));
             // 全屏, 运行: 走到 z 2, 转到朝右, 变大, 隐藏着说 "你好" (两秒), 然后显示
-            Do("click rightUI/fullScreen", "click right/play", "wait 2");
+            var path = new List<Vector3>();
+            void Wait(float seconds) { for (int i = 0; i < seconds * 10; i++) { Do("wait 0.1"); path.Add(car.transform.position); } }
+            Do("click rightUI/fullScreen", "click right/play");
+            Wait(2);
             Assert.True(BlocklyUIManager.Instance.isPlayBlockly);
             Assert.Equal(new Vector3(0, 18, 2), man.transform.position);
             Assert.Equal(90f, man.transform.eulerAngles.y, 3);
-            Assert.True(car.transform.position.z > 5);
             Assert.Equal(Vector3.one * 2, man.transform.localScale);
             Assert.False(man.transform.Find("Body").GetComponent<Renderer>().enabled);
             Assert.Equal("你好", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
-            Do("wait 2");
+            Wait(2);
             Assert.False(Shown("BubblePanel/bubble"));
+            // 汽车转了弯顺着新的方向走, 停下后接着绕: 一直在它的方框 (x 8..10, z -2..0) 的边上, 到过对角
+            Assert.All(path, p => Assert.True(p.x > 7.99f && p.x < 10.01f && p.z > -2.01f && p.z < 0.01f, p.ToString()));
+            Assert.Contains(path, p => Vector3.Distance(p, new Vector3(8, 18, -2)) < 0.01f);
             Assert.True(man.transform.Find("Body").GetComponent<Renderer>().enabled);
 
             // 停止: 回到运行前, 不再动; 代码留在小明身上
@@ -182,13 +187,14 @@ namespace Ublockly.Tests
             EnterFreeMode();
             Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(0, 18, 0));
             var man = Placed("Charactor/小明/XiaoMing");
-            // 声音库里加上鸟叫: 网页的声音下拉框 (名字, 序号); 动画下拉框是页面加载时给的
+            // 声音库里加上鸟叫: 网页的声音下拉框 (名字, 序号); 动画下拉框是选中的物体的动画
             Do("click Audio_But", "wait 0.1", "click AudioPanel/鸟叫/add", "wait 0.1");
             Assert.Equal("[[\"鸟叫\",\"0\"]]", UniWebView.HostSceneInfo("audioList"));
             Assert.Equal("[]", UniWebView.HostSceneInfo("animList"));
 
             // 小明: 走路的动画, 放鸟叫, 放完鸟叫, 用女声说 "你好呀" 说完, 然后说 "说完了"
             Do("click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Assert.Equal("[[\"idle\",\"idle\"],[\"walk\",\"walk\"]]", UniWebView.HostSceneInfo("animList"));
             Do("blocks " + WhenStarted(B("DORRITOR.AnimList", F("ANIMNAME", "walk")), B("DORRITOR.AudioList", F("AUDIONAME", "0")),
                 B("DORRITOR.AudioPlayThrough", F("AUDIOThrough", "0")),
                 B("DORRITOR.TextToSpeechThrough", F("value", "你好呀"), F("O", "woman")), B("DORRITOR.SpeakBubble", F("VALUE", "说完了"))));
@@ -252,6 +258,11 @@ namespace Ublockly.Tests
             Do("gyro 0 33.69 0", "wait 3");
             Assert.False(BlocklyUIManager.Instance.isPlayBlockly);
             Assert.Equal(new Vector3(20, 18, 20), man.transform.position);
+            // Play 和 Stop 轮流出来: 再运行, 再停止
+            Do("gyro 0 -33.69 0", "wait 4");
+            Assert.True(BlocklyUIManager.Instance.isPlayBlockly);
+            Do("gyro 0 33.69 0", "wait 4");
+            Assert.False(BlocklyUIManager.Instance.isPlayBlockly);
             // 摇杆往右推 60 (速度 4), 一秒走 4
             float x = vr.transform.position.x;
             Do("gyro 0 0 0", "wait 0.5", "press 200 200", "call knob UIJoy.OnBeginDrag", "drag 200 200 260 200 0.1", "call knob UIJoy.OnDraging", "wait 1", "release", "call knob UIJoy.OnDragEnd");

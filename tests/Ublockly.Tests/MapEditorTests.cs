@@ -270,13 +270,17 @@ namespace Ublockly.Tests
             Assert.True(trigger.transform.localScale.x > 1);
             Assert.Equal(trigger.transform.localScale.x - 1, trigger.transform.position.x * 2, 3);
 
-            // 转 90 度, 复制 (往 z 方向挪一个缩放的距离)
+            // 转 90 度, 复制 (往 z 方向挪一个缩放的距离): 复制品也在地图上, 底部栏有它的一行
             Do("click editModeTrigger/Rotate");
             Assert.Equal(90f, trigger.transform.eulerAngles.y, 3);
             Do("click editModeTrigger/Copy", "wait 0.1");
-            var copy = Commands.Find("Trigger/触发器/TriggerWare(Clone)");
-            Assert.NotNull(copy);
+            var copy = global::ObjectPool.ownObject.Last();
+            Assert.Equal(trigger.name, copy.name);
             Assert.Equal(trigger.transform.position + new Vector3(0, 0, trigger.transform.localScale.z), copy.transform.position);
+            Do("click editModeTrigger/True", "click rightUI/JiMuBut", "wait 0.1");
+            Assert.True(Shown("TriggerList/ButtomBG(Clone)[2]"));
+            Do("click Canvas/buttom/back", "wait 0.1");
+            LongPress(trigger);
 
             // 删掉标签, 删掉触发器
             Do("click listBG/AttributeBG(Clone)/delete", "wait 0.1");
@@ -285,7 +289,13 @@ namespace Ublockly.Tests
             Do("click editModeTrigger/Delete", "wait 0.1");
             Assert.True(trigger == null);
             Assert.False(Shown("Canvas/Edit/editModeTrigger"));
-            Assert.Empty(global::ObjectPool.ownObject);
+            Assert.Equal(new[] { copy }, global::ObjectPool.ownObject);
+
+            // 复制品跟地图一起保存, 读回来
+            var at = copy.transform.position;
+            Do("click Canvas/SaveBut", "wait 0.1", "click freeFaceSave/slot1", "type whetherSaveBG/name 门", "click whetherSaveBG/true", "wait 1");
+            Do("click SaveResult/return", "click Over/quit", "click quitSelectBG/quit", "wait 3", "click CreatModelPanel/slot1", "wait 1");
+            Assert.Equal(at, Assert.Single(global::ObjectPool.ownObject).transform.position);
         }
 
         [Fact]

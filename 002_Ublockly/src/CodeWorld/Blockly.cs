@@ -32,7 +32,7 @@ namespace CodeWorld
         }
 
         /// <summary>
-        /// 物体被选中: 积木界面编辑它的代码 (已经在编辑它: 不变; 网页上原来的代码先交回原来的物体)
+        /// 物体被选中: 积木界面编辑它的代码, 动画下拉框是它的动画 (已经在编辑它: 不变; 网页上原来的代码先交回原来的物体)
         /// </summary>
         public void StartSelect()
         {
@@ -46,6 +46,8 @@ namespace CodeWorld
             }
             current = this;
             MonoSingleton<ShowCode>.Instance.LoadCode(this);
+            // 网页的动画下拉框: 这个物体的动画
+            MonoSingleton<BlocklyUIManager>.Instance.RefreshAnimList(gameObject, () => { });
         }
 
         /// <summary>

@@ -25,8 +25,8 @@ namespace DORRITOR
             if (isPlay == 1) { return true; }
             if (isPlay == 0)
             {
-                go.GetComponent<ObjectMapController>().StopMove(new ObjectMapController.StopMoveOverCallBack(StopEvent));
                 isPlay = 1;
+                go.GetComponent<ObjectMapController>().StopMove(new ObjectMapController.StopMoveOverCallBack(StopEvent));
                 return true;
             }
             isPlay = 0;

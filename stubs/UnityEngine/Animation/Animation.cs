@@ -1,4 +1,4 @@
-// Engine stand-in (UnityEngine): Animator (parameters, speed and the current state per layer kept) and the legacy Animation (states, speed, time); nothing is animated.
+// Engine stand-in (UnityEngine): Animator (parameters, speed and the current state per layer kept) and the legacy Animation (states, kept by Instantiate; speed, time); nothing is animated.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -67,10 +67,11 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
     }
 
+    [System.Serializable]
     public class AnimationState
     {
-        public string name { get; internal set; }
-        public AnimationClip clip { get; internal set; }
+        [field: SerializeField] public string name { get; internal set; }
+        [field: SerializeField] public AnimationClip clip { get; internal set; }
         public float speed { get; set; } = 1f;
         public float time { get; set; }
         public bool enabled { get; set; }
@@ -80,7 +81,7 @@ namespace UnityEngine
     /// <summary>旧式动画组件: 按名字取状态, 遍历得到所有状态; 没有的名字在播放时新建一个状态.</summary>
     public class Animation : Behaviour, IEnumerable
     {
-        readonly List<AnimationState> states = new List<AnimationState>();
+        [SerializeField] List<AnimationState> states = new List<AnimationState>();
         public AnimationClip clip { get; set; }
         public AnimationState this[string name] { get { return states.Find(s => s.name == name); } }
         public bool isPlaying { get { return states.Exists(s => s.enabled); } }
