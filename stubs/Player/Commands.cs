@@ -101,7 +101,7 @@ namespace Player
         }
 
         /// <summary>
-        /// 调 Inspector 会连的公开方法. 参数 (可以几个, 用 | 隔开): 字符串, 数字, 枚举名字, 向量 (x,y,z), 或物体路径 (参数是物体或组件时).
+        /// 调 Inspector 会连的公开方法. 参数 (可以几个, 用 | 隔开): 字符串, 数字, 枚举名字, 向量 (x,y,z), 指针事件 (屏幕上的点 x,y), 或物体路径 (参数是物体或组件时).
         /// 方法有返回值时打印出来.
         /// </summary>
         void Call(string rest)
@@ -130,6 +130,7 @@ namespace Player
         {
             if (type == typeof(GameObject)) return Find(value);
             if (typeof(Component).IsAssignableFrom(type)) return Find(value).GetComponent(type);
+            if (type == typeof(UnityEngine.EventSystems.PointerEventData)) { var q = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new UnityEngine.EventSystems.PointerEventData { position = new Vector2(q[0], q[1]) }; }
             if (type.IsEnum) return Enum.Parse(type, value, true);
             if (type == typeof(Vector3)) { var v = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);

@@ -142,6 +142,18 @@ namespace Player
             vr.tra = head.transform;
             vr.cam = headCamera;
             vr.image = gauge;
+
+            // ---- 屏幕上的摇杆 JoyStick (在 Aim 下, 跟它一起只在 VR 里显示, 屏幕坐标): 底座宽 100 是摇杆能拖开的距离;
+            // 摇杆离开中间 40 x 40 的 I2 (2D 触发器) 时 GvrMain 往那边走, 回到里面时停 ----
+            var stick = Child(aim.transform, "JoyStick");
+            stick.GetComponent<RectTransform>().anchoredPosition = new Vector2(200, 200);
+            var i2 = Child(stick.transform, "I2").AddComponent<BoxCollider2D>();
+            i2.isTrigger = true;
+            i2.size = new Vector2(40, 40);
+            var knob = Child(stick.transform, "knob");
+            knob.AddComponent<BoxCollider2D>();
+            knob.AddComponent<Rigidbody2D>().gravityScale = 0;
+            knob.AddComponent<JoyStick>();
         }
 
         // ---- 场景的组成 ----

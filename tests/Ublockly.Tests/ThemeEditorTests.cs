@@ -105,6 +105,13 @@ namespace Ublockly.Tests
             Assert.True(start.activeSelf);
             Assert.False(point.activeSelf);
 
+            // 屏幕上的摇杆: 按住往右拖出 I2, GvrMain 往右走 (每秒 40); 松开, 摇杆回到 I2 里, 停下
+            var stand = gvr.transform.position;
+            Do("press 200 200", "call knob JoyStick.OnBeginDrag 200,200", "drag 200 200 260 200 0.1", "call knob JoyStick.OnDrag 260,200", "wait 0.1",
+               "release", "call knob JoyStick.OnEndDrag 200,200", "wait 1");
+            Assert.Equal(stand.x + 6.4f, gvr.transform.position.x, 3);
+            Assert.Equal(stand.z, gvr.transform.position.z);
+
             Do("click VRUI/exit");
             Assert.False(gvr.activeSelf);
             Assert.True(Shown("UI Camera/Canvas") && Shown("Main Camera"));

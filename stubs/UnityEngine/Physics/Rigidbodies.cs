@@ -50,6 +50,7 @@ namespace UnityEngine
         public Rigidbody2D() { PhysicsWorld.bodies2D.Add(this); }
 
         public Vector2 velocity { get; set; }
+        public float gravityScale { get; set; } = 1f;
         public Vector2 position
         {
             get { return transform.position; }

@@ -161,7 +161,7 @@ namespace UnityEngine
             {
                 if (!rb.Live) continue;
                 if (rb.movePosition.HasValue) { rb.position = rb.movePosition.Value; rb.movePosition = null; }
-                rb.velocity += gravity2D * dt;
+                rb.velocity += gravity2D * (rb.gravityScale * dt);
                 rb.position += rb.velocity * dt;
             }
 
