@@ -30,7 +30,7 @@ namespace Player
             { "Building/House", new Vector3(4, 4, 4) },
             { "Plant/Tree", new Vector3(2, 4, 2) },
             { "Vehicle/Car", new Vector3(2, 1.5f, 3) },
-            { "Trigger/TriggerWare", new Vector3(2, 1, 2) },
+            { "Trigger/TriggerWare", new Vector3(1, 1, 1) },
             { "Trigger/3D Camera", new Vector3(1, 1, 1) },
         };
 

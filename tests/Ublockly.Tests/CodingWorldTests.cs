@@ -135,9 +135,9 @@ namespace Ublockly.Tests
                 + Chain(B("DORRITOR.TriggerStay", door), B("DORRITOR.AddScale", F("O", "2"))) + "</xml>");
             Do("click BuildingList/ButtomBG(Clone)", "wait 0.1");
             Do("blocks <xml>" + Chain(B("DORRITOR.ObjTriggerEnter", V("value", Str("小明"))), B("DORRITOR.RightRotateAngle")) + "</xml>");
-            Do("click rightUI/fullScreen", "click right/play", "wait 1");
+            Do("click rightUI/fullScreen", "click right/play", "wait 1.6");
             Assert.Equal("到门口了", Commands.Find("BubblePanel/bubble/text").GetComponent<Text>().text);
-            Do("wait 1.5");
+            Do("wait 1");
             Assert.Equal(new Vector3(0, 18, 5), man.transform.position);
             Assert.Equal(Vector3.one * 2, man.transform.localScale);
             Assert.Equal(90f, house.transform.eulerAngles.y, 3);
