@@ -130,11 +130,14 @@ namespace Player
         {
             if (type == typeof(GameObject)) return Find(value);
             if (typeof(Component).IsAssignableFrom(type)) return Find(value).GetComponent(type);
-            if (type == typeof(UnityEngine.EventSystems.PointerEventData)) { var q = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new UnityEngine.EventSystems.PointerEventData { position = new Vector2(q[0], q[1]) }; }
+            if (type == typeof(UnityEngine.EventSystems.PointerEventData)) { var q = Coordinates(value); return new UnityEngine.EventSystems.PointerEventData { position = new Vector2(q[0], q[1]) }; }
             if (type.IsEnum) return Enum.Parse(type, value, true);
-            if (type == typeof(Vector3)) { var v = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); return new Vector3(v[0], v[1], v[2]); }
+            if (type == typeof(Vector3)) { var v = Coordinates(value); return new Vector3(v[0], v[1], v[2]); }
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
+
+        /// <summary>"x,y[,z]" 的数.</summary>
+        static float[] Coordinates(string value) { return value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray(); }
 
         void Type(string rest)
         {
