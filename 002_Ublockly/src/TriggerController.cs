@@ -126,6 +126,12 @@ public class TriggerController : MonoBehaviour
         gc.name = nowObject.name;
         ObjectPool.ListAddObject(gc);
         FindObjectOfType<BottomCommand>().ReceiveMessage(gc, "Add");
+        // 复制品也登记到地图上 (像 EditObjects.OnClickFalse 那样), 走进它才有 TriggerEnter
+        Destroy(gc.GetComponent<ObjectMapController>());
+        Vector3 lastCovers, size = gc.GetComponent<BoxCollider>().bounds.size;
+        float lastOcquppy, lastCoverRate;
+        mapController.AddObject(gc.transform, gc.transform.position + new Vector3(150, 0, 150), (int)Mathf.Ceil(size.x) * 2, (int)Mathf.Ceil(size.z) * 2,
+            gc.GetComponent<NameInit>().objType, gc.GetComponent<NameInit>().generalCategory, out lastCovers, out lastOcquppy, out lastCoverRate);
         startTran = gc.transform;
     }
     public void OnClickDelete()

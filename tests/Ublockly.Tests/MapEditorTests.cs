@@ -9,6 +9,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Ublockly.Tests.X;
 
 namespace Ublockly.Tests
 {
@@ -282,20 +283,30 @@ namespace Ublockly.Tests
             Do("click Canvas/buttom/back", "wait 0.1");
             LongPress(trigger);
 
-            // 删掉标签, 删掉触发器
-            Do("click listBG/AttributeBG(Clone)/delete", "wait 0.1");
-            Assert.Empty(attributes.attributeStore);
-            Assert.Empty(BlocklyUIManager.Instance.TriggerList);
+            // 删掉触发器; 复制品 (也有 door) 不用存了再读就在地图上: 小明走进它就说话
             Do("click editModeTrigger/Delete", "wait 0.1");
             Assert.True(trigger == null);
             Assert.False(Shown("Canvas/Edit/editModeTrigger"));
             Assert.Equal(new[] { copy }, global::ObjectPool.ownObject);
+            Do("click Charactor_But", "wait 0.1");
+            Place("CharactorPanel/XiaoMing", At(copy.transform.position + new Vector3(0, 0, -6)));
+            Do("click rightUI/JiMuBut", "wait 0.1", "click CharactorList/ButtomBG(Clone)", "wait 0.1");
+            Do("blocks <xml>" + Chain(B("DORRITOR.OnLevelStart"), B("DORRITOR.MoveStep", V("value", Num(12))))
+                + Chain(B("DORRITOR.TriggerEnter", V("value", B("DORRITOR.TriggerList", F("value", "door")))), B("DORRITOR.SpeakBubble", F("VALUE", "进门"))) + "</xml>");
+            Do("click rightUI/fullScreen", "click right/play", "wait 2");
+            Assert.Equal("进门", Text("BubblePanel/bubble/text"));
+            Do("click right/stop", "click right/exitFull", "click Canvas/buttom/back", "click Trigger_But", "wait 0.1");
+
+            // 删掉标签
+            Do("click listBG/AttributeBG(Clone)/delete", "wait 0.1");
+            Assert.Empty(attributes.attributeStore);
+            Assert.Empty(BlocklyUIManager.Instance.TriggerList);
 
             // 复制品跟地图一起保存, 读回来
             var at = copy.transform.position;
             Do("click Canvas/SaveBut", "wait 0.1", "click freeFaceSave/slot1", "type whetherSaveBG/name 门", "click whetherSaveBG/true", "wait 1");
             Do("click SaveResult/return", "click Over/quit", "click quitSelectBG/quit", "wait 3", "click CreatModelPanel/slot1", "wait 1");
-            Assert.Equal(at, Assert.Single(global::ObjectPool.ownObject).transform.position);
+            Assert.Equal(at, Placed("Trigger/触发器/TriggerWare").transform.position);
         }
 
         [Fact]
