@@ -115,7 +115,9 @@ namespace Ublockly.Block
             // missing return reaches the warnings.
             if (stackItem.returned)
                 return;
-            else if (blockFuncFinished != null)
+            if (ubb.functionStack.Last != null && ubb.functionStack.Last.Value.block == this) //还在栈顶，就需要退出
+                ubb.functionStack.RemoveLast();
+            if (blockFuncFinished != null)
                 throw new UBlockExecuteWarningException(ubb, this, "函数未获得任何结果，返回默认值" + blockFuncFinished);
             else
                 throw new UBlockExecuteWarningException(ubb, this, "函数未获得任何结果，返回默认值"); //只是没有return 也不算错误
