@@ -235,11 +235,21 @@ namespace Ublockly.Tests
             var echo = Function("echo", "System.Single", "a", "System.Single");
             echo.BindLibrary = lib;
             lib.AddFunction(echo);
-            var logic = Logics.Make("F", Logics.Vars("sum", "System.Single", "step", S_));
+            var logic = Logics.Make("F", Logics.Vars("sum", "System.Single", "step", S_, "miss", "System.Single"));
             logic.FuncitonLibs.Add(lib);
             var tick = Function("tick", "", "b", S_);
             tick.BindLogic = logic;
             logic.AddFunction(tick);
+            // 有返回值却没走到返回, 无返回值却走到返回: 只是警告, 栈帧也退掉
+            var noret = Function("noret", "System.Single");
+            var stop = Function("stop", "");
+            foreach (var f in new[] { noret, stop })
+            {
+                f.BindLogic = logic;
+                logic.AddFunction(f);
+            }
+            noret.Body = BlockLogicBuilder.BuildCommands(Xml(B("SetVariable_step", V("VALUE", Str("noret")))), logic, null, noret);
+            stop.Body = BlockLogicBuilder.BuildCommands(Xml(B(M + "UFuncReturn`1", Data("{\"genericType\":\"System.Single\"}"))), logic, null, stop);
             // 有返回值: 参数放进局部变量, 再返回它 (一帧内)
             echo.Body = BlockLogicBuilder.BuildCommands(Xml(Chain(
                 B("variables_set", F("VAR", "t"), V("VALUE", B("UFuncArgument_a"))),
@@ -251,6 +261,8 @@ namespace Ublockly.Tests
                 B("SetVariable_step", V("VALUE", Str("done"))))), logic, null, tick);
             string xml = Xml(On("Go", Chain(
                 B("SetVariable_sum", V("VALUE", B("Function_" + echo.GetSN(), V("a", Num(2))))),
+                B("SetVariable_miss", V("VALUE", B("Function_" + noret.GetSN()))),
+                B("Function_" + stop.GetSN()),
                 B("Function_" + tick.GetSN(), V("b", Str("hi"))))));
             var state = ScriptableObject.CreateInstance<State>();
             logic.AddState(state);

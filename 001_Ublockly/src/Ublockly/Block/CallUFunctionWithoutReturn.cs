@@ -79,9 +79,25 @@ namespace Ublockly.Block
                 eh = new EnumeratorHolder<Command>(ufCopy.Body.GetEnumerator());
             }
             //执行子语句
-            else if (eh.enumerator.Current.Run(ubb))
+            else
             {
-                return true;
+                try
+                {
+                    if (eh.enumerator.Current.Run(ubb))
+                    {
+                        return true;
+                    }
+                }
+                catch (Exception)
+                {
+                    if (ubb.functionStack.Last != null
+                        && ubb.functionStack.Last.Value.block == this)
+                    {
+                        ubb.functionStack.RemoveLast();
+                    }
+                    eh = null;
+                    throw;
+                }
             }
 
             //执行函数内容
@@ -153,8 +169,12 @@ namespace Ublockly.Block
             eh = null;
             if (returnException != null)
             {
-                // The stack frame is left in place when this warning is thrown. RunInternal does
-                // not pop it on the exception path.
+                // The stack frame is popped before this warning is thrown.
+                if (ubb.functionStack.Last != null
+                    && ubb.functionStack.Last.Value.block == this)
+                {
+                    ubb.functionStack.RemoveLast();
+                }
                 throw new UBlockExecuteWarningException(ubb, this, "函数不应该有返回值" + returnException);
             }
             return false;
