@@ -23,9 +23,11 @@ namespace Ublockly.Tests
                 On("StateEnter", B("SetVariable_entered", V("VALUE", Str("A")))),
                 B(typeof(OnEventPending).FullName, F("EVENT", "OnTriggerEnter"),
                     Next(B("SetVariable_hit", V("VALUE", B(typeof(TriggerCollider).FullName))))));
-            string b = Xml(On("StateEnter", B("SetVariable_entered", V("VALUE", Str("B")))));
+            // B 的主循环: 有 hush 消息时什么也不做 (DO 是空的), 否则走 ELSE
+            string b = Xml(On("StateEnter", B("SetVariable_entered", V("VALUE", Str("B")))),
+                B(M + "StateBase", V("IF0", B(M + "HasMessage", V("TITLE", Str("hush")))), S("ELSE", B("SetVariable_noise", V("VALUE", Str("else"))))));
             var states = new[] { ("A", a), ("B", b) };
-            var db = Logics.Run(go, "L", Logics.Vars("enabled", S_, "entered", S_, "hit", "UnityEngine.Collider"), states);
+            var db = Logics.Run(go, "L", Logics.Vars("enabled", S_, "entered", S_, "hit", "UnityEngine.Collider", "noise", S_), states);
             Assert.Equal("yes", db.GetVariableValue("enabled"));
             Assert.Equal("A", db.GetVariableValue("entered"));
 
@@ -39,6 +41,11 @@ namespace Ublockly.Tests
             Assert.Equal("B", db.GetVariableValue("entered"));
             Assert.Equal("B", db.GetStateName());
             Host.Step(2);
+            Assert.Equal("else", db.GetVariableValue("noise"));
+            db.SetVariableValue("noise", null);
+            db.SendUblocklyMessage("hush");
+            Host.Step(2);
+            Assert.Null(db.GetVariableValue("noise"));
             db.SetVariableValue("entered", null);
             db.ChangeState(db.logic.GetStateByName("A").GetSN());
             Assert.Equal("A", db.GetVariableValue("entered"));

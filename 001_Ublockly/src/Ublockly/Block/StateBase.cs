@@ -118,21 +118,23 @@ namespace Ublockly.Block
             if (!inloop)
             {
                 List<Command> ifBlock = null;
+                bool matched = false;
                 foreach (IfThen ifThen in IfThenList)
                 {
                     bool condition = ifThen.If != null && ifThen.If.Run(ubb);
                     if (condition)
                     {
                         ifBlock = ifThen.Then;
+                        matched = true;
                         break;
                     }
                 }
 
                 if (ifBlock == null)
                 {
-                    if (Else == null)
+                    if (Else == null || matched)
                     {
-                        // No condition true and no ELSE: nothing runs this frame.
+                        // A true condition with no DO list, or no condition true and no ELSE: nothing runs this frame.
                         return true;
                     }
 
