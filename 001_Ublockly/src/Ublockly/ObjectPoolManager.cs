@@ -78,7 +78,7 @@ namespace Ublockly
     {
         public object Create (object type)
         {
-            return Activator.CreateInstance((Type)type);
+            return Activator.CreateInstance(type as Type ?? type.GetType());
         }
     }
 }
