@@ -383,6 +383,7 @@ namespace Ublockly
             {
                 System.IO.MemoryStream ms = new System.IO.MemoryStream(data);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                bf.Binder = new FloatArrayBinder();
                 float[] vcache = (float[])bf.Deserialize(ms);
 
 
@@ -464,7 +465,7 @@ namespace Ublockly
             {
                 System.IO.MemoryStream ms = new System.IO.MemoryStream(data);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-
+                bf.Binder = new FloatArrayBinder();
                 float[] vcache = (float[])bf.Deserialize(ms);
 
                 value = new Quaternion(vcache[0], vcache[1], vcache[2], vcache[3]);
