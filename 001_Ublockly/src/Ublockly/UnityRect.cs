@@ -31,6 +31,7 @@ namespace Ublockly
             {
                 System.IO.MemoryStream ms = new System.IO.MemoryStream(data);
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                bf.Binder = new FloatArrayBinder();
                 float[] vcache = (float[])bf.Deserialize(ms);
                 value = new Rect(vcache[0], vcache[1], vcache[2], vcache[3]);
 
