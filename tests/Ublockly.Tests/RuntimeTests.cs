@@ -166,11 +166,13 @@ namespace Ublockly.Tests
             var person = new CustomDataType { Name = "Person", JsonString = "[{\"name\":\"name\",\"type\":{\"name\":\"System.String\"}}," +
                 "{\"name\":\"pet\",\"type\":{\"name\":\"" + petType + "\"}}," +
                 "{\"name\":\"tags\",\"type\":{\"name\":\"Ublockly.CustomDataList\",\"elementType\":\"System.String\"}}," +
-                "{\"name\":\"scores\",\"type\":{\"name\":\"Ublockly.CustomDataMap\",\"valueType\":\"System.Single\"}}]" };
+                "{\"name\":\"scores\",\"type\":{\"name\":\"Ublockly.CustomDataMap\",\"valueType\":\"System.Single\"}}," +
+                "{\"name\":\"dates\",\"type\":{\"name\":\"Ublockly.CustomDataList\",\"elementType\":\"System.DateTime\"}}]" };
             lib.AddCustomDataType(pet);
             lib.AddCustomDataType(person);
             string personType = "CustomDataType:" + lib.GetSN() + "/" + person.GetSN();
             string d = B("Variable_d"), d2 = B("Variable_d2");
+            const string DT = "System.DateTime";
             Func<string, string> T = t => Data("{\"genericType\":\"" + t + "\"}");
             Func<string, string, string> at = (field, key) => V("DATA", d) + F("FIELD0", field) + V("KEY", key);
             string[] chain = {
@@ -184,6 +186,8 @@ namespace Ublockly.Tests
                 B(M + "SetValueDataToMap`1", T("System.Single"), at("scores", Str("x")), V("VALUE", Num(5))),
                 B(M + "SetValueDataToMap`1", T("System.Single"), at("scores", Str("y")), V("VALUE", Num(6))),
                 B(M + "RemoveValueDataFromMap", at("scores", Str("y"))),
+                B(M + "InsertValueDataToList`1", T(DT), V("VALUE", B("Variable_now")), at("dates", Num(1))),
+                B("SetVariable_when", V("VALUE", B(M + "GetValueDataFromList`1", T(DT), at("dates", Num(1))))),
                 B("SetVariable_first", V("VALUE", B(M + "GetValueDataFromList`1", at("tags", Num(1))))),
                 B("SetVariable_x", V("VALUE", B(M + "GetValueDataFromMap`1", at("scores", Str("x"))))),
                 B("SetVariable_age", V("VALUE", B(M + "GetCustomData`1", V("DATA", d), F("FIELD0", "pet"), F("FIELD1", "age")))),
@@ -198,12 +202,16 @@ namespace Ublockly.Tests
                 B(M + "CopyCustomData", V("VALUE", Str("Bo")), V("DATA", d), F("FIELD0", "name")) };
             string xml = Xml(On("Go", chain.Reverse().Aggregate("", (next, b) => next == "" ? b : b.Insert(b.LastIndexOf("</block>"), Next(next)))));
             var logic = Logics.Make("C", Logics.Vars("d", personType, "d2", personType, "first", S_, "x", "System.Single", "age", "System.Single",
-                "keys", "System.Collections.Generic.List`1[System.String]", "len", "System.Single"), ("S", xml));
+                "keys", "System.Collections.Generic.List`1[System.String]", "len", "System.Single", "now", DT, "when", DT), ("S", xml));
             logic.FuncitonLibs.Add(lib);
             Logics.Build(logic, ("S", xml));
             var db = Logics.Run(new GameObject("c"), logic);
+            var now = DateTime.Now;
+            db.SetVariableValue("now", now);
 
             db.HandleEvent("Go");
+            // 列表里的日期存下全部 tick
+            Assert.Equal(now, db.GetVariableValue("when"));
             Assert.Equal("b", db.GetVariableValue("first"));
             Assert.Equal(5f, db.GetVariableValue("x"));
             Assert.Equal(3f, db.GetVariableValue("age"));

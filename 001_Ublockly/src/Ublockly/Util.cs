@@ -805,48 +805,58 @@ namespace Ublockly
         }
 
         /// <summary>
-        /// AsInt keeps tick counts only within int range.
+        /// Reads the full 64-bit tick count.
         /// </summary>
         public object GetData_DateTime(int key)
         {
-            return new DateTime(value[key].AsInt);
+            return new DateTime(ReadTicks(value[key]));
+        }
+
+        internal static long ReadTicks(JSONNode node)
+        {
+            long ticks;
+            if (long.TryParse(node.Value, out ticks))
+            {
+                return ticks;
+            }
+            return (long)node.AsFloat;
         }
 
         void SetData_DateTime(int key, System.Object v)
         {
-            long time = (long)v;
-            // The tick count is stored as float, so large values lose precision.
-            value[key] = (float)time;
+            long time = Convert.ToDateTime(v).Ticks;
+            // The tick count is stored as text, so every digit is kept.
+            value[key] = time.ToString();
         }
         
         void InsertData_DateTime(int key, System.Object v)
         {
             JSONNode old = value[key];
-            long time = (long)v;
-            value[key] = (float)time;
+            long time = Convert.ToDateTime(v).Ticks;
+            value[key] = time.ToString();
             if (old != null)
             {
                 JSONNode front = new JSONArray();
                 JSONNode back = new JSONArray();
                 for (int i = 0; i <= key; i++)
                 {
-                    front[i] = (float)((long)value[i].AsInt);
+                    front[i] = ReadTicks(value[i]).ToString();
                 }
                 for (int i = key + 1; i < value.Count; i++)
                 {
-                    back[i + 1] = (float)((long)value[i].AsInt);
+                    back[i + 1] = ReadTicks(value[i]).ToString();
                 }
                 front[front.Count + 1] = old;
                 int j = front.Count;
                 for (int i = 0; i < back.Count; i++)
                 {
-                    front[j] = (float)((long)back[i].AsInt);
+                    front[j] = ReadTicks(back[i]).ToString();
                     j++;
                 }
                 // 写回value
                 for (int i = 0; i < front.Count; i++)
                 {
-                    value[i] = (float)((long)front[i].AsInt);
+                    value[i] = ReadTicks(front[i]).ToString();
                 }
             }
         }
@@ -976,8 +986,8 @@ namespace Ublockly
         }
         void SetData_DateTime(string key, System.Object v)
         {
-            long time = (long)v;
-            value[key] = (float)time;
+            long time = Convert.ToDateTime(v).Ticks;
+            value[key] = time.ToString();
         }
         /// <summary>
         /// Stores the node unchecked, bypassing the value type in ctype.
@@ -1027,7 +1037,7 @@ namespace Ublockly
         }
         public object GetData_DateTime(string key)
         {
-            return new DateTime(value[key].AsInt);
+            return new DateTime(CustomDataList.ReadTicks(value[key]));
         }
 
 
