@@ -116,11 +116,11 @@ namespace Ublockly.V2
 	public class OPManager
     {
 		/// <summary>
-		/// Created eagerly when the type first loads. Instance is an instance property, so callers
-		/// need an OPManager object to reach it.
+		/// Created eagerly when the type first loads. Instance is a static property, so callers
+		/// reach it through the type.
 		/// </summary>
 		private static OPManager instance = new OPManager();
-		public OPManager Instance { get { return instance; } }
+		public static OPManager Instance { get { return instance; } }
 
 		private System.Collections.Generic.Dictionary<System.Type, OP> opcodes = new System.Collections.Generic.Dictionary<System.Type, OP>();
 
