@@ -63,7 +63,7 @@ namespace UblocklyEditor
 
             string next = null;
             BsonValue tempValue;
-            if (block.TryGetValue("next", out tempValue))
+            if (block.TryGetValue("next", out tempValue) && !tempValue.IsBsonNull)
             {
                 next = tempValue.AsString;
             }
