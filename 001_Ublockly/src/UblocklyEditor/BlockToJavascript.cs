@@ -80,6 +80,7 @@ namespace UblocklyEditor
 					if (blockInfo.Attribute.Extensions == null)
 					{
 						blockInfo.Attribute.Extensions = new string[]{ "Ublockly.Generic.GenericTypeSupportExtension" };
+						block14 = "\"extensions\":[\"Ublockly.Generic.GenericTypeSupportExtension\"],\n";
                     }
 					else
 					{
@@ -94,6 +95,7 @@ namespace UblocklyEditor
 							extensionArray[i] = "Ublockly.Generic.GenericTypeSupportExtension";
 
 							blockInfo.Attribute.Extensions = extensionArray;
+							block14 = block14.Insert( block14.Length - 3, ( i > 0 ? "," : "" ) + "\"Ublockly.Generic.GenericTypeSupportExtension\"" );
 						}
 					}
 					var genericArgumentInfo = new StringBuilder( "\"GenericArgumentsType\":{\"" );
