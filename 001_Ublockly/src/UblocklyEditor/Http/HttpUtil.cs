@@ -179,7 +179,7 @@ namespace UblocklyEditor.Http{
                         var state_sn_map=state_ufun_sn_map["state_sn_map"];
                         var ufun_sn_map=state_ufun_sn_map["ufun_sn_map"];
                         foreach(var keyPair_sn in state_sn_map.Keys){
-                            var xmldata=old_usrc[keyPair_sn];
+                            var xmldata=old_usrc.ContainsKey(keyPair_sn)?old_usrc[keyPair_sn]:null;
                             if(xmldata!=null){
                                 //替换所有索引
                                 foreach(var keyPair_state in state_sn_map.Keys){
