@@ -153,11 +153,10 @@ public class AnswerHomeworkPanel : MonoBehaviour {
 
     public void UpdateBottomButtons()
     {
-        // The first question never shows Submit, so a one-question set cannot be submitted from
-        // here.
+        // The first question shows Submit only when it is also the last one.
         if (currentQuestionNum == 0)
         {
-            if (answersOver[currentQuestionNum])
+            if (answersOver[currentQuestionNum] && questionNum > 1)
             {
                 NextQuestionButton.SetActive(true);
                 NextQuestionUnChooseButton.SetActive(false);
@@ -169,7 +168,7 @@ public class AnswerHomeworkPanel : MonoBehaviour {
             }
             LastQuestionButton.SetActive(false);
             LastQuestonUnChooseButton.SetActive(true);
-            SubmitButton.SetActive(false);
+            SubmitButton.SetActive(questionNum == 1 && answersOver[currentQuestionNum]);
             CancelButton.SetActive(false);
         }
         else if (currentQuestionNum == questionNum - 1)
