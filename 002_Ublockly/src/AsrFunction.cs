@@ -33,9 +33,8 @@ public class AsrFunction : MonoBehaviour
             return;
         }
         Microphone.End(null);
-        // Guards against a stop with no data; _clipRecord is null if start was never pressed, and
-        // this line then throws.
-        if (_clipRecord.length == 0f)
+        // Guards against a stop with no data; _clipRecord is null if start was never pressed.
+        if (_clipRecord == null || _clipRecord.length == 0f)
         {
             Debug.Log("未识别到声音");
             return;
