@@ -73,7 +73,7 @@ public class AudioController : MonoBehaviour
         {
             if (audioSource != null)
             {
-                if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                if (UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
                 {
                     GameObject obj = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
 
