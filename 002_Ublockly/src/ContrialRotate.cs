@@ -37,7 +37,7 @@ public class ContrialRotate : MonoBehaviour  ,IPointerDownHandler, IPointerUpHan
 
         if (isMove)
         {
-            if (Input.touchCount>0)
+            if (Input.touchCount>timer)
             {
                 // timer is the touch index picked at press. Horizontal delta yaws the camera's
                 // grandparent at 1/10 degree per pixel; vertical delta pitches the camera at 1/30.
@@ -74,7 +74,7 @@ public class ContrialRotate : MonoBehaviour  ,IPointerDownHandler, IPointerUpHan
             }
             else
             {
-                distence1 = Input.GetTouch(timer).deltaPosition;
+                if (Input.touchCount > timer) distence1 = Input.GetTouch(timer).deltaPosition;
                 isMove = true;
                 isInput = false;
             }
