@@ -61,9 +61,8 @@ public class ControllerCamera : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            // Input.GetTouch(0) throws when there is no touch, so a mouse click without a touch
-            // fails here.
-            if (EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId) == false)
+            // Uses the first touch's finger id when a touch exists, otherwise the mouse pointer.
+            if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
             {
                 //发出射线，以当前手指为起点，方向为摄像机看到的画面
                 Ray ray = cam.ScreenPointToRay(Input.mousePosition);
@@ -134,8 +133,10 @@ public class ControllerCamera : MonoBehaviour
         //转动转盘
         if(isWan && Input.touchCount < 2 && !GetComponent<CrontrollerCamera1>().isStartTwo)
         {
-            float x = Input.GetTouch(0).deltaPosition.x;
-            float z = Input.GetTouch(0).deltaPosition.y;
+            float x = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition.x : Input.mousePosition.x - mouseX;
+            float z = Input.touchCount > 0 ? Input.GetTouch(0).deltaPosition.y : Input.mousePosition.y - mouseY;
+            mouseX = Input.mousePosition.x;
+            mouseY = Input.mousePosition.y;
             // The first movement frame fixes the axis. If horizontal is larger the dial spins, if
             // vertical is larger the globe moves, and that frame itself applies nothing.
             if (wan == 0)
