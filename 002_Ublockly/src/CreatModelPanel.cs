@@ -205,6 +205,8 @@ public class CreatModelPanel : MonoBehaviour
         }
         else if (resultBase.status == -1)
         {
+            DeleteResultMsg.SetActive(true);
+            DeleteResultText.text = "删除失败";
             Debug.Log("删除存档位失败");
         }
     }
