@@ -142,10 +142,10 @@ public class CrontrollerCamera1 : MonoBehaviour {
 
                     if (istouch2 && !istouch1)
                     {
-                        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(1).fingerId))
+                        if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
                         {
                             nowUIName = string.Empty;
-                            OnEnterMove(Input.GetTouch(1));
+                            OnEnterMove(Input.GetTouch(0));
                             isStartOne = true;
                             isStartTwo = false;
                             isTouch1 = false;
