@@ -461,8 +461,9 @@ public class CruiseCameraCtl : MonoBehaviour
             return;
         }
 
-        blocklyRotateCallBack();
+        BlocklyRotateOver callBack = blocklyRotateCallBack;
         blocklyRotateCallBack = null;
+        callBack();
     }
     #endregion
 
@@ -522,8 +523,9 @@ public class CruiseCameraCtl : MonoBehaviour
             return;
         }
 
-        arrowheadRotateCallBack();
+        ArrowheadRotateOver callBack = arrowheadRotateCallBack;
         arrowheadRotateCallBack = null;
+        callBack();
     }
     #endregion
 
@@ -546,7 +548,7 @@ public class CruiseCameraCtl : MonoBehaviour
         {
             case HorizontalDir.Left:
                 // Moves one unit along the projection follower's right or forward. Left and Right
-                // refuse when x would leave -150 to 150, and Forward and Back refuse when z would.
+                // refuse when x or z would leave -150 to 150.
                 targetPos = transform.position - CameraProjectionFollow.Instance.transform.right;
 
                 if (targetPos.x < -150)
@@ -578,6 +580,11 @@ public class CruiseCameraCtl : MonoBehaviour
                 break;
             default:
                 break;
+        }
+
+        if (targetPos.x < -150 || targetPos.x > 150 || targetPos.z < -150 || targetPos.z > 150)
+        {
+            return currentScale;
         }
 
         terrainHeight = terrain.SampleHeight(new Vector3(targetPos.x, 0, targetPos.z));
@@ -629,7 +636,7 @@ public class CruiseCameraCtl : MonoBehaviour
 
                 // Steps by tenths: scale 0.5 gives 5, then 6, and the camera tweens to 0.6 of the
                 // range above the ground; 10 is the top.
-                tempNumber = currentScale * 10 - (int)(currentScale * 10) % 1;
+                tempNumber = Mathf.Floor(currentScale * 10);
                 if (tempNumber == 10)
                 {
                     return currentScale;
@@ -639,7 +646,7 @@ public class CruiseCameraCtl : MonoBehaviour
                 tween = transform.DOMove(new Vector3(transform.position.x, terrain.SampleHeight(new Vector3(transform.position.x, 0, transform.position.z)) + minAltitude + heightRange * tempNumber, transform.position.z), moveTime);
                 break;
             case VerticalDir.Down:
-                tempNumber = currentScale * 10 - (int)currentScale * intervalNumber % 1;
+                tempNumber = Mathf.Floor(currentScale * intervalNumber);
                 // 0 is the bottom step.
                 if (tempNumber == 0)
                 {
