@@ -18,7 +18,7 @@ namespace DORRITOR
         AudioSource audioSource;
 
         /// <summary>
-        /// Each run adds a new AudioSource, so repeated runs pile up sources on the object.
+        /// The AudioSource added on the first run is reused by later runs on the same object.
         /// </summary>
         public override bool RunInternal(UnityEngine.GameObject go, UBlockBehaviour ubb)
         {
@@ -27,7 +27,8 @@ namespace DORRITOR
                 LevelManager levelManager = ubb.GetStatus<LevelManager>("LevelManager");
                 if (levelManager.Started)
                 {
-                        audioSource = go.AddComponent<AudioSource>();
+                        if (audioSource == null || audioSource.gameObject != go)
+                            audioSource = go.AddComponent<AudioSource>();
                         List<AudioClip> audiosave = BlocklyUIManager.Instance.AudioList;
                         if (audiosave != null)
                         {
