@@ -30,10 +30,10 @@ namespace DORRITOR
                 if (!isPlay)
                 {
                     
-                    audioSource = o.GetComponent<AudioSource>();
-                    // The second call replaces the result of GetComponent, so a fresh AudioSource
-                    // is added on every start.
-                    audioSource = o.AddComponent<AudioSource>();
+                    // The block adds its own AudioSource on its first start and reuses it on later
+                    // starts.
+                    if (audioSource == null)
+                        audioSource = o.AddComponent<AudioSource>();
                     List<AudioClip> audiosave = BlocklyUIManager.Instance.AudioList;
                     if (audiosave != null)
                     {
@@ -56,14 +56,12 @@ namespace DORRITOR
                     // Stopping and clearing isPlay lets the next run start the clip again from the
                     // beginning.
                     audioSource.Stop();
-                    audioSource = null;
                     isPlay = false;
                     return false;
                 }
             }
             catch
             {
-                audioSource = null;
                 isPlay = false;
                 return false;
             }
