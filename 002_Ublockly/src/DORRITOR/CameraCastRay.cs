@@ -217,8 +217,8 @@ namespace DORRITOR
                         break;
                     case BlocklyState.Wait:
 
-                        // A retry after Wait uses speed 3 rather than _speed.
-                        playState = ObjectPool.objCamera.GetComponent<CruiseCameraCtl>().Move(Vector3.up, 3f, dis, MoveOver);
+                        // A retry after Wait uses the same _speed as the first request.
+                        playState = ObjectPool.objCamera.GetComponent<CruiseCameraCtl>().Move(Vector3.up, _speed, dis, MoveOver);
 
                         break;
                     case BlocklyState.Skip:
