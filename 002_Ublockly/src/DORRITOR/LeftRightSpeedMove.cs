@@ -86,10 +86,8 @@ namespace DORRITOR
                         }
                         break;
                     case BlocklyState.Skip:
-                        // Unlike the other camera blocks, Skip resets the state and still returns
-                        // true for this tick.
-                        Exit();
-                        break;
+                        // Skip resets the state and ends the block.
+                        return Exit();
 
                     default:
                         break;
