@@ -421,7 +421,7 @@ public class EditObjects : MonoBehaviour
                 {
                     // Deselects only a real tap on empty ground. A drag that started on the ground
                     // (isDownMove) keeps the current selection.
-                    ExitSelect(nowObj, true,false);
+                    ExitSelect(nowObj != null ? nowObj : lastObj, true,false);
                 }
                 isexit = false;
                 isDownMouse = false;
