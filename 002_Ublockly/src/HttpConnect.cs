@@ -59,13 +59,14 @@ public class HttpConnect
            www.SetRequestHeader("Cookie", header);
         }
 
-        // Any transport or HTTP error restarts the same request straight away, with no delay and
-        // no limit, so the callback fires only after a success.
+        // Any transport or HTTP error restarts the same request a second later, with no limit,
+        // so the callback fires only after a success.
         yield return www.SendWebRequest();
         //统一处理错误消息
         if(www.error != null)
         {
             Debug.Log("WwwError:" + www.error);
+            yield return new WaitForSeconds(1f);
             PostConnect(this.url, this.post, callback,this.type);
             yield break;
         }
@@ -106,6 +107,7 @@ public class HttpConnect
         if(www.error != null)
         {
             Debug.Log("WwwError:" + url + www.error);
+            yield return new WaitForSeconds(1f);
             GetConnect(this.url, callback, this.type);
             yield break;
         }
