@@ -67,7 +67,7 @@ public class JoyStick : MonoBehaviour ,IBeginDragHandler,IDragHandler,IEndDragHa
     }
     public void OnDrag(PointerEventData eventData)
     {
-        cutPoint = Input.GetTouch(timer).position;
+        cutPoint = eventData.position;
         // Inside the radius the knob tracks the pointer. Outside it, the knob is pinned to the rim
         // along the same direction.
         if (Vector3.Distance(eventData.position, OriginPos) <= maxDis)
