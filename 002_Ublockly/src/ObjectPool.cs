@@ -110,7 +110,7 @@ public static class ObjectPool
     {
         // While isYuLan is true the main camera stays attached. The VR camera is always detached
         // to the world root, and its saved local values are then used as world values.
-        if (objCamera != null&&isYuLan==false)
+        if ((objCamera != null || mainCamera.parent != mainCameraFather)&&isYuLan==false)
         {
             mainCamera.SetParent(mainCameraFather);
             mainCamera.localPosition = startPosition;
