@@ -183,6 +183,7 @@ public class OperatingButton : MonoBehaviour
                     if (isItemEnter == true)
                     {
                         OnElementTypeClick(lastItemObj);
+                        le_GUIInterface.OnEditModeBtn(0);
                     }
                     obj.GetComponent<TerrainPanel>().JudgeState();
                     isTerrainEnter = true;
@@ -234,6 +235,7 @@ public class OperatingButton : MonoBehaviour
                     if (isTerrainEnter == true)
                     {
                         OnTerrainTypeClick(lastTerrainObj);
+                        le_GUIInterface.OnEditModeBtn(2);
                     }
                     obj.GetComponent<ItemPanel>().JudgeState();
                     isItemEnter = true;
