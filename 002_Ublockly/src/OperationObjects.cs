@@ -51,9 +51,8 @@ public class OperationObjects : MonoBehaviour
             // LE_Object are picked.
             if(Physics.Raycast(ray, out hit)&&hit.collider.name!="Terrain"&& hit.collider.name != "WaterProDaytime (1)"&& hit.collider.name != "Terrain (3)"&&hit.collider.gameObject.GetComponent<LE_Object>()!=null )
             {
-                // GetTouch(0) throws when no touch is present, so on a mouse-only device this
-                // branch fails.
-                if(!EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId))
+                // With no touch present the mouse pointer id (-1) is used instead of GetTouch(0).
+                if(!EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1))
                 {
                     isdown = true;
                     // Collider names must have the form "type/name"; a name without '/' throws on
