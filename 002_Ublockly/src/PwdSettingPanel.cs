@@ -46,6 +46,8 @@ public class PwdSettingPanel : MonoBehaviour {
     /// </summary>
     public void ConfirmAndRegister()
     {
+        VerifyPassword(verifyPassword.text);
+
         bool isStand = password.GetComponent<InputHint>().isStandard;
 
         if (isStand &&  isPass) {
