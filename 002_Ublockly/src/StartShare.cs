@@ -44,6 +44,7 @@ public class StartShare : MonoBehaviour {
     public void StopLuZhi()
     {
         istrue = false;   //开始按钮停止旋转
+        timer = 0f;
         VD.RecStop();   //录制停止
         // The share screen opens 0.5 s after the recording stops.
         Invoke("FenXiang", 0.5f);
