@@ -130,6 +130,7 @@ public class TerrainGrid : MonoBehaviour
 
         if (numValue == numCells)
         {
+            _heights = new float[(gridHeight + 1) * (gridWidth + 1)];
             return;
         }
 
