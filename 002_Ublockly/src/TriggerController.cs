@@ -99,6 +99,9 @@ public class TriggerController : MonoBehaviour
                 sizeEditor.ReceiveObj(nowObject);
                 break;
             case "Close":
+                TriggerSizeEditor.isTrigger = false;
+                sizeEditor.isdown = false;
+                sizeOpen.SetActive(true);
                 rotate.SetActive(true);
                 delete.SetActive(true);
                 triggerType = TriggerType.Null;

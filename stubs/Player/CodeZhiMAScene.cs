@@ -229,11 +229,12 @@ namespace Player
             gauge.fillAmount = 0;
             var positionText = Child(edit.transform, "position").AddComponent<Text>();
 
-            // 触发器的工具: 改大小 (在地上拖边), 转 90 度, 复制, 删除, 确定, 取消
+            // 触发器的工具: 改大小 (在地上拖边, 可关上), 转 90 度, 复制, 删除, 确定, 取消
             var editModeTrigger = Panel(edit.transform, "editModeTrigger");
             var trigger = editModeTrigger.AddComponent<TriggerController>();
             var sizeEditorGo = Panel(editModeTrigger.transform, "sizeEditor");
             trigger.sizeEditor = sizeEditorGo.AddComponent<TriggerSizeEditor>();
+            Button(sizeEditorGo.transform, "SizeClose", () => trigger.OnClick("SizeClose"));
             trigger.editObjects = editObjects;
             trigger.sizeOpen = Button(editModeTrigger.transform, "SizeOpen", () => trigger.OnClick("SizeOpen")).gameObject;
             trigger.rotate = Button(editModeTrigger.transform, "Rotate", () => trigger.OnClick("Rotate")).gameObject;

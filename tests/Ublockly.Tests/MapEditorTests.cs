@@ -265,6 +265,8 @@ namespace Ublockly.Tests
             // 长按: 触发器的工具. 改大小: 按住它往右拖, 左边不动, 右边跟着走
             LongPress(trigger);
             Assert.True(Shown("Canvas/Edit/editModeTrigger"));
+            Do("click editModeTrigger/SizeOpen", "wait 0.1", "click sizeEditor/SizeClose");
+            Assert.True(Shown("editModeTrigger/SizeOpen"));
             Do("click editModeTrigger/SizeOpen", "wait 0.1");
             Do("press " + At(trigger), "drag " + At(trigger) + " " + At(new Vector3(3, 18, 0)) + " 0.5", "release");
             Do("click editModeTrigger/True");
