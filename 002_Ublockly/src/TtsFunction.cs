@@ -14,7 +14,7 @@ public class TtsFunction : MonoBehaviour
     {
         // Repeating the same text replays the cached clip without a new synthesis request. The
         // callback stored from the earlier call is used, not the one passed now.
-        if (lastText == text)
+        if (lastText == text && _audioSource != null && _audioSource.clip != null)
         {
             _audioSource.Play();
             // Schedules the completion callback for when the clip should end.
@@ -25,6 +25,7 @@ public class TtsFunction : MonoBehaviour
             _asr = new Tts(string.Empty, string.Empty);
             // Adds a new AudioSource for each new text; earlier ones stay on the object.
             _audioSource = gameObject.AddComponent<AudioSource>();
+            CancelInvoke("PlayOver");
             _audioPlayeOver = audioPlayeOver;
             StartCoroutine(_asr.Synthesis(text, (s) =>
             {
@@ -50,10 +51,11 @@ public class TtsFunction : MonoBehaviour
                 else
                 {
                     Debug.Log("Error" + s.err_msg);
+                    PlayOver();
                 }
             },5,5,5,pronouncer));
-            // Set before synthesis finishes, so a quick repeat call can replay a clip that is not
-            // yet assigned.
+            // Set before synthesis finishes; a repeat call made before the clip is assigned
+            // requests synthesis again.
             lastText = text;
         }
     }
