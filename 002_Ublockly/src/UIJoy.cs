@@ -12,6 +12,7 @@ public class UIJoy : MonoBehaviour {
     bool isdgjue;
 
     int i;
+    int joyFinger;
     public Vector2 initPosition;//初始位置
     public Transform all;   //vr摄像机的上两级对象
     public float r;//设置红框移动的最大距离
@@ -45,8 +46,18 @@ public class UIJoy : MonoBehaviour {
              // With a second finger down, i picks the touch that began the drag, which is 1 if two
              // fingers were down.
              i = Input.touchCount - 1;
+             if (Input.touchCount > 0) joyFinger = Input.GetTouch(i).fingerId;
 
         }
+    }
+
+    int JoyTouchIndex()
+    {
+        for (int k = 0; k < Input.touchCount; k++)
+        {
+            if (Input.GetTouch(k).fingerId == joyFinger) return k;
+        }
+        return Input.touchCount - 1;
     }
 
     public void OnDraging()
@@ -66,6 +77,7 @@ public class UIJoy : MonoBehaviour {
         }
         else if (Input.touchCount==2)
         {
+            i = JoyTouchIndex();
             if (Vector2.Distance(Input.GetTouch(i).position, initPosition) < r)
             {
                 GetComponent<RectTransform>().anchoredPosition = Input.GetTouch(i).position - transform.parent.GetComponent<RectTransform>().anchoredPosition;
@@ -107,6 +119,7 @@ public class UIJoy : MonoBehaviour {
             }
             if (Input.touchCount == 2)
             {
+                i = JoyTouchIndex();
                 Vector3 direction = new Vector3((Input.GetTouch(i).position - initPosition).normalized.x, 0, (Input.GetTouch(i).position - initPosition).normalized.y);
                 all.transform.Translate(direction * speed * Time.deltaTime);
             }
