@@ -34,9 +34,9 @@ public class UISliderScreen : MonoBehaviour {
     {
         if (!istrue)
         {
-            // The second finger's index is kept so that a two-finger touch turns by the finger
+            // The second finger's id is kept so that a two-finger touch turns by the finger
             // that started the swipe.
-            i = Input.touchCount-1;
+            i = Input.touchCount > 0 ? Input.GetTouch(Input.touchCount-1).fingerId : -1;
             istrue = true;
         }
 
@@ -50,7 +50,11 @@ public class UISliderScreen : MonoBehaviour {
         }
         if (Input.touchCount == 2)
         {
-            all.transform.GetChild(0).Rotate(new Vector3(0, Input.GetTouch(i).deltaPosition.x / 8f, 0), Space.Self);
+            for (int k = 0; k < Input.touchCount; k++)
+            {
+                if (Input.GetTouch(k).fingerId == i)
+                    all.transform.GetChild(0).Rotate(new Vector3(0, Input.GetTouch(k).deltaPosition.x / 8f, 0), Space.Self);
+            }
         }
     }
 }
