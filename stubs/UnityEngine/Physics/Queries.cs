@@ -35,7 +35,7 @@ namespace UnityEngine
     /// <summary>3D 查询: 默认层之外 Ignore Raycast 层; 触发器也算 (引擎默认).</summary>
     public static partial class Physics
     {
-        const int DefaultRaycastLayers = ~(1 << 2);
+        public const int DefaultRaycastLayers = ~(1 << 2);
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray.origin, ray.direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers); }
@@ -104,6 +104,8 @@ namespace UnityEngine
     /// <summary>2D 查询 (XY 平面): 起点在碰撞体里也算命中 (引擎默认), 触发器也算.</summary>
     public static class Physics2D
     {
+        public const int AllLayers = ~0;
+
         /// <summary>方向为零时只看起点落在哪个碰撞体里.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {

@@ -84,7 +84,7 @@ namespace Ublockly.Block
                 throw new Exception("Radius have not been set");
             }
             var layerName = this.layerName == null ? string.Empty : this.layerName.Run(ubb);
-            LayerMask layer = (1 << LayerMask.NameToLayer(layerName));
+            LayerMask layer = string.IsNullOrEmpty(layerName) ? Physics2D.AllLayers : (1 << LayerMask.NameToLayer(layerName));
             // Only x and y of the object's 3D position are used by the 2D query.
             var cs = Physics2D.OverlapCircleAll(o.transform.position, this.Radius.Run(ubb), layer.value);
             if (cs.Length <= 0)
@@ -106,7 +106,7 @@ namespace Ublockly.Block
     #region OverlapCircleAllByPos
     /// <summary>
     /// Circle overlap at an explicit 2D point. The shadow XML gives an empty layer name by default,
-    /// which goes through the -1 shift described for the box block.
+    /// which selects all layers.
     /// </summary>
     [Serializable, BlockAttribute(BlockAttribute.CrossFrameType.NotCross, env = BlockAttribute.ExecuteEnvironment.Game, Category = "Physics", PreviousConnection = null, nextStatement = null, ShowdowBlocksXML = "<value name=\"position\"><shadow type=\"Ublockly.Block.InputVector2\"></shadow><shadow type=\"Ublockly.Block.InputVector2\"><value name=\"X\"><shadow type=\"Ublockly.Block.InputNumber\"><field name=\"VALUE\">0</field></shadow></value><value name=\"Y\"><shadow type=\"Ublockly.Block.InputNumber\"><field name=\"VALUE\">0</field></shadow></value></shadow></value><value name=\"Radius\"><shadow  type = \"Ublockly.Block.InputNumber\"><field name = \"VALUE\">1</field></shadow></value><value name=\"Mask\"><shadow  type = \"Ublockly.Block.InputString\"><field name = \"VALUE\"></field></shadow></value>")]
     public class OverlapCircleAllByPos : InputValue<GameObject[]>
@@ -128,7 +128,7 @@ namespace Ublockly.Block
             // A missing radius becomes 0, a point-sized circle.
             var r = Radius == null ? 0f : Radius.Run(ubb);
             var layerName = this.layerName == null ? string.Empty : this.layerName.Run(ubb);
-            LayerMask layer = (1 << LayerMask.NameToLayer(layerName));
+            LayerMask layer = string.IsNullOrEmpty(layerName) ? Physics2D.AllLayers : (1 << LayerMask.NameToLayer(layerName));
             var cs = Physics2D.OverlapCircleAll(position, r, layer.value);
             if (cs.Length <= 0)
             {
