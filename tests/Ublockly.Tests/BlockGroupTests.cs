@@ -693,14 +693,17 @@ namespace Ublockly.Tests
                 B("RigidSetDrag", V("RB", B("SelfRigidbody")), V("number", Num(0.5f))),
                 B("RigidVelocity", V("RB", B("GameObjectRigidbody", V("gameobject", Find("crate")))), V("POSITION", Vec3(0, 1, 0))),
                 Set("near", B("OverlapSphereOutGameObject", V("Radius", Num(3)), V("Mask", Str("Water")))),
+                Set("any", B("OverlapSphereOutGameObject", V("Radius", Num(3)), V("Mask", Str("")))),
                 Set("ground", B("IsRayCastLayer", V("Mask", Str("Water")), V("dis", Num(5)))),
                 Set("hit", B("PhysicsRaycast", V("ray", B("CameraScreenPointToRay", V("cam", B("InputMainCamera")), V("pos", Vec3(960, 540, 0)))), V("dis", Num(100)))),
                 Set("clicked", Name(B("GetGameObjectByMousePosition"))),
                 B("RigidSetVelocity", V("SPEED", Vec3(0, 0, 5)))), 1,
-                ("r", Flt), ("near", "UnityEngine.GameObject[]"), ("ground", Bln), ("hit", V3), ("clicked", Txt));
+                ("r", Flt), ("near", "UnityEngine.GameObject[]"), ("any", "UnityEngine.GameObject[]"), ("ground", Bln), ("hit", V3), ("clicked", Txt));
             Assert.Equal(0.75f, db.GetVariableValue("r"));
             Assert.Equal(0.5f, ball.GetComponent<Rigidbody>().drag);
             Assert.Equal(new[] { floor }, db.GetVariableValue("near"));
+            // 空的层名: 所有层
+            Assert.Equal(new[] { ball, floor }, db.GetVariableValue("any"));
             Assert.Equal(true, db.GetVariableValue("ground"));
             Near(new Vector3(0, 0, -0.75f), db.GetVariableValue("hit"));
             Assert.Equal("ball", db.GetVariableValue("clicked"));

@@ -59,9 +59,9 @@ namespace Ublockly.Block
         {
             var r = Radius == null ? 0f : Radius.Run(ubb);
             var layerName = this.Mask == null ? string.Empty : this.Mask.Run(ubb);
-            // An empty or unknown name gives NameToLayer -1, and the shift then resolves to layer
-            // 31.
-            LayerMask layer = (1 << LayerMask.NameToLayer(layerName));
+            // An empty name queries all layers; an unknown name gives NameToLayer -1, and the shift
+            // then resolves to layer 31.
+            LayerMask layer = string.IsNullOrEmpty(layerName) ? -1 : (1 << LayerMask.NameToLayer(layerName));
             var cs = Physics.OverlapSphere(o.transform.position, r, layer);
             // Null, not an empty array, when nothing is hit.
             if (cs.Length <= 0)
@@ -102,7 +102,7 @@ namespace Ublockly.Block
             var p = position == null ? Vector3.zero : position.Run(ubb);
             var r = Radius == null ? 0f : Radius.Run(ubb);
             var layerName = this.Mask == null ? string.Empty : this.Mask.Run(ubb);
-            LayerMask layer = (1 << LayerMask.NameToLayer(layerName));
+            LayerMask layer = string.IsNullOrEmpty(layerName) ? -1 : (1 << LayerMask.NameToLayer(layerName));
             var cs = Physics.OverlapSphere(p, r, layer);
             if (cs.Length <= 0)
             {
