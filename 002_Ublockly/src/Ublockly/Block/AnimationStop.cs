@@ -34,7 +34,12 @@ namespace Ublockly.Block
             }
 
             // Stop() without arguments stops every playing clip on the component.
-            Target.GetComponent<Animation>().Stop();
+            Animation animation = Target.GetComponent<Animation>();
+            if (animation == null)
+            {
+                throw new UBlockExecuteErrorException(ubb, this, "游戏对象上没有Animation组件");
+            }
+            animation.Stop();
 
             return false;
         }
