@@ -35,9 +35,12 @@ namespace Ublockly.Block
 			{
 				throw new UBlockExecuteWarningException(ubb, this, "找不到游戏对象");
 			}
-			// Unlike the other Animator blocks, this result is not checked for null, so an object
-			// without an Animator fails here rather than with a block warning.
+			// As with the other Animator blocks, an object without an Animator raises a block warning.
 			Animator comp = gameObject.GetComponent<Animator>();
+			if (comp == null)
+			{
+				throw new UBlockExecuteWarningException(ubb, this, "找不到Animator组件");
+			}
 			comp.speed = SpeedValue;
 			return false;
 		}
