@@ -290,9 +290,8 @@ namespace Ublockly.Block
                 case "Opposite":
                     return -A_Obj;
                 case "Round":
-                    // System.Math.Round rounds halves to the nearest even number: 2.5 gives 2 and
-                    // 3.5 gives 4.
-                    return (float)System.Math.Round(A_Obj);
+                    // Halves round away from zero: 2.5 gives 3 and -2.5 gives -3.
+                    return (float)System.Math.Round(A_Obj, System.MidpointRounding.AwayFromZero);
                 default:
                     return 0;
             }
@@ -347,8 +346,8 @@ namespace Ublockly.Block
 
         /// <summary>
         /// This block treats the input as a screen point and does not project it from world space,
-        /// despite its category. The camera is read from a Camera on the canvas object itself, so
-        /// it is null when that object has none, which is the overlay case.
+        /// despite its category. The camera is the canvas's world camera, and null for an overlay
+        /// canvas.
         /// </summary>
         public override UnityEngine.Vector2 RunInternal(GameObject o, UBlockBehaviour ubb)
         {
@@ -374,7 +373,8 @@ namespace Ublockly.Block
 
             // If the object has no RectTransform the cast gives null. If it has no Canvas,
             // GetComponent returns null and the chained call throws.
-            bool outBool = UnityEngine.RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasObj_Obj.transform as UnityEngine.RectTransform, position_Obj, canvasObj_Obj.GetComponent<UnityEngine.Canvas>().GetComponent<UnityEngine.Camera>(), out localPoint);
+            var canvas = canvasObj_Obj.GetComponent<UnityEngine.Canvas>();
+            bool outBool = UnityEngine.RectTransformUtility.ScreenPointToLocalPointInRectangle(canvasObj_Obj.transform as UnityEngine.RectTransform, position_Obj, canvas.renderMode == UnityEngine.RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera, out localPoint);
             // Both branches return localPoint, so when the point misses the rectangle's plane the
             // caller still gets whatever value the utility left there.
             if (outBool)
