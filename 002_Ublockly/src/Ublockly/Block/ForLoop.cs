@@ -76,8 +76,8 @@ namespace Ublockly.Block
                     if (eh == null)
                     {
                         // The upper bound is inclusive, and the loop only counts upward, so FROM
-                        // above TO runs the body zero times.
-                        if (i > to)
+                        // above TO runs the body zero times, as does a step below one.
+                        if (i > to || step <= 0)
                         {
                             inloop = false;
                             return false;
