@@ -42,6 +42,10 @@ namespace Ublockly.Block
                 throw new UBlockExecuteErrorException(ubb, this, "找不到音频(AudioSource)组件");
             }
             AudioSource aso = aobject.GetComponent<AudioSource>();
+            if (aso.clip == null)
+            {
+                throw new UBlockExecuteErrorException(ubb, this, "音频(AudioSource)组件未指定音频剪辑");
+            }
             // The clip's full duration in seconds, independent of the play position, pitch setting
             // or loop flag.
             return aso.clip.length;
