@@ -60,14 +60,24 @@ namespace Ublockly.Block
                 case "width":
                     // Reads the first Collider on the object; x, y and z map to width, height and
                     // depth.
-                    return target.GetComponent<Collider>().bounds.size.x;
+                    return GetColliderSize(target, ubb).x;
                 case "height":
-                    return target.GetComponent<Collider>().bounds.size.y;
+                    return GetColliderSize(target, ubb).y;
                 case "depth":
-                    return target.GetComponent<Collider>().bounds.size.z;
+                    return GetColliderSize(target, ubb).z;
                 default:
                     return 0f;
             }
+        }
+
+        private Vector3 GetColliderSize(GameObject target, UBlockBehaviour ubb)
+        {
+            Collider collider = target.GetComponent<Collider>();
+            if (collider == null)
+            {
+                throw new UBlockExecuteErrorException(ubb, this, "游戏对象没有碰撞体");
+            }
+            return collider.bounds.size;
         }
     }
 }
