@@ -17,7 +17,8 @@ namespace Ublockly.Block
             string layerMask = layerName == null ? string.Empty : layerName.Run(ubb);
             // Shifting 1 by the layer index builds a mask for that single layer, so only colliders
             // on the named layer are hit.
-            LayerMask layer = 1 << LayerMask.NameToLayer(layerMask);
+            int layerIndex = LayerMask.NameToLayer(layerMask);
+            LayerMask layer = layerIndex < 0 ? Physics.DefaultRaycastLayers : 1 << layerIndex;
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             //物体离相机距离大于该值将忽视
             float maxDis = 100f;
