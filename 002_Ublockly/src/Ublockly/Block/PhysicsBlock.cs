@@ -238,10 +238,10 @@ namespace Ublockly.Block
         {
             var r = Radius == null ? 0f : Radius.Run(ubb);
             var layerName = this.Mask == null ? string.Empty : this.Mask.Run(ubb);
-            LayerMask layer = (1 << LayerMask.NameToLayer(layerName));
-            // The direction is Vector3.zero and the distance is 0.01, so this is a sweep of almost
-            // zero length from the object's position.
-            var cs = Physics.SphereCastAll(o.transform.position, r, Vector3.zero, 0.01f, layer);
+            LayerMask layer = string.IsNullOrEmpty(layerName) ? Physics.DefaultRaycastLayers : (1 << LayerMask.NameToLayer(layerName));
+            // The direction is the object's forward axis and the distance is 0.01, so this is a
+            // sweep of almost zero length from the object's position.
+            var cs = Physics.SphereCastAll(o.transform.position, r, o.transform.forward, 0.01f, layer);
             return cs;
         }
     }
