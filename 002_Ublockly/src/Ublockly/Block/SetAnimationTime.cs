@@ -52,7 +52,12 @@ namespace Ublockly.Block
 			}
 			// The indexer looks the state up by clip name, so the name must match a clip on this
 			// component.
-			anim[nameA].time = timeA;
+			AnimationState state = anim[nameA];
+			if (state == null)
+			{
+				throw new UBlockExecuteErrorException(ubb, this, "找不到动画片段");
+			}
+			state.time = timeA;
 			return false;
 		}
 	}
