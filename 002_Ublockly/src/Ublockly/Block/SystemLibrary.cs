@@ -312,10 +312,14 @@ namespace Ublockly.Block
             float of_start = start == null ? 0 : start.Run(ubb);
             float of_end = end == null ? 0 : end.Run(ubb);
             String of_str = A == null ? string.Empty : A.Run(ubb);
-            // Only start is checked; a count that runs past the end still throws from Substring.
+            // Start past the end is rejected; a count that runs past the end is cut back.
             if (of_start > of_str.Length)
             {
                 throw new UBlockExecuteErrorException(ubb, this, "获取的位置超出字符串长度");
+            }
+            if (of_start + of_end - 1 > of_str.Length)
+            {
+                of_end = of_str.Length - of_start + 1;
             }
             return of_str.Substring((int)of_start - 1, (int)of_end);
         }
