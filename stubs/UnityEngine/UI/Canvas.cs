@@ -29,6 +29,12 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(ray.GetPoint(t));
             return true;
         }
+
+        /// <summary>没有相机 (Overlay) 时世界坐标就是屏幕像素.</summary>
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return cam == null ? new Vector2(worldPoint.x, worldPoint.y) : (Vector2)cam.WorldToScreenPoint(worldPoint);
+        }
     }
 }
 

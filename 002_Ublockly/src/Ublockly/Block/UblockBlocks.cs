@@ -326,10 +326,12 @@ namespace Ublockly.Block
                 throw new System.Exception("找不到画板");
             }
             Vector2 v = new Vector2();
-            // The world position is passed as a screen point. The camera comes from the Canvas's
-            // own GameObject, so it is null unless that object carries a Camera. A missing Canvas
-            // makes this line throw.
-            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(actionGameObj.transform as RectTransform, objectGameObj.transform.position, actionGameObj.GetComponent<Canvas>().GetComponent<Camera>(), out v))
+            // The world position is projected to a screen point through the Canvas's render camera
+            // (none for an overlay canvas). A missing Canvas makes these lines throw.
+            Canvas canvas = actionGameObj.GetComponent<Canvas>();
+            Camera cam = canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera;
+            Vector2 screenPoint = RectTransformUtility.WorldToScreenPoint(cam, objectGameObj.transform.position);
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(actionGameObj.transform as RectTransform, screenPoint, cam, out v))
             {
                 switch (valuename)
                 {
