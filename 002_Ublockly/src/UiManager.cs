@@ -315,8 +315,8 @@ public class UiManager : MonoBehaviour
         switch (i)
         {
             case 2:
-                // selectButton must be non-null here, or this throws.
-                selectButton.SetActive(false);
+                if (selectButton != null)
+                    selectButton.SetActive(false);
                 selectButton = rightPanel[2];
                 rightPanel[2].SetActive(true);
                 break;
@@ -460,11 +460,12 @@ public class UiManager : MonoBehaviour
         // Deletes only while in object edit state.
         if (PanelState != 4)
             return;
+        bool isAnimal = selectObject != null && selectObject.tag == "Animal";
         le_GUIinterface.OnSelectedObjectDeleteBtn();
         // The delete button's own listeners also run, besides the editor delete call above.
         delect.onClick.Invoke();
         //限制创建动物个数
-        if (hit.collider.tag == "Animal")
+        if (isAnimal)
         {
             animalCount = animalCount - 1;
         }
