@@ -29,6 +29,7 @@ public class VRPattern : MonoBehaviour
             {
                 UiManager.Instance.InitiaPoint = go;
                 SetVRPos();
+                return;
             }
 
             // If this ray hits nothing, hitTest.point stays at the zero vector, whose y of 0
@@ -73,12 +74,13 @@ public class VRPattern : MonoBehaviour
             {
                 // Adding half of deltaTime fills the 0..1 gauge in two seconds.
                 timer += Time.deltaTime / 2;
-                // The timer is not reset here. It returns to 0 only on a frame whose ray hits no
+                // The timer returns to 0 after a move, or on a frame whose ray hits no
                 // Point or Audio collider.
                 if (timer >= 1)
                 {
                     transform.position = allHit[i].collider.transform.position + Vector3.up * 4.5f;
                     LastPointShowHide(allHit[i].collider.gameObject);
+                    timer = 0;
                 }
 
                 // RaycastAll returns hits in no guaranteed order, so the first tagged collider in
