@@ -19,8 +19,8 @@ public static class DynamicallyResizeTool
     /// </summary>
     public static Vector3 ChangeSize(Vector3 nowSzie, Vector3 multiple)
     {
-        // Adds the vectors component-wise, so multiple acts as an offset, not a scale factor.
-        return (nowSzie + multiple);
+        // Multiplies the vectors component-wise, so multiple acts as a scale factor.
+        return Vector3.Scale(nowSzie, multiple);
     }
     /// <summary>
     /// 名称：放大时的位置移动
