@@ -44,6 +44,8 @@ namespace socket_Test.Gzip
                 // overflow the cast.
                 infile.Read(buffer, 0, (int)infile.Length);
                 zipoutfile.Write(buffer, 0, buffer.Length);
+                zipoutfile.Finish();
+                outFile.Position = 0;
 
                 Byte[] buffer2 = new Byte[(int)outFile.Length];
                 outFile.Read(buffer2, 0, (int)outFile.Length);
@@ -149,7 +151,9 @@ namespace socket_Test.Gzip
 
             try
             {
+                outFile.PutNextEntry(new ZipEntry("data"));
                 outFile.Write(beforeData, 0, beforeData.Length);
+                outFile.Finish();
                 result = Convert.ToBase64String(ms.ToArray());
 
             }
@@ -184,6 +188,7 @@ namespace socket_Test.Gzip
             System.IO.StreamReader reader = new System.IO.StreamReader(readzipfile, Encoding.UTF8);
             try
             {
+                readzipfile.GetNextEntry();
                 result = reader.ReadToEnd();
 
             }
@@ -354,19 +359,17 @@ namespace socket_Test.Gzip
         {
             string result = string.Empty;
             byte[] b1 = Encoding.UTF8.GetBytes(param);
-            MemoryStream ms = new MemoryStream(b1, true);
+            MemoryStream ms = new MemoryStream();
             DeflaterOutputStream stream = new DeflaterOutputStream(ms);
 
             try
             {
                 byte[] DeflateInput = new Byte[stream.Length];
                 stream.Write(b1, 0, b1.Length);
+                stream.Finish();
 
-                Byte[] buffer2 = new Byte[ms.Length];
-                ms.Read(buffer2, 0, buffer2.Length);
-                Stream s2 = new MemoryStream(buffer2);
-                StreamReader reader22 = new StreamReader(s2, System.Text.Encoding.UTF8);
-                result = reader22.ReadToEnd();
+                Byte[] buffer2 = ms.ToArray();
+                result = Convert.ToBase64String(buffer2);
             }
             catch (Exception ex)
             {
