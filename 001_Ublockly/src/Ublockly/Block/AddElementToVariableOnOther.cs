@@ -31,8 +31,12 @@ namespace Ublockly.Block
 
         public override bool RunInternal(GameObject go, UBlockBehaviour ubb)
         {
+            if (Target == null || LogicName == null || VarName == null)
+            {
+                throw new UBlockExecuteWarningException(ubb, this, "Missing input on block");
+            }
             string varName = VarName.Run(ubb);
-            object addValue = Input.Run(ubb);
+            object addValue = Input == null ? null : Input.Run(ubb);
             string logicName = LogicName.Run(ubb);
             GameObject targetobj = Target.Run(ubb);
 

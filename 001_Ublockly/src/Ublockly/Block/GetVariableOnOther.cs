@@ -42,6 +42,10 @@ namespace Ublockly.Block
             //然后赋给另一个Variable。
 
 
+            if (Target == null || LogicName == null || VarName == null)
+            {
+                throw new UBlockExecuteWarningException(ubb, this, "Missing input on block");
+            }
             string varName = VarName.Run(ubb); //myHealth
             string logicName = this.LogicName.Run(ubb);
             //以上是变量的名字。
