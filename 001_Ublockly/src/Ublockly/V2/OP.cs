@@ -79,19 +79,18 @@ namespace Ublockly.V2
 	}
 
 	/// <summary>
-	/// Per-op state slot. The SetState method returns the state and GetState stores it, which is
-	/// the reverse of what their names suggest.
+	/// Per-op state slot. GetState returns the state and SetState stores it.
 	/// </summary>
 	public class StatefulOpContext<T> : OpContext
 	{
 		private T state;
 
-		public T SetState()
+		public T GetState()
 		{
 			return state;
 		}
 
-		public void GetState(T state)
+		public void SetState(T state)
 		{
 			this.state = state;
 		}
