@@ -53,7 +53,7 @@ public class InfoSettingPanel : MonoBehaviour {
     }
     public void ResultAys(ResultBase msg)
     {
-        ResultBase message = msg as ResultBase;
+        ResultBase message = msg;
         // Throws if the result is null. On a non-zero status the settings panel stays open.
         if (message.status == 0)
         {

@@ -259,7 +259,7 @@ public class LoadScene : MonoBehaviour
             NameInit nameint = obj.AddComponent<NameInit>(); //为生成的物体添加名字初始化脚本
 
 
-            nameint.goodSizeFather = (GameObject)Instantiate(goodSizeFather, obj.transform);
+            nameint.goodSizeFather = Instantiate(goodSizeFather, obj.transform);
             nameint._name = _name;
             nameint._imagePath = "Icon/" + _type + "/" + _imageSite;
             nameint._type = _type;

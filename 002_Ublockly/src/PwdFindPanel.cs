@@ -57,7 +57,7 @@ public class PwdFindPanel : MonoBehaviour {
     /// <param name="msg"></param>
     public void VerifyCodeResult(ResultBase msg)
     {
-        ResultBase result = msg as ResultBase;
+        ResultBase result = msg;
         
         if (result.status != 0)
         {

@@ -63,7 +63,7 @@ public class PwdReset : MonoBehaviour
 
     public void SetPasswordSucceed(ResultBase msg)
     {
-        ResultBase result = msg as ResultBase;
+        ResultBase result = msg;
 
         if (result.status == 0)
         {

@@ -280,7 +280,7 @@ namespace SimpleJSON
 
         public static implicit operator JSONNode(int n)
         {
-            return new JSONNumber((double)n);
+            return new JSONNumber(n);
         }
 
         /// <summary>

@@ -720,7 +720,7 @@ namespace Ublockly
                     // values never reach the list.
                     var uv = this.MakeUnityValue(valueType);
                     uv.SetValue(v);
-                    v = (System.Object)uv;
+                    v = uv;
                 }
             }
             //其他类型会出错
@@ -753,25 +753,25 @@ namespace Ublockly
                         r.SetValue("");
                         return r;
                     }
-                case "System.Single": return (IUnityValue)ScriptableObject.CreateInstance<UnitySingle>();
-                case "UnityEngine.Rect": return (IUnityValue)ScriptableObject.CreateInstance<UnityRect>();
-                case "UnityEngine.Vector2": return (IUnityValue)ScriptableObject.CreateInstance<UnityVector2>();
-                case "UnityEngine.Vector3": return (IUnityValue)ScriptableObject.CreateInstance<UnityVector3>();
-                case "UnityEngine.Vector4": return (IUnityValue)ScriptableObject.CreateInstance<UnityVector4>();
-                case "UnityEngine.Matrix4x4": return (IUnityValue)ScriptableObject.CreateInstance<UnityMatrix4x4>();
-                case "UnityEngine.Quaternion": return (IUnityValue)ScriptableObject.CreateInstance<UnityQuaternion>();
-                case "UnityEngine.AnimationCurve": return (IUnityValue)ScriptableObject.CreateInstance<UnityAnimationCurve>();
-                case "System.Boolean[]": return (IUnityValue)ScriptableObject.CreateInstance<UnityBooleanArray>();
+                case "System.Single": return ScriptableObject.CreateInstance<UnitySingle>();
+                case "UnityEngine.Rect": return ScriptableObject.CreateInstance<UnityRect>();
+                case "UnityEngine.Vector2": return ScriptableObject.CreateInstance<UnityVector2>();
+                case "UnityEngine.Vector3": return ScriptableObject.CreateInstance<UnityVector3>();
+                case "UnityEngine.Vector4": return ScriptableObject.CreateInstance<UnityVector4>();
+                case "UnityEngine.Matrix4x4": return ScriptableObject.CreateInstance<UnityMatrix4x4>();
+                case "UnityEngine.Quaternion": return ScriptableObject.CreateInstance<UnityQuaternion>();
+                case "UnityEngine.AnimationCurve": return ScriptableObject.CreateInstance<UnityAnimationCurve>();
+                case "System.Boolean[]": return ScriptableObject.CreateInstance<UnityBooleanArray>();
                 case "System.String[]":
                     {
                         var r = (IUnityValue)ScriptableObject.CreateInstance<UnityStringArray>();
                         r.SetValue(new string[] { });
                         return r;
                     }
-                case "System.Single[]": return (IUnityValue)ScriptableObject.CreateInstance<UnitySingleArray>();
-                case "UnityEngine.Vector2[]": return (IUnityValue)ScriptableObject.CreateInstance<UnityVector2Array>();
-                case "UnityEngine.Vector3[]": return (IUnityValue)ScriptableObject.CreateInstance<UnityVector3Array>();
-                case "UnityEngine.GameObject[]":return (IUnityValue)ScriptableObject.CreateInstance<UnityGameObjectArray>();
+                case "System.Single[]": return ScriptableObject.CreateInstance<UnitySingleArray>();
+                case "UnityEngine.Vector2[]": return ScriptableObject.CreateInstance<UnityVector2Array>();
+                case "UnityEngine.Vector3[]": return ScriptableObject.CreateInstance<UnityVector3Array>();
+                case "UnityEngine.GameObject[]":return ScriptableObject.CreateInstance<UnityGameObjectArray>();
                 default:
                     {
                         // Any enum maps to one generic wrapper, and any array of

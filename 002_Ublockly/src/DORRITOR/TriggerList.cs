@@ -13,7 +13,7 @@ namespace DORRITOR
         public string o;
         public override string RunInternal(GameObject go, UBlockBehaviour ubb)
         {
-            return (string)this.o;
+            return this.o;
         }
     }
 }

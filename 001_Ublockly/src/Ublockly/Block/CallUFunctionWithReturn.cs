@@ -43,7 +43,7 @@ namespace Ublockly.Block
                 if (func.Body == null || func.Body.Count == 0)
                     return default(T);
                 // Each block runs its own instantiated copy rather than the shared function asset.
-                ufCopy = MonoBehaviour.Instantiate(func) as UFunction;
+                ufCopy = MonoBehaviour.Instantiate(func);
             }
 
             // A fresh stack frame per call, so arguments and locals from a previous run never leak

@@ -32,7 +32,7 @@ namespace Ublockly.Block
             {
                 throw new UBlockExecuteErrorException(ubb, this, "欧拉角未放入块");
             }
-            Quaternion vector3D = (Quaternion)this.euler.Run(ubb);
+            Quaternion vector3D = this.euler.Run(ubb);
             float result;
             // Unity reports Euler angles in the range 0 to 360, so -30 degrees comes back as 330.
             // Any unknown key gives 0.

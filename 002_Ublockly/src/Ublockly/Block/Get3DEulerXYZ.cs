@@ -32,7 +32,7 @@ namespace Ublockly.Block
             {
                 throw new UBlockExecuteErrorException(ubb, this, "游戏对象未放入块");
             }
-            GameObject go = (GameObject)this.gameobject.Run(ubb);
+            GameObject go = this.gameobject.Run(ubb);
             if (go == null)
             {
                 throw new UBlockExecuteErrorException(ubb, this, "找不到游戏对象凹槽中的值");

@@ -34,7 +34,7 @@ namespace Ublockly.Block
             {
                 throw new UBlockExecuteErrorException(ubb, this, "三维向量未放入块");
             }
-            GameObject go = (GameObject)this.gameobject.Run(ubb);
+            GameObject go = this.gameobject.Run(ubb);
             if (go == null)
             {
                 throw new UBlockExecuteErrorException(ubb, this, "找不到三维向量");

@@ -21,7 +21,7 @@ namespace Ublockly.Block
             {
                 throw new UBlockExecuteErrorException(ubb, this, "游戏对象未放入块");
             }
-            GameObject go = (GameObject)this.gameObject.Run(ubb);
+            GameObject go = this.gameObject.Run(ubb);
             if (go == null)
             {
                 throw new UBlockExecuteErrorException(ubb, this, "找不到要修改的游戏对象");

@@ -34,7 +34,7 @@ namespace Ublockly.Block
             {
                 throw new UBlockExecuteErrorException(ubb, this, "游戏对象未放入块");
             }
-            GameObject a = (GameObject)this.gameobject.Run(ubb);
+            GameObject a = this.gameobject.Run(ubb);
             if (a == null)
             {
                 throw new UBlockExecuteErrorException(ubb, this, "找不到游戏对象凹槽中的值");
