@@ -636,13 +636,13 @@ public class CruiseCameraCtl : MonoBehaviour
 
                 // Steps by tenths: scale 0.5 gives 5, then 6, and the camera tweens to 0.6 of the
                 // range above the ground; 10 is the top.
-                tempNumber = Mathf.Floor(currentScale * 10);
-                if (tempNumber == 10)
+                tempNumber = Mathf.Floor(currentScale * intervalNumber);
+                if (tempNumber == intervalNumber)
                 {
                     return currentScale;
                 }
                 tempNumber++;
-                tempNumber = tempNumber / 10;
+                tempNumber = tempNumber / intervalNumber;
                 tween = transform.DOMove(new Vector3(transform.position.x, terrain.SampleHeight(new Vector3(transform.position.x, 0, transform.position.z)) + minAltitude + heightRange * tempNumber, transform.position.z), moveTime);
                 break;
             case VerticalDir.Down:
@@ -653,7 +653,7 @@ public class CruiseCameraCtl : MonoBehaviour
                     return currentScale;
                 }
                 tempNumber--;
-                tempNumber = tempNumber / 10;
+                tempNumber = tempNumber / intervalNumber;
                 tween = transform.DOMove(new Vector3(transform.position.x, terrain.SampleHeight(new Vector3(transform.position.x, 0, transform.position.z)) + minAltitude + heightRange * tempNumber, transform.position.z), moveTime);
                 break;
             default:
