@@ -40,7 +40,7 @@ namespace UblocklyEditor.Http.Controllers
             }
             else
             {
-                checkResult = (type2 == type1 || type1.IsSubclassOf(type2) || type2.IsAssignableFrom(type1));
+                checkResult = type2.IsAssignableFrom(type1);
             }
 
 
