@@ -66,7 +66,8 @@ namespace Ublockly.Block
 
 
             ///将副本函数参数加入堆栈
-            if (eh == null)
+            bool resuming = eh != null;
+            if (!resuming)
             {
                 stackItem = new UFunctionStack();
                 stackItem.arguments = UFunctionUtil.GetArgumentValues(arguments, ufCopy, ubb);
@@ -78,38 +79,28 @@ namespace Ublockly.Block
 
                 eh = new EnumeratorHolder<Command>(ufCopy.Body.GetEnumerator());
             }
-            //执行子语句
-            else
-            {
-                try
-                {
-                    if (eh.enumerator.Current.Run(ubb))
-                    {
-                        return true;
-                    }
-                }
-                catch (Exception)
-                {
-                    if (ubb.functionStack.Last != null
-                        && ubb.functionStack.Last.Value.block == this)
-                    {
-                        ubb.functionStack.RemoveLast();
-                    }
-                    eh = null;
-                    throw;
-                }
-            }
 
-            //执行函数内容
             bool flag = false;
             try
             {
+                //执行子语句
+                if (resuming && eh.enumerator.Current.Run(ubb))
+                {
+                    return true;
+                }
+
+                //执行函数内容
                 flag = _RunInternal(ubb);
             }
             catch (Exception)
             {
-                // Clearing eh makes the next run start a fresh call instead of resuming a broken
-                // one.
+                // This call's frame is popped if it is still on top, and clearing eh makes the next
+                // run start a fresh call instead of resuming a broken one.
+                if (ubb.functionStack.Last != null
+                    && ubb.functionStack.Last.Value.block == this)
+                {
+                    ubb.functionStack.RemoveLast();
+                }
                 eh = null;
                 throw;
             }
@@ -169,12 +160,7 @@ namespace Ublockly.Block
             eh = null;
             if (returnException != null)
             {
-                // The stack frame is popped before this warning is thrown.
-                if (ubb.functionStack.Last != null
-                    && ubb.functionStack.Last.Value.block == this)
-                {
-                    ubb.functionStack.RemoveLast();
-                }
+                // RunInternal pops the stack frame when this warning passes through it.
                 throw new UBlockExecuteWarningException(ubb, this, "函数不应该有返回值" + returnException);
             }
             return false;
