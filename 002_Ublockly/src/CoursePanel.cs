@@ -126,7 +126,7 @@ public class CoursePanel : MonoBehaviour
 
     /// <summary>
     /// The enterCourseWorld flag blocks repeat clicks and class switching once a course is chosen.
-    /// Nothing shown here resets it on failure.
+    /// A failed course info request clears it again.
     /// </summary>
     public void ChooseCourse(string courseId)
     {
@@ -168,11 +168,15 @@ public class CoursePanel : MonoBehaviour
             else if (message.status == -1)
             {
                 Debug.Log("获取所有课程状态失败");
+                enterCourseWorld = false;
+                LoadingMsg.SetActive(false);
             }
         }
         else
         {
             Debug.Log("获取所有课程状态失败");
+            enterCourseWorld = false;
+            LoadingMsg.SetActive(false);
         }
     }
 

@@ -108,6 +108,18 @@ namespace Ublockly.Tests
             Assert.Equal(2, GameObject.Find("Canvas/CoursePanel/CourseButtonParent").transform.childCount);
             Assert.Equal("让角色动起来", Text("CourseButtonParent/CourseButton(Clone)[2]/Text"));
 
+            // 第一门课已被移出班级: 进不去 (-1), 提示收起, 还能换班选课
+            server.Stop();
+            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(ApiServer.Server.DataFile));
+            data["classes"][0]["courses"].AsArray().RemoveAt(0);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, data.ToJsonString());
+            var changed = new ApiServer.Server(file) { Log = TextWriter.Synchronized(serverLog) };
+            changed.Start(new Uri(Environment.GetEnvironmentVariable("UBLOCKLY_API")).Port);
+            Do("click CourseButtonParent/CourseButton(Clone)", "wait 1");
+            Assert.Equal("MajorCity", Scene());
+            Assert.False(Shown("Canvas/CoursePanel/LoadingMsg"));
+
             Do("click ClassButtonParent/ClassButton(Clone)[2]", "wait 0.1");
             Assert.Equal(1, GameObject.Find("Canvas/CoursePanel/CourseButtonParent").transform.childCount);
             Assert.Equal("搭建小城市", Text("CourseButtonParent/CourseButton(Clone)/Text"));
@@ -121,6 +133,8 @@ namespace Ublockly.Tests
             // 编辑器 (课堂模式) 读进课程的地图
             Do("wait 0.6");
             Assert.NotNull(Commands.Find("Charactor/小明/XiaoMing"));
+            changed.Stop();
+            File.Delete(file);
         }
 
         [Fact]
