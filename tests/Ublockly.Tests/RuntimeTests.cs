@@ -346,6 +346,13 @@ namespace Ublockly.Tests
             Assert.Equal("a", db.GetVariableValue("r1"));
             Host.Step();
             Assert.Equal("yes", db.GetVariableValue("got"));
+            // 已经完成的任务: 块一跑就设变量
+            var done = new Task<List<string>>();
+            done.SetResult(new List<string> { "c" });
+            db.SetStatus("task", TaskUtil.Single(done));
+            db.HandleEvent("Go1");
+            Host.Step();
+            Assert.Equal("c", db.GetVariableValue("r1"));
 
             // 等待式: 每帧看一次任务, 完成后设变量再往下走
             var task = new Task<string>();

@@ -36,6 +36,10 @@ namespace Ublockly.Block
             task.OnComplete += callback.OnComplete;
             task.OnException += callback.OnFaulted;
             task.OnCancel += callback.OnCanceled;
+            // 已经结束的任务不会再调回调, 现在就设变量发消息
+            if (task.IsCompleted) callback.OnComplete(task.Result);
+            else if (task.IsFaulted) callback.OnFaulted(task.Exception);
+            else if (task.IsCanceled) callback.OnCanceled();
             return false; //do nothing
         }
 

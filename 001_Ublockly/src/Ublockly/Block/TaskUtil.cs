@@ -13,14 +13,16 @@ namespace Ublockly.Block
         public static Task<T> Single<T>(Task<List<T>> listTask)
         {
             Task<T> task = new Task<T>();
-            // Handlers are only added here, so a list task that has already ended never completes
-            // this task.
             listTask.OnCancel += task.SetCanceled;
             listTask.OnException += task.SetException;
             listTask.OnComplete += delegate (List<T> list) 
             {
                 task.SetResult(First(list));
             };
+            // 已经结束的任务不会再调回调, 直接照它的结果结束
+            if (listTask.IsCompleted) task.SetResult(First(listTask.Result));
+            else if (listTask.IsFaulted) task.SetException(listTask.Exception);
+            else if (listTask.IsCanceled) task.SetCanceled();
             return task;
         }
 
