@@ -42,14 +42,24 @@ namespace Ublockly.Tests
                 "<block type=\"Ublockly.Tests.OnEvent\" id=\"e\" x=\"10\" y=\"90\"><field name=\"EVENT\">Go</field><comment pinned=\"false\" h=\"80\" w=\"160\">note</comment>" +
                     Next(B("SetVariable_x", "<value name=\"VALUE\"><shadow type=\"Ublockly.Block.GeneratedValueBlock`1\" id=\"sh\"><data>{\"genericType\":\"System.String\"}</data><field name=\"VALUE\">a</field></shadow>" + Str("b") + "</value>",
                         Next("<block type=\"SetVariable_y\" id=\"dy\" disabled=\"true\">" + V("VALUE", Str("y")) +
-                            Next(B("SetVariable_z", V("VALUE", Str("z")))) + "</block>"))) + "</block></xml>";
-            var db = Logics.Run(new GameObject("b"), "B", Logics.Vars("w", S, "x", S, "y", S, "z", S), ("S", xml));
+                            Next(B("SetVariable_z", V("VALUE", Str("z")))) + "</block>"))) + "</block>" +
+                // 语句里第一个块禁用; 小数点的数字在用逗号的地区
+                Chain(B("Ublockly.Tests.OnEvent", F("EVENT", "Go2")), B("If", V("CONDITION", Bool(true)), "<statement name=\"STATEMENT_TRUE\"><block type=\"SetVariable_u\" id=\"du\" disabled=\"true\">" + V("VALUE", Str("u")) +
+                    Next(Set("n", Num(1.5f))) + "</block></statement>"), Set("t", Str("t"))) + "</xml>";
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            var db = Logics.Run(new GameObject("b"), "B", Logics.Vars("w", S, "x", S, "y", S, "z", S, "u", S, "n", "System.Object", "t", S), ("S", xml));
+            System.Globalization.CultureInfo.CurrentCulture = culture;
 
             db.HandleEvent("Go");
             Assert.Null(db.GetVariableValue("w"));
             Assert.Equal("b", db.GetVariableValue("x"));
             Assert.Null(db.GetVariableValue("y"));
             Assert.Equal("z", db.GetVariableValue("z"));
+            Assert.Null(db.GetVariableValue("u"));
+            db.HandleEvent("Go2");
+            Assert.Equal(1.5f, db.GetVariableValue("n"));
+            Assert.Equal("t", db.GetVariableValue("t"));
         }
 
         [Fact]

@@ -490,10 +490,12 @@ namespace UblocklyEditor
 							value = statementCommands
 						};
 						fieldList.Add(fv);
-						// HandleCommandListNode stops on the statement's end tag. This Read steps
-						// past it so the loop does not see that end tag and finish the block
-						// early.
-						xmlReader.Read(); //go on reading or we will get stuck here
+						// HandleCommandListNode stops on the first enabled block's end tag, or on
+						// the statement's end tag when none is enabled. From the block's end tag
+						// this Read steps to the statement's end tag, so the loop does not see a
+						// block end tag and finish the block early.
+						if (xmlReader.Name != "statement")
+							xmlReader.Read(); //go on reading or we will get stuck here
 					}
 					else if (elementName == "mutation")
 					{
@@ -647,13 +649,19 @@ namespace UblocklyEditor
         private object Parse(Type fieldType, string text)
         {
 			// Every type other than string needs a public static Parse(string), such as int or
-			// float. Parsing follows the current culture.
+			// float. Numbers in the XML are written with a decimal point whatever the locale, so
+			// a Parse that takes a format provider is given the invariant culture.
 			if (fieldType == typeof(string))
 			{
 				return (text == null ? "" : text);
 			}
 			else
 			{
+				var ParseInvariant = fieldType.GetMethod("Parse", new Type[] { typeof(string), typeof(IFormatProvider) });
+				if (ParseInvariant != null)
+				{
+					return ParseInvariant.Invoke(null, new object[] { text, System.Globalization.CultureInfo.InvariantCulture });
+				}
 				var MethodParse = fieldType.GetMethod("Parse", new Type[] { typeof(string) });
 				if (MethodParse != null)
 				{
