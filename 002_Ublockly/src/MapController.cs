@@ -484,11 +484,11 @@ public class MapController : MonoSingleton<MapController>
     /// <param name="posIndicate"></param>
     public void MoveOverCheck(ObjectMapController objectMapController, ObjMapPosIndicate posIndicate)
     {
+        objectMapController.StayCollideList = new List<Transform>();
         for (int i = posIndicate.XStartPos; i < posIndicate.XStartPos + posIndicate.XLength; i++)
         {
             for (int j = posIndicate.YStartPos; j < posIndicate.YStartPos + posIndicate.YLength; j++)
             {
-                objectMapController.StayCollideList = new List<Transform>();
                 for (int k = 0; k < map[i, j].Owner.Count; k++)
                 {
                     if (!objectMapController.StayCollideList.Contains(map[i, j].Owner[k]))
@@ -539,11 +539,11 @@ public class MapController : MonoSingleton<MapController>
     /// <param name="posIndicate"></param>
     public void RotateOverCheck(ObjectMapController objectMapController, ObjMapPosIndicate posIndicate)
     {
+        objectMapController.StayCollideList = new List<Transform>();
         for (int i = posIndicate.XStartPos; i < posIndicate.XStartPos + posIndicate.XLength; i++)
         {
             for (int j = posIndicate.YStartPos; j < posIndicate.YStartPos + posIndicate.YLength; j++)
             {
-                objectMapController.StayCollideList = new List<Transform>();
                 for (int k = 0; k < map[i, j].Owner.Count; k++)
                 {
                     if (!objectMapController.StayCollideList.Contains(map[i, j].Owner[k]))
@@ -613,11 +613,11 @@ public class MapController : MonoSingleton<MapController>
     /// <param name="objectMapController"></param>
     public void AmplifyOverCheck(ObjMapPosIndicate posIndicate, ObjectMapController objectMapController)
     {
+        objectMapController.StayCollideList = new List<Transform>();
         for (int i = posIndicate.XStartPos; i < posIndicate.XStartPos + posIndicate.XLength; i++)
         {
             for (int j = posIndicate.YStartPos; j < posIndicate.YStartPos + posIndicate.YLength; j++)
             {
-                objectMapController.StayCollideList = new List<Transform>();
                 for (int k = 0; k < map[i, j].Owner.Count; k++)
                 {
                     if (!objectMapController.StayCollideList.Contains(map[i, j].Owner[k]))
@@ -695,11 +695,11 @@ public class MapController : MonoSingleton<MapController>
     /// <param name="objectMapController"></param>
     public void ReduceOverCheck(ObjMapPosIndicate posIndicate, ObjectMapController objectMapController)
     {
+        objectMapController.StayCollideList = new List<Transform>();
         for (int i = posIndicate.XStartPos; i < posIndicate.XStartPos + posIndicate.XLength; i++)
         {
             for (int j = posIndicate.YStartPos; j < posIndicate.YStartPos + posIndicate.YLength; j++)
             {
-                objectMapController.StayCollideList = new List<Transform>();
                 for (int k = 0; k < map[i, j].Owner.Count; k++)
                 {
                     if (!objectMapController.StayCollideList.Contains(map[i, j].Owner[k]))

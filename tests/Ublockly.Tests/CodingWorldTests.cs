@@ -118,8 +118,10 @@ namespace Ublockly.Tests
         {
             EnterFreeMode();
             Place("Charactor_But", "CharactorPanel/XiaoMing", new Vector3(0, 18, 0));
-            Place("Trigger_But", "TriggerPanel/TriggerWare", new Vector3(0, 18, 5));
+            // 触发器偏半格: 只和小明的一列格子重叠
+            Place("Trigger_But", "TriggerPanel/TriggerWare", new Vector3(-0.5f, 18, 5));
             Place("Building_But", "BuildingPanel/House", new Vector3(0, 18, 8));
+            Assert.Equal(-0.5f, Placed("Trigger/触发器/TriggerWare").transform.position.x);
             var man = Placed("Charactor/小明/XiaoMing");
             var house = Placed("Building/房子/House");
             // 触发器打上标签 door: 网页的触发标签下拉框有它
