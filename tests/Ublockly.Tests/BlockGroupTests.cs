@@ -175,15 +175,17 @@ namespace Ublockly.Tests
                 Set("text", B("DateFormat", V("A", d1), F("B", "24"))),
                 Set("month", B("GetDateByField", V("A", d1), F("B", "Month"))),
                 Set("drift", B("DateArithmetic", V("A", B("DateTimeNow")), F("B", "second"), V("C", B("MilsecToDateime", V("A", B("CurrentMilsec")))))),
+                Set("ms", B("CurrentMilsec")),
                 B("SetTimeScale", V("value", Num(0.5f))),
                 Set("dt", B("DeltaTime")),
                 Set("frame", B("TimeFrameCount"))), 2,
-                ("days", Flt), ("later", Bln), ("text", Txt), ("month", Flt), ("drift", Flt), ("dt", Flt), ("frame", Flt));
+                ("days", Flt), ("later", Bln), ("text", Txt), ("month", Flt), ("drift", Flt), ("ms", Txt), ("dt", Flt), ("frame", Flt));
             Assert.Equal(2f, db.GetVariableValue("days"));
             Assert.Equal(true, db.GetVariableValue("later"));
             Assert.Equal("2024-03-01 13:05:00", db.GetVariableValue("text"));
             Assert.Equal(3f, db.GetVariableValue("month"));
             Assert.InRange((float)db.GetVariableValue("drift"), -1f, 1f);
+            Assert.InRange(System.DateTime.Now.Ticks / 10000 - long.Parse((string)db.GetVariableValue("ms")), 0, 60000);
             Assert.Equal(Time.Step * 0.5f, db.GetVariableValue("dt"));
             Assert.Equal(3f, db.GetVariableValue("frame"));
         }

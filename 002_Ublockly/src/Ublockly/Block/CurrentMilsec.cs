@@ -11,12 +11,12 @@ namespace Ublockly.Block
         {
         }
         /// <summary>
-        /// The result is DateTime ticks divided by 1000, returned as a string. For example,
-        /// 638000000000000000 ticks gives "638000000000000".
+        /// The result is DateTime ticks in milliseconds (10000 ticks each), returned as a string.
+        /// For example, 638000000000000000 ticks gives "63800000000000".
         /// </summary>
         public override string RunInternal(GameObject go, UBlockBehaviour ubb)
         {
-            return (System.DateTime.Now.Ticks/1000).ToString();
+            return (System.DateTime.Now.Ticks/System.TimeSpan.TicksPerMillisecond).ToString();
         }
     }
 }

@@ -26,9 +26,9 @@ namespace Ublockly.Block
             {
                 throw new UBlockExecuteErrorException(ubb, this, "输入毫秒时间有误");
             }
-            // This reverses CurrentMilsec's division by 1000. "638000000000000" becomes
-            // 638000000000000000 ticks, but the three digits dropped by that division stay zero.
-            Int64 s = millisec * 1000;
+            // This reverses CurrentMilsec's division into milliseconds. "63800000000000" becomes
+            // 638000000000000000 ticks, but the four digits dropped by that division stay zero.
+            Int64 s = millisec * TimeSpan.TicksPerMillisecond;
             return new DateTime(s);
         }
     }
