@@ -29,6 +29,9 @@ namespace Ublockly.Tests
             Assert.Contains("{\"type\":\"input_statement\",\"name\":\"DO0\",},", js);
             Assert.Contains("\"GenericArgumentsType\":{\"T\":\"System.Object\"},", js);
             Assert.Contains("\"output\":\"System.Boolean\",", js);
+            // 编辑器放进的默认输入 (ShadowXML) 能读进积木的字段
+            foreach (var info in infos.Where(i => i.type.FullName == "Ublockly.Block.Vector3MoveTowards" || i.type.FullName == "DORRITOR.SetCollisionActive"))
+                Assert.Single(BlockLogicBuilder.BuildCommands("<xml><block type=\"" + info.type.FullName + "\">" + info.Attribute.ShowdowBlocksXML + "</block></xml>", new Logic(), null));
         }
 
         [Fact]

@@ -132,8 +132,8 @@ namespace DORRITOR
     Category = "Actions",
     env = BlockAttribute.ExecuteEnvironment.Runtime,
     ShowdowBlocksXML = "<value name=\"value\">" +
-       "<shadow type = \"Ublockly.Block.InputNumber\">" +
-           "<field name = \"VALUE\">1</field>" +
+       "<shadow type = \"Ublockly.Block.InputBoolean\">" +
+           "<field name = \"VALUE\">TRUE</field>" +
        "</shadow>" +
    "</value>"
 )]

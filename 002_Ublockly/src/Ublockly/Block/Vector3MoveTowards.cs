@@ -9,11 +9,7 @@ namespace Ublockly.Block
     /// </summary>
     [Serializable]
     [Block(new [] { BlockAttribute.CrossFrameType.CSharp },BackGroundColor = 15, BlockOrder = 2, Category = "GameObject/GameObjectMove", env = BlockAttribute.ExecuteEnvironment.Common,
-     ShowdowBlocksXML = "<value name=\"position\"><shadow type=\"Ublockly.Block.InputVector3\"></shadow>"
-            + "<shadow type=\"Ublockly.Block.InputVector3\">"
-                + "<value name=\"X\"><shadow type=\"Ublockly.Block.InputNumber\"><field name=\"VALUE\">0</field></shadow></value>"
-                + "<value name=\"Y\"><shadow type=\"Ublockly.Block.InputNumber\"><field name=\"VALUE\">0</field></shadow></value>"
-                 + "<value name=\"Z\"><shadow type=\"Ublockly.Block.InputNumber\"><field name=\"VALUE\">0</field></shadow></value></shadow></value>"
+     ShowdowBlocksXML = "<value name=\"position\"><shadow type=\"Ublockly.Block.InputNumber\"><field name=\"VALUE\">0</field></shadow></value>"
             + "<value name=\"speed\"><shadow type = \"Ublockly.Block.InputNumber\">" + "<field name = \"VALUE\">1</field></shadow></value>")]
     public class Vector3MoveTowards : Command
     {
