@@ -325,6 +325,12 @@ public class ObjectMapController : MonoBehaviour
         {
             return false;
         }
+        // 走 0 格: 不动, 直接算走完 (否则格数永远等不到 0, 一直走下去)
+        if (dis == 0)
+        {
+            callBack();
+            return true;
+        }
         bool moveCheck = mapController.MoveCheck(transform, this, objMapPosIndicate, currentTowards, 2);      
         BorderColliderEvent?.Invoke();
         if (moveCheck)

@@ -70,11 +70,11 @@ namespace Ublockly.Tests
             Place("Vehicle_But", "VehiclePanel/Car", new Vector3(10, 18, 0));
             var man = Placed("Charactor/小明/XiaoMing");
             var car = Placed("Vehicle/汽车/Car");
-            // 编程界面: 汽车一直绕圈 (左转, 走两步, 停下); 小明走两次一步, 成立就右转, 变大到 2, 隐藏, 说话, 显示
+            // 编程界面: 汽车一直绕圈 (左转, 走两步, 停下); 小明走 0 步 (不动), 走两次一步, 成立就右转, 变大到 2, 隐藏, 说话, 显示
             Do("click rightUI/JiMuBut", "wait 0.1", "click VehicleList/ButtomBG(Clone)", "wait 0.1");
             Do("blocks " + WhenStarted(B("DORRITOR.Loop", S("STATEMENT", B("DORRITOR.LeftRotateAngle"), Step(2), B("DORRITOR.StopMove")))));
             Do("click CharactorList/ButtomBG(Clone)", "wait 0.1");
-            Do("blocks " + WhenStarted(
+            Do("blocks " + WhenStarted(Step(0),
                 B("DORRITOR.While", V("TO", Num(2)), S("STATEMENT", Step(1))),
                 B("DORRITOR.If", V("CONDITION", Bool(true)), S("STATEMENT_TRUE", B("DORRITOR.RightRotateAngle"))),
                 B("DORRITOR.AddScale", F("O", "2")),
