@@ -58,6 +58,8 @@ namespace Ublockly.Tests
             Assert.Equal("OnBlocksLoaded();", scripts.Last());
             Do("page dorritor://share", "wait 0.1");
             Assert.Equal("alert(\"share\");", UniWebView.HostScripts.Last());
+            // 外层页面的脚本 (这个网页视图跑不了) 再登记一个回调
+            UnityEngine.Object.FindObjectOfType<DORRITOR.Runtime.WebCtrl>().EvaluateJavaScriptOut("Unity.loadProjectInfo", s => { });
 
             Do("click Canvas/buttom/back", "wait 0.1");
             Assert.False(UniWebView.HostVisible);

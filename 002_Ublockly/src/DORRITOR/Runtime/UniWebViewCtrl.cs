@@ -141,7 +141,8 @@ namespace DORRITOR.Runtime
         public override long EvaluateJavaScriptOut(string js, bool SendMessage)
         {
             UnityEngine.Debug.Log("can't run.");
-            return 0;
+            // 每次一个新序号, 调用方按序号登记回调
+            return ++seq;
         }
 
         public override long EvaluateJavaScript(string js, bool SendMessage)
